@@ -1,0 +1,150 @@
+#region Using Statements
+
+using System;
+using System.IO;
+
+using Delta.Utilities.Xml;
+
+using SoulcraftArena.Components;
+using SoulcraftArena.Skills;
+
+using SoulcraftArenaServerDatatypes;
+
+#endregion
+
+namespace SoulcraftArena.AttributeModifiers
+{
+    /// <summary>
+    /// A buff condition that checks a <see cref="SkillSlotType"/>.
+    /// </summary>
+    public class BuffConditionSkillType : BaseBuffConditionValue
+    {
+        #region Constants
+
+        private const string ValueProperty = "Value";
+
+        #endregion
+
+        #region Fields
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Gets or sets the value.
+        /// </summary>
+        /// <value>The value.</value>
+        public SkillSlotType Value
+        {
+            get;
+            set;
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Checks whether the condition is fulfilled.
+        /// </summary>
+        /// <typeparam name="T"></typeparam>
+        /// <param name="value">The value.</param>
+        /// <param name="checkType">Type of the check.</param>
+        /// <returns></returns>
+        public override bool Fulfills<T>(T value, CheckType checkType)
+        {
+            // Only an exact SkillSlotType with an Equals check can match; an int, another enum or
+            // any other check type returns false.
+            if (!(value is SkillSlotType) || checkType != CheckType.Equals) return false;
+
+            // Compares the underlying integers, so the boxed generic value needs no cast to
+            // SkillSlotType.
+            return Convert.ToInt32(value) == (int)Value;
+        }
+
+        /// <summary>
+        /// Save to xml
+        /// </summary>
+        /// <param name="parentNode">The node.</param>
+        /// <param name="info">The XmlInfo.</param>
+        public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
+        {
+            XmlNode node = base.SaveToXml(parentNode, info);
+
+            // Saved by enum name, so renaming a SkillSlotType member breaks loading of existing
+            // XML.
+            node.AddAttribute(ValueProperty, Value.ToString());
+
+            return node;
+        }
+
+        /// <summary>
+        /// Handle data in XmlNode.
+        /// </summary>
+        /// <param name="node">The node.</param>
+        /// <param name="info">The paths.</param>
+        public override void LoadFromXml(XmlNode node, XmlInfo info)
+        {
+            base.LoadFromXml(node, info);
+
+            // Enum.Parse throws when the attribute holds a name that SkillSlotType does not
+            // define.
+            Value = (SkillSlotType)Enum.Parse(typeof(SkillSlotType), node.GetAttribute(ValueProperty, false));
+        }
+
+        /// <summary>
+        /// Writes the properties to the binary writer.
+        /// </summary>
+        /// <param name="writer">The binary writer.</param>
+        /// <param name="mode">The mode of the writer.</param>
+        public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+        {
+            base.WriteToStream(writer, mode);
+
+            // Value is only part of the Permanent format; other modes write nothing, and the read
+            // side must match.
+            if (mode == ReadWriteMode.Permanent)
+            {
+                writer.Write((int)Value);
+            }
+        }
+
+        /// <summary>
+        /// Reads the properties from the binary reader.
+        /// </summary>
+        /// <param name="reader">The binary reader.</param>
+        /// <param name="mode">The mode of the reader.</param>
+        public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+        {
+            base.ReadFromStream(reader, mode);
+
+            if (mode == ReadWriteMode.Permanent)
+            {
+                // An int outside the defined SkillSlotType members is accepted as is; the cast
+                // does not check it.
+                Value = (SkillSlotType)reader.ReadInt32();
+            }
+        }
+
+        /// <summary>
+        /// Clones this instance.
+        /// </summary>
+        /// <returns></returns>
+        public override BaseBuffConditionValue Clone()
+        {
+            BuffConditionSkillType clone = base.Clone() as BuffConditionSkillType;
+            // Relies on base.Clone returning this same concrete type; otherwise the as cast gives
+            // null.
+            clone.Value = Value;
+
+            return clone;
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        #endregion
+    }
+}

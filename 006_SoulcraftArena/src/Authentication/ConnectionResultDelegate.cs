@@ -1,0 +1,7 @@
+namespace SoulcraftArena.Authentication
+{
+    /// <summary>
+    /// Delegate for Google connection results
+    /// </summary>
+    public delegate void ConnectionResultDelegate();
+}

@@ -1,0 +1,7 @@
+namespace SoulcraftArena.Billing.Android
+{
+    /// <summary>
+    /// Fires when a Service Connection was established
+    /// </summary>
+    public delegate void ServiceConnectedDelegate();
+}

@@ -1,0 +1,5 @@
+using SoulcraftArena.Billing.Shop;
+
+namespace SoulcraftArena.Billing
+{
+}

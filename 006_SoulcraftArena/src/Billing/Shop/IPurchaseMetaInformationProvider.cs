@@ -1,0 +1,3 @@
+namespace SoulcraftArena.Billing.Shop
+{
+}

@@ -1,0 +1,6 @@
+using SoulcraftArena.Engine.Log;
+using Delta.Utilities.Helpers.Threading;
+
+namespace SoulcraftArena.Billing
+{
+}

@@ -1,0 +1,12 @@
+namespace SoulcraftArena.Components
+{
+    /// <summary>
+    /// Numeric values a component can read.
+    /// </summary>
+    public enum ComponentValueType
+    {
+        Damage,
+        Level,
+        CasterLevel
+    }
+}

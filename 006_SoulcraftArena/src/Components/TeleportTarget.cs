@@ -1,0 +1,10 @@
+namespace SoulcraftArena.Components
+{
+    /// <summary>
+    /// Destinations a teleport can aim at.
+    /// </summary>
+    public enum TeleportTarget
+    {
+        Base
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoulcraftArena.Engine
+{
+    /// <summary>
+    /// Analog sticks that can drive movement.
+    /// </summary>
+    public enum GameStickAction
+    {
+        MovementPrimary,
+        MovementSecondary
+    }
+}

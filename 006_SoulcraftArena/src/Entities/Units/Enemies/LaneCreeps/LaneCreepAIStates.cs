@@ -1,0 +1,13 @@
+namespace SoulcraftArena.Entities.Units.Enemies.LaneCreeps
+{
+    /// <summary>
+    /// The zero default is WalkOnLane; None has to be set explicitly.
+    /// </summary>
+    public enum LaneCreepAIStates
+    {
+        WalkOnLane,
+        WalkToEnemy,
+        Attack,
+        None
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoulcraftArena.Multiplayer
+{
+    /// <summary>
+    /// A callback with no arguments and no return value.
+    /// </summary>
+    public delegate void SyncDelegate();
+} 

@@ -1,0 +1,19 @@
+namespace SoulcraftArena.Skills
+{
+    /// <summary>
+    /// Members are numbered by position.
+    /// </summary>
+    public enum ShownSkillStatType
+    {
+        Damage,
+
+        Cooldown,
+
+        EnergyCost,
+
+        Duration,
+
+        PrepareTime,
+    }
+
+} // namespace SoulcraftArena.Skills

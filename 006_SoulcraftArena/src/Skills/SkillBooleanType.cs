@@ -1,0 +1,11 @@
+namespace SoulcraftArena.Skills
+{
+    /// <summary>
+    /// Members are numbered by position.
+    /// </summary>
+    public enum SkillBooleanType
+    {
+        InterruptedByStun,
+        InterruptedByDead
+    }
+} // namespace SoulcraftArena.Skills

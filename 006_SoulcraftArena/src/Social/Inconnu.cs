@@ -1,0 +1,32 @@
+using System;
+using Delta.Engine;
+using Delta.Engine.Events;
+using Delta.Multimedia;
+using Delta.UserInterface;
+using Delta.UserInterface.Controls;
+using SoulcraftArena.Authentication;
+using SoulcraftArena.People.UI;
+using SoulcraftArena.Scenes;
+using Button = Delta.UserInterface.Controls.Button;
+using Action = Delta.UserInterface.Action;
+using CursorType = Delta.UserInterface.CursorType;
+using SoulcraftArena.UI.Scenes;
+
+namespace SoulcraftArena.Social
+{
+    public class Inconnu
+    {
+        public long UserId { get; private set; }
+        public string UserName { get; private set; }
+        public int HeroId { get; private set; }
+        public DateTime TimeCreated { get; private set; }
+
+        public Inconnu(long userId, string userName, int heroId)
+        {
+            UserId = userId;
+            UserName = userName;
+            HeroId = heroId;
+            TimeCreated = DateTime.UtcNow;
+        }
+    }
+}

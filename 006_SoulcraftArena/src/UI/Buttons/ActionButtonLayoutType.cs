@@ -1,0 +1,10 @@
+namespace SoulcraftArena.UI.Buttons
+{
+    /// <summary>
+    /// Standard is zero.
+    /// </summary>
+    public enum ActionButtonLayoutType
+    {
+        Standard, Advice, Yellow
+    }
+}

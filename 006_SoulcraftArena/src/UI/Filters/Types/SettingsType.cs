@@ -1,0 +1,14 @@
+namespace SoulcraftArena.UI.Filters.Types
+{
+    /// <summary>
+    /// All is zero.
+    /// </summary>
+    public enum SettingsType
+    {
+        All,
+
+        Gameplay,
+        Settings,
+        Other
+    }
+}

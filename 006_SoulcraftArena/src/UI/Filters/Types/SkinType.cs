@@ -1,0 +1,10 @@
+namespace SoulcraftArena.UI.Filters.Types
+{
+    /// <summary>
+    /// All is the only member.
+    /// </summary>
+    public enum SkinType
+    {
+        All,
+    }
+}
