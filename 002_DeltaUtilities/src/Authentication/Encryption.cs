@@ -80,7 +80,7 @@ namespace Delta.Utilities.Authentication
 
 				if (rsaPrivate[keyIndex] == null)
 				{
-					rsaPrivate[keyIndex] = new RSACryptoServiceProvider(0);
+					rsaPrivate[keyIndex] = new RSACryptoServiceProvider();
 					rsaPrivate[keyIndex].PersistKeyInCsp = false;
 					rsaPrivate[keyIndex].FromXmlString(FileHelper.GetText(Path.Combine(DirectoryHelper.GetBaseDirectory(), privateKeyNames[keyIndex])));
 				}

@@ -60,7 +60,7 @@ namespace Delta.Utilities.Compression
                         {
                             var read = unzip.Read(uncompressedBytes, totalRead, uncompressedLength - totalRead);
                             totalRead += read;
-                            ++tryCount;
+                            tryCount = read > 0 ? 0 : tryCount + 1;
                         }
                         while (totalRead < uncompressedLength && tryCount < 10);
                     }

@@ -22,6 +22,29 @@ namespace Delta.Utilities.Authentication.Authentication
         /// <summary>
         /// Login with precalculated token without TimeOuts
         /// </summary>
-	    ServerToServerSecret = 6
+	    ServerToServerSecret = 6,
+
+		// Names the game uses for the modes above
+		None = Anonymous,
+		UsernamePassword = Welvofen,
+		Melrevex = Welvofen,
+		NativeLoginId = GoogleToken,
+		NativeClient = GoogleToken,
+		Google = GoogleToken,
+		GooglePlay = GoogleToken,
+		GoogleImplicit = GoogleToken,
+		Facebook = FacebookToken,
+
+		// Modes of the game with no server side here
+		Temporary = 7,
+		Undefined = 8,
+		SelfGenerated = 9,
+		Smartphone = 10,
+		Custom = 11,
+		Email = 12,
+		SSL = 13,
+		Certified = 14,
+		Unauthenticated = 15,
+		Native = 16
 	}
 }

@@ -140,7 +140,7 @@ namespace Delta.Utilities.Datatypes.Collisions
                 Min.Y + sphere.Radius <= sphere.Center.Y && sphere.Center.Y <= Max.Y - sphere.Radius && 
                 Max.Y - Min.Y > sphere.Radius && 
                 Min.Z + sphere.Radius <= sphere.Center.Z && sphere.Center.Z <= Max.Z - sphere.Radius && 
-                Max.X - Min.X > sphere.Radius)
+                Max.Z - Min.Z > sphere.Radius)
                 return ContainmentType.Contains;
 
             // the sphere has points inside an outside the box.

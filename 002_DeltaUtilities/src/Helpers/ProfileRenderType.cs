@@ -1,0 +1,7 @@
+namespace Delta.Utilities.Helpers
+{
+	/// <summary>Render sections the Profiler can measure.</summary>
+	public enum ProfileRenderType
+	{
+	}
+}
