@@ -165,6 +165,11 @@ namespace Delta.Utilities.Helpers
             // Write info to log file.
             Instance.WriteInfo(category, level, message);
         }
+        /// <summary>Writes a neutral info message at the log level of the priority.</summary>
+        public static void Info(LogCategory category, LogPriority priority, string message)
+        {
+            Info(category, (int)priority, message);
+        }
         /// <summary>Writes a warning message.</summary>
         public static void Warning(string message)
         {
@@ -189,6 +194,11 @@ namespace Delta.Utilities.Helpers
 
             // Classic warning message:
             Instance.WriteWarning(category, level, message, showStackTrace);
+        }
+        /// <summary>Writes a warning message without a stack trace.</summary>
+        public static void Warning(LogCategory category, int level, string message)
+        {
+            Warning(category, level, message, false);
         }
         /// <summary>Archives the log file. Log files are not written on this platform, so there is nothing to archive.</summary>
         public void ArchiveLogFile()

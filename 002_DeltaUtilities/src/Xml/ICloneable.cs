@@ -1,0 +1,8 @@
+namespace Delta.Utilities.Xml
+{
+	/// <summary>An object that can make a copy of itself.</summary>
+	public interface ICloneable<T>
+	{
+		T Clone();
+	}
+}
