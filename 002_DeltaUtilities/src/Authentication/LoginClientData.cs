@@ -32,6 +32,9 @@ namespace Delta.Utilities.Authentication
 				case AuthenticationMode.ServerToServerSecret:
 					return new EncryptedUserIdTokenData();
 
+                case AuthenticationMode.UsernameOnly:
+                    return new UsernameAuthenticationData();
+
                 // Default: token
                 default:
                     return new EncryptedTokenData();

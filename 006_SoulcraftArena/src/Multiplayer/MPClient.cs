@@ -1,6 +1,6 @@
 using Delta.UserInterface.UIScreenTransitions;
 using Delta.Utilities.Audio.Music;
-using Delta.Utilities.Authentication.Help;
+using Delta.Utilities.Authentication.Authentication;
 using Delta.Utilities.Factions;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
@@ -31,7 +31,7 @@ namespace SoulcraftArena.Multiplayer {
         private ClientData tvModeClient;
 
         public MPClient(String serverAddress, Int32 serverPort, MatchmakingGameMode mode, int tvModeServerLocalIp, EncryptedMPUserIdTokenData authenticationData, out MPServer server)
-            : base(serverAddress, serverPort, SoulcraftVersionInfo.SoulcraftVersion.ProtocolVersion, (Byte) ClientMode.Multiplayer, authenticationData, (Byte) EnumHelper.GetCount<MultiplayerMessage>(), 16000) {
+            : base(serverAddress, serverPort, SoulcraftVersionInfo.SoulcraftVersion.ProtocolVersion, (Byte) AuthenticationMode.WelvofenToken, authenticationData, (Byte) EnumHelper.GetCount<MultiplayerMessage>(), 16000) {
             this.Connect();
 
             MultiplayerSystem.Instance.EventManager.TvModeClient = false;
@@ -70,7 +70,7 @@ namespace SoulcraftArena.Multiplayer {
                 return;
             }
 
-            tvModeClient.StartReceivingMessagesAndSendConnectMessage(ProtocolVersion, (Byte)ClientMode.MessageListener);
+            tvModeClient.StartReceivingMessagesAndSendConnectMessage(ProtocolVersion, (Byte)AuthenticationMode.UsernameOnly);
 
             tvModeClient.MessageReceived = TvModeMessageReceivedDelegate;
 

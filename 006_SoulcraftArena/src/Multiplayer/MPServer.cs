@@ -52,7 +52,7 @@ namespace SoulcraftArena.Multiplayer {
         }
 
         protected override ClientData CreateClientData(Socket clientSocket) {
-            return new MPLoginClientData(clientSocket, null, (Byte) this.numOfMessageTypes);
+            return new LoginClientData(clientSocket, null, (Byte) this.numOfMessageTypes);
         }
 
         protected override void OnCheckAuthenticationData(ClientData client, Byte authenticationMode) {
@@ -67,14 +67,14 @@ namespace SoulcraftArena.Multiplayer {
 
             long clientUserId = -1;
 
-            if (authenticationMode == (Byte)ClientMode.Multiplayer) {
+            if (authenticationMode == (Byte)AuthenticationMode.WelvofenToken) {
                 EncryptedUserIdTokenData data = client.RemoteAuthenticationData as EncryptedUserIdTokenData;
 
                 if (data != null) {
                     clientUserId = data.UserId;
 
                     LoginClient loginClient = new LoginClient(
-                            (Byte)ClientMode.Multiplayer,
+                            (Byte)AuthenticationMode.WelvofenToken,
                             new EncryptedUserIdTokenData(data.UserId, data.Token),
                             16000);
                     
@@ -87,16 +87,16 @@ namespace SoulcraftArena.Multiplayer {
                         return;
                     }
 
-                    Log.Info(LogCategory.Multiplayer, LogLevel.Control, "Client auth successful!");
+                    Log.Info(LogCategory.Multiplayer, 3, "Client auth successful!");
                     client.IsAuthenticated = true;
 
 
                 } else {
                     Log.Info("Client auth failed, disconnecting!");
-                    SendAuthenticationFailedAndDisconnect(client, (Byte) AuthenticationErrorStatus.NoEncryptedUserIdTokenData);
+                    SendAuthenticationFailedAndDisconnect(client, (Byte) StatusCode.InvalidAuthenticationMode);
                     return;
                 }
-            } else if (MultiplayerSystem.Instance.EventManager.TvModeServer && authenticationMode == (Byte)ClientMode.MessageListener) {
+            } else if (MultiplayerSystem.Instance.EventManager.TvModeServer && authenticationMode == (Byte)AuthenticationMode.UsernameOnly) {
                 UsernameAuthenticationData data = client.RemoteAuthenticationData as UsernameAuthenticationData;
 
                 if (data != null) {
@@ -110,7 +110,7 @@ namespace SoulcraftArena.Multiplayer {
 
             } else {
                 Log.Info("Client auth null, disconnecting!");
-                SendAuthenticationFailedAndDisconnect(client, (Byte)AuthenticationErrorStatus.NoEncryptedUserIdTokenData);
+                SendAuthenticationFailedAndDisconnect(client, (Byte)StatusCode.InvalidAuthenticationMode);
                 return;
             }
 

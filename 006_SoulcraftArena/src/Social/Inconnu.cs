@@ -5,8 +5,6 @@ using Delta.Multimedia;
 using Delta.UserInterface;
 using Delta.UserInterface.Controls;
 using SoulcraftArena.Authentication;
-using SoulcraftArena.People.UI;
-using SoulcraftArena.Scenes;
 using Button = Delta.UserInterface.Controls.Button;
 using Action = Delta.UserInterface.Action;
 using CursorType = Delta.UserInterface.CursorType;
@@ -19,7 +17,7 @@ namespace SoulcraftArena.Social
         public long UserId { get; private set; }
         public string UserName { get; private set; }
         public int HeroId { get; private set; }
-        public DateTime TimeCreated { get; private set; }
+        public DateTime TimeCreated { get; internal set; }
 
         public Inconnu(long userId, string userName, int heroId)
         {

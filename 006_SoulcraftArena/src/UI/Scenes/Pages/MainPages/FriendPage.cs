@@ -1304,7 +1304,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             }
 
             List<UserTile> strangerTiles = new List<UserTile>();
-            foreach (Stranger stranger in Program.RootScene.Strangers.StrangersMap.Values)
+            foreach (Social.Inconnu stranger in Program.RootScene.Strangers.StrangersMap.Values)
             {
                 UserTile tile = Program.RootScene.GetClonedUIInstance<UserTile>();
                 tile.Name = stranger.UserName;
