@@ -1,0 +1,14 @@
+// Stand-in for the Delta engine's kinds of device an input command comes from.
+namespace Delta.InputSystem.Buttons
+{
+	public enum InputDevice
+	{
+		Keyboard,
+		Mouse,
+		Touch,
+		GamePad,
+
+		Gamepad = GamePad,
+		GAMEPAD = GamePad,
+	}
+}

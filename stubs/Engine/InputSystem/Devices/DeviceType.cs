@@ -1,0 +1,17 @@
+// Stand-in for the Delta engine's kinds of input device.
+namespace Delta.InputSystem.Devices
+{
+	/// <summary>Kind of device that gave the latest input (Input.ActiveDevice).</summary>
+	public enum DeviceType
+	{
+		Keyboard,
+		Mouse,
+		Touch,
+		GamePad,
+		Gamepad2,
+		Gamepad3,
+
+		Gamepad = GamePad,
+		Gamepad1 = GamePad,
+	}
+}

@@ -1,0 +1,22 @@
+// Stand-in for the Delta engine's UI text box: a label whose text the game edits; no renderer.
+namespace Delta.UserInterface.Controls
+{
+	public class TextBox : Label
+	{
+		public static bool GlobalShowCursor { get; set; }
+
+		public TextBox() : this(false)
+		{
+		}
+
+		public TextBox(bool constructFromContent) : base(constructFromContent)
+		{
+			HandleInput = true;
+			AllowWhitespace = true;
+		}
+
+		public bool UsePassword { get; set; }
+		public int LimitedCharacterCount { get; set; }
+		public bool AllowWhitespace { get; set; }
+	}
+}

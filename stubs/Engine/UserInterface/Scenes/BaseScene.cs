@@ -1,0 +1,79 @@
+// Stand-in for the Delta engine's UI scene: a full-screen panel that is opened and closed and takes gamepad commands; no renderer.
+using Delta.UserInterface.Base;
+using Delta.UserInterface.Commands;
+using Delta.UserInterface.Controls;
+using Delta.UserInterface.LayoutProperties;
+using Delta.UserInterface.Materials;
+
+namespace Delta.UserInterface.Scenes
+{
+	public class BaseScene : Panel
+	{
+		public BaseScene() : this(false)
+		{
+		}
+
+		public BaseScene(bool constructFromContent) : base(constructFromContent)
+		{
+			HorizontalAlignment = HorizontalAlignmentType.Stretch;
+			VerticalAlignment = VerticalAlignmentType.Stretch;
+		}
+
+		public Material Background { get; set; }
+		public bool IsOpen { get; private set; }
+
+		public virtual void Open()
+		{
+			IsOpen = true;
+			Visible = true;
+		}
+
+		public virtual void Close()
+		{
+			IsOpen = false;
+			Visible = false;
+		}
+
+		/// <summary>
+		/// The first shown, enabled control of the scene that is active, else null.
+		/// </summary>
+		public BaseControl GetActiveElement()
+		{
+			BaseControl active = null;
+			ForEachElement(element =>
+			{
+				BaseControl control = element as BaseControl;
+				if (control != null && control.Active && control.Enable)
+				{
+					active = control;
+				}
+				return active == null;
+			}, true, false);
+			return active;
+		}
+
+		/// <summary>
+		/// A command for a button mapped in the command manager releases the mapped control; returns
+		/// whether one was.
+		/// </summary>
+		protected virtual bool OnHandleInputCommand(BaseControl childControl, InputCommand command,
+			BaseControl compareControl = null)
+		{
+			BaseControl control;
+			if (!CommandManager.Instance.IsEnabled ||
+				!CommandManager.Instance.GamePadControlMapping.TryGetValue(command.button, out control) ||
+				control == null || !control.Visible || !control.Enable)
+			{
+				return false;
+			}
+			control.RaisePressed(command.Position);
+			control.RaiseReleased(command.Position);
+			return true;
+		}
+
+		internal bool HandleInputCommand(InputCommand command)
+		{
+			return OnHandleInputCommand(BaseElement.HighlightedElement, command);
+		}
+	}
+}
