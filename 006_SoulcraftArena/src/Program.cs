@@ -15,7 +15,6 @@ using Delta.UserInterface.Commands;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Simple;
 using Delta.Utilities.Tracker;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Engine;

@@ -1,6 +1,3 @@
-using SoulcraftArena.Serialization.EntityModifiers;
-using SoulcraftArena.Engine.Log;
-using SoulcraftArena.Engine.Log.Sinks;
 using Delta.Utilities.Datatypes;
 using SoulcraftArena.AI;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SoulcraftArena.Components;
 using SoulcraftArena.Entities.Units;
 using Delta.Engine;
-using Delta.Utilities.DataStorage;
 using Delta.Graphics;
 using Delta.Graphics.Camera;
 using SoulcraftArena.Skills;

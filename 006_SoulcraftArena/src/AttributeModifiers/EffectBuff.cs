@@ -5,7 +5,6 @@ using Delta.Utilities.Xml;
 using SoulcraftArena.Components;
 using SoulcraftArena.Effects;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.GUI;
 using SoulcraftArena.Helpers;
 using SoulcraftArena.Level;
 using System.IO;

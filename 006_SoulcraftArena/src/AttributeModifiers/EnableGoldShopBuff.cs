@@ -1,10 +1,8 @@
 #region Using Statements
 
 
-using SoulcraftArena.Camera;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
-using SoulcraftArena.Headup;
 using SoulcraftArena.Multiplayer;
 
 #endregion

@@ -3,7 +3,6 @@ using Delta.Platforms.MonoDroid.PlayServices;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities;
 using System;
-using Delta.Utilities.Logging;
 using System.Threading;
 using Android.Gms.Common.Apis;
 

@@ -1,4 +1,3 @@
-using SoulcraftArena.Engine.Log;
 using Delta.Utilities.Helpers.Threading;
 
 namespace SoulcraftArena.Billing

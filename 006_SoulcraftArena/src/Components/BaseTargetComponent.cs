@@ -4,6 +4,7 @@ using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Helpers;
+using SoulcraftArena.Memory;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArenaServerDatatypes;
 using System.Collections.Generic;
@@ -108,13 +109,13 @@ namespace SoulcraftArena.Components
 					var caster = this.ComponentProperties.GetUnit(ComponentUnitType.Caster);
 					if (unit.Team != caster.Team)
 					{
-						unit.ShortTermMemory.Remember(MemoryType.SeenAttacker, caster, 3);
-						caster.ShortTermMemory.Remember(MemoryType.SeenVictim, unit, 5);
+						unit.ShortTermMemory.Remember((int)MemoryCategoryType.LastAttackers, caster, 3);
+						caster.ShortTermMemory.Remember((int)MemoryCategoryType.LastAttackedUnit, unit, 5);
 
 						if (caster is BasePlayer && !unit.IsEnemy)
 						{
-							unit.ShortTermMemory.Remember(MemoryType.SeenAttackingPlayer, (BasePlayer)caster, 10);
-							caster.ShortTermMemory.Remember(MemoryType.SeenVictim, unit, 5);
+							unit.ShortTermMemory.Remember((int)MemoryCategoryType.LastPlayerAttackers, (BasePlayer)caster, 10);
+							caster.ShortTermMemory.Remember((int)MemoryCategoryType.LastAttackedUnit, unit, 5);
 						}
 					}
 				}

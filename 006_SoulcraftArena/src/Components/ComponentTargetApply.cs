@@ -1,11 +1,5 @@
 using Delta.Utilities.Xml;
-using SoulcraftArena.Entities.Units.Specific;
 using SoulcraftArena.Helpers;
-using SoulcraftArena.Interface;
-using SoulcraftArena.Projectile;
-using SoulcraftArena.Rendering;
-using SoulcraftArena.Sessions;
-using SoulcraftArena.Skill;
 using SoulcraftArenaServerDatatypes;
 
 namespace SoulcraftArena.Components

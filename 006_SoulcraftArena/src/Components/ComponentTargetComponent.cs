@@ -1,9 +1,5 @@
 using Delta.Utilities.Xml;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Entities.Units.Specific;
-using SoulcraftArena.Interface;
-using SoulcraftArena.Rendering;
-using SoulcraftArena.Sessions;
 using SoulcraftArenaServerDatatypes;
 
 namespace SoulcraftArena.Components

@@ -5,7 +5,6 @@ namespace SoulcraftArena.Components
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Entities.Units.Player;
     using SoulcraftArena.Forces;
-    using SoulcraftArena.Multiplayer.Packet;
     using SoulcraftArena.Multiplayer;
     using Skills;
 

@@ -2,7 +2,6 @@ using Delta.Utilities.Datatypes;
 
 namespace SoulcraftArena.Components
 {
-    using Entities.VFX;
     using Engine;
 
     public class EffectComponent : NativeEffectComponent

@@ -3,7 +3,6 @@ using System.IO;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Locatables;
 using SoulcraftArenaServerDatatypes;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Multiplayer;

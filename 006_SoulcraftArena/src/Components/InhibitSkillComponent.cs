@@ -4,7 +4,6 @@ namespace SoulcraftArena.Components
     using System.Globalization;
     using System.IO;
     using Delta.Utilities.Xml;
-    using SoulcraftArena.Booleans;
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Helpers;
     using SoulcraftArena.Skills;

@@ -1,7 +1,6 @@
 namespace SoulcraftArena.Components
 {
     using Delta.Utilities.Xml;
-    using SoulcraftArena.Entities.Effects;
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Multiplayer;
     using SoulcraftArenaServerDatatypes;

@@ -9,7 +9,6 @@ using SoulcraftArena.Effects;
 using SoulcraftArena.Engine.Interpolators;
 using SoulcraftArena.Helpers;
 using SoulcraftArena.Multiplayer;
-using Quaternion = Delta.Utilities.Datatypes.Quaternion;
 using SoulcraftArena.Engine;
 using SoulcraftArenaServerDatatypes;
 using Delta.Engine;

@@ -1,7 +1,6 @@
 namespace SoulcraftArena.Components
 {
     using Delta.Utilities.Xml;
-    using SoulcraftArena.Entities.Modifiers;
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Helpers;
     using SoulcraftArena.Skills;

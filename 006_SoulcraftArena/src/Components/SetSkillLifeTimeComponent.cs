@@ -3,7 +3,6 @@ namespace SoulcraftArena.Components
     using System;
     using System.IO;
     using Delta.Utilities.Xml;
-    using SoulcraftArena.Booleans;
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Helpers;
     using SoulcraftArena.Skills;

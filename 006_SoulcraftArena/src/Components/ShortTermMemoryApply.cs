@@ -1,8 +1,6 @@
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Helpers;
-using SoulcraftArena.Logging;
 using SoulcraftArena.Memory;
-using SoulcraftArena.Sessions;
 using Delta.Utilities.Xml;
 using System;
 using System.IO;

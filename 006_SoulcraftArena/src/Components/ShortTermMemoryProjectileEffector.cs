@@ -1,9 +1,7 @@
 using SoulcraftArena.Entities.Projectiles;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Helpers;
-using SoulcraftArena.Logging;
 using SoulcraftArena.Memory;
-using SoulcraftArena.Sessions;
 using Delta.Utilities.Xml;
 using System;
 using System.Collections.Generic;

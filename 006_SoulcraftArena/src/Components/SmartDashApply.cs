@@ -1,10 +1,6 @@
-using SoulcraftArena.Entities.Modifiers.Animation;
-using SoulcraftArena.Entities.Portal;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Forces;
 using SoulcraftArena.Helpers;
-using SoulcraftArena.Logging;
-using SoulcraftArena.Sessions;
 using Delta.Utilities.Xml;
 using System.Globalization;
 using System.IO;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Helpers;
-using SoulcraftArena.Logging;
-using SoulcraftArena.Sessions;
 using Delta.Utilities.Xml;
 using System;
 using System.IO;

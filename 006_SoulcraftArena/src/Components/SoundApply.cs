@@ -33,7 +33,7 @@ namespace SoulcraftArena.Components
 
             // Plays when there is no caster, in solo gauntlet mode, or when the unit remembers the
             // caster's player by network id.
-            if(caster == null || MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.SoloGauntlet || unit.ShortTermMemory.ContainsObject<BasePlayer>(MemoryIndex.Player, caster.NetworkId))
+            if(caster == null || MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.SoloGauntlet || unit.ShortTermMemory.ContainsObject<BasePlayer>((int)MemoryCategoryType.VisibleToPlayer, caster.NetworkId))
             {
                 // The handle from the last play overwrites any earlier one.
                 sound = SoulcraftArena.Engine.Sound.Play(ParameterString.GetValue(soundName, Component.ComponentProperties, ""));

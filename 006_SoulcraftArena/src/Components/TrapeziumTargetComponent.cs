@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Xml;
 using System.IO;
 
 using Delta.Graphics;
@@ -12,7 +11,6 @@ using Delta.Utilities.Xml;
 
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities;
-using SoulcraftArena.Entities.Towers;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Helpers;

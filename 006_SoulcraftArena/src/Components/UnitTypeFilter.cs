@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.Xml;
 using System.IO;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using SoulcraftArena.Entities.Towers;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.LaneCreeps;
 using SoulcraftArena.Entities.Units.Player;

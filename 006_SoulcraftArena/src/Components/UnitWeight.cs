@@ -1,10 +1,8 @@
-using System.Xml;
 using System.IO;
 
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 
-using SoulcraftArena.Entities.Towers;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.LaneCreeps;
 using SoulcraftArena.Entities.Units.Player;

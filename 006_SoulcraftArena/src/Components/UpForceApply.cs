@@ -1,10 +1,8 @@
-using System.Xml;
 using System.IO;
 
 using Delta.Utilities.Xml;
 
 using SoulcraftArena.Entities;
-using SoulcraftArena.Entities.Skills;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Forces;
 using SoulcraftArenaServerDatatypes;

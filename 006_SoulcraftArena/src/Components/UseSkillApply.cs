@@ -1,8 +1,6 @@
-using System.Xml;
 using System.IO;
 
 using Delta.Utilities.Xml;
-using SoulcraftArena.Entities.Skills;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;

@@ -4,7 +4,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 
-using SoulcraftArena.Entities.Towers;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.LaneCreeps;
 using SoulcraftArena.Entities.Units.Player;

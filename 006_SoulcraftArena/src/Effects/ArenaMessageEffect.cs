@@ -3,8 +3,6 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.LayoutProperties;
 using Delta.Rendering.Basics.Materials;
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Graphics;
-using SoulcraftArena.Multiplayer.RewardSystem;
 using SoulcraftArena.Engine;
 using SoulcraftArena.UI.Controls;
 using Delta.Engine;
@@ -13,16 +11,15 @@ using Delta.Utilities.Helpers.Preloading;
 
 namespace SoulcraftArena.Effects
 {
-	/// <summary>
-	/// Holds no fields.
-	/// </summary>
-	public class ArenaMessageEffectParameters
+	public class IngameMessageEffectParameters
 	{
-		public ArenaMessageEffectParameters()
+		public string MessageText { get; set; }
+
+		public IngameMessageEffectParameters()
 		{ }
 	}
 
-	public class ArenaMessageEffect : IPreloadable<LowLevelPreloadData>
+	public class IngameMessageEffect : IPreloadable<LowLevelPreloadData>
 	{
 
 		private const string BackgroundMaterialName = "QuestCompletedBackground";
@@ -42,12 +39,18 @@ namespace SoulcraftArena.Effects
 
 		private bool isFinished;
 		public bool IsFinished { get { return isFinished; } }
-		public ArenaMessageEffect()
+		public IngameMessageEffect()
 		{
 			// Starts finished, so a new instance reads as idle until Activate.
 			isFinished = true;
 		}
 
+
+		/// <summary>Takes the parameters' text; call after LoadResources.</summary>
+		public void Load(IngameMessageEffectParameters parameters)
+		{
+			MessageText = parameters.MessageText;
+		}
 
 		public void Activate()
 		{

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Delta.ContentSystem;
-using Delta.Engine.Settings;
+using static Delta.Engine.Settings;
 using Delta.Multimedia;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;

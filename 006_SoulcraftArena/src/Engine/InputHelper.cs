@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using SoulcraftArena.Entities.Characters;
 
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;

@@ -3,6 +3,7 @@ using Delta.Rendering.Models;
 
 namespace SoulcraftArena.Engine
 {
+    using Level = Delta.Rendering.Models.Level;
     public class LevelLoader
     {
         #region Fields

@@ -1,4 +1,5 @@
 using SoulcraftPhysics.Geometry.Primitives;
+using Plane = SoulcraftPhysics.Geometry.Primitives.Plane;
 using SoulcraftPhysics.Collision;
 
 using Delta.Engine;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Delta.Utilities.Datatypes.Collections;
 
 namespace SoulcraftArena.Engine
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Delta.ContentSystem;
 using Delta.Engine;
-using Delta.Engine.Settings;
+using static Delta.Engine.Settings;
 using Delta.Multimedia;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;

@@ -1,8 +1,6 @@
 using SoulcraftArena.Physic;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Debug;
-using Delta.Utilities.Loader;
 using Delta.Utilities.Xml;
 using SoulcraftArenaServerDatatypes;
 using Delta.Utilities.Datatypes.Collisions;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Delta.ContentSystem.Xml;
-using Delta.Utilities.Logging;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Engine;
 using SoulcraftArenaServerDatatypes.Equipment;

@@ -1,6 +1,5 @@
 using System.Globalization;
 using Delta.Utilities.Xml;
-using Delta.Utilities.Logging;
 
 namespace SoulcraftArena.Equipment
 {

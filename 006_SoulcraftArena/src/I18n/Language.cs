@@ -6,7 +6,6 @@ using Delta;
 using Delta.Utilities.Xml;
 using Delta.ContentSystem.Xml;
 using Delta.UserInterface.I18n;
-using SoulcraftArena.Setup;
 
 namespace SoulcraftArena.I18n
 {

@@ -6,10 +6,10 @@ using Delta.Utilities.Helpers;
 using Delta.Engine;
 using SoulcraftArena.Engine;
 using SoulcraftPhysics.Geometry.Primitives;
+using Plane = SoulcraftPhysics.Geometry.Primitives.Plane;
 using SoulcraftArena.Entities;
 using Delta.InputSystem;
 using Delta.InputSystem.Devices;
-using SoulcraftPhysics.Utilities;
 using Delta.Utilities.Datatypes.Collisions;
 using Delta.Rendering.Basics.Drawing;
 

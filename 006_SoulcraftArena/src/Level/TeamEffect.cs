@@ -1,6 +1,5 @@
 using SoulcraftArena.Effects;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Abilities;
 
 namespace SoulcraftArena.Level
 {

@@ -11,7 +11,6 @@ using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.Multiplayer.GameServer;
 using SoulcraftArena.Multiplayer.Medals;
 using SoulcraftArena.Multiplayer.Messages;
-using Delta.Utilities.Helpers.Helpers;
 using Delta.Utilities.Compression;
 using SoulcraftArena.UI;
 using SoulcraftArena.Authentication;

@@ -64,7 +64,7 @@ namespace SoulcraftArena.Network
 
         static int lastSendPurchaseProductId = 0;
 
-        public SCClient(string setServerAddress, int setServerPort, Authentication.EncryptedUserIdTokenData authenticationData) : 
+        public SCClient(string setServerAddress, int setServerPort, Delta.Utilities.Authentication.Authentication.EncryptedUserIdTokenData authenticationData) : 
                 base(setServerAddress, setServerPort, SoulcraftVersionInfo.SoulcraftVersion.ProtocolVersion, (byte)3, authenticationData, (byte)EnumHelper.GetCount<Messages>(), 16000)
         {
              Connect(); //Connect for client started async connect proceedure

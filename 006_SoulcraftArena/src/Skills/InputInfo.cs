@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Delta.Utilities.Xml;
-using Delta.Utilities.Xml.Management;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities;

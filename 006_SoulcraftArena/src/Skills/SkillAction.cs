@@ -3,7 +3,6 @@ using System.IO;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Xml;
-using Delta.Utilities.Xml.Management;
 using SoulcraftArena.Components;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Units;
@@ -17,7 +16,7 @@ namespace SoulcraftArena.Skills
     /// <summary>
     /// Represents one action a skill can have.
     /// </summary>
-    public class SkillAction : IXmlSavable, IPreloadable<LowLevelPreloadData>, System.ICloneable<SkillAction>, INetworkData
+    public class SkillAction : IXmlSavable, IPreloadable<LowLevelPreloadData>, ICloneable<SkillAction>, INetworkData
     {
         #region Constants
         public const string SkillActionKeyword = "SkillAction";

@@ -8,7 +8,6 @@ using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Helpers;
 using Delta.ContentSystem;
-using SoulcraftArena.Entities.StunObjects.Skills;
 using Delta.Engine;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Entities;

@@ -3,7 +3,6 @@ using System.Globalization;
 using Delta.Utilities.Xml;
 using SoulcraftArenaServerDatatypes;
 using System.IO;
-using SoulcraftArena.Serialization;
 
 namespace SoulcraftArena.Skills
 {

@@ -6,8 +6,6 @@ using Delta.UserInterface;
 using Delta.UserInterface.Controls;
 using SoulcraftArena.Authentication;
 using Button = Delta.UserInterface.Controls.Button;
-using Action = Delta.UserInterface.Action;
-using CursorType = Delta.UserInterface.CursorType;
 using SoulcraftArena.UI.Scenes;
 
 namespace SoulcraftArena.Social

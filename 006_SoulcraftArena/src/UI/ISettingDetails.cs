@@ -2,7 +2,6 @@ using Delta.Engine;
 using Delta.InputSystem;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using SoulcraftArena.Masters;
 using SoulcraftArena.UI.Buttons;
 using SoulcraftVersionInfo;
 

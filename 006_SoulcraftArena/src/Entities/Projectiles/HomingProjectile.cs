@@ -1,20 +1,16 @@
 using Android.Runtime;
-using ComponentInterfaces;
 using Delta.Engine;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Rendering.Models;
 using Delta.Rendering.Models.Particles;
 using Delta.Utilities.Datatypes;
-using SoulcraftArena.Collections;
 using SoulcraftArena.Components;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Extensions;
 using SoulcraftArena.Level;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.Skills;
-using Sphere = SoulcraftArena.Engine.Sphere;
 
 namespace SoulcraftArena.Entities.Projectiles
 {

@@ -1,6 +1,7 @@
 using System;
 using Android.Runtime;
 using Delta.Utilities.Helpers;
+using Delta.Utilities.Xml;
 using SoulcraftArena.Components;
 
 namespace SoulcraftArena.Entities.Projectiles

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using Android.Runtime;
-using Delta.Utilities.Helpers.Serialization;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Components;
 

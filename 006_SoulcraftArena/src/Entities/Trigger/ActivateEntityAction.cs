@@ -9,8 +9,6 @@ using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Environment;
 using SoulcraftArena.Helpers;
 using SoulcraftArena.Level;
-using SoulcraftArena.Level.Entities.Level;
-using SoulcraftArena.Properties.Exposer.Attributes;
 using System.ComponentModel;
 using SoulcraftArenaServerDatatypes;
 namespace SoulcraftArena.Entities.Trigger

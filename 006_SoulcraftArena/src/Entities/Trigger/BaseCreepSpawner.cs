@@ -17,9 +17,6 @@ namespace SoulcraftArena.Entities.Trigger
     using SoulcraftArena.Components;
     using SoulcraftArena.Engine;
     using SoulcraftArena.Entities.Units;
-    using SoulcraftArena.Entities.Units.Computer.AI;
-    using SoulcraftArena.Entities.Units.Proximity;
-    using SoulcraftArena.Exceptions;
     using SoulcraftArena.Helpers;
     using SoulcraftArena.Multiplayer;
     using SoulcraftArenaServerDatatypes;

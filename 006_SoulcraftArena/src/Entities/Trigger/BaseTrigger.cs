@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic.Extension;
 using System.ComponentModel;
-using ContentInterfaces;
 using Delta.Engine;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using SoulcraftArena.Collections;
 using SoulcraftArena.Engine;
-using SoulcraftArena.Entities.Triggers;
 using SoulcraftArena.Level;
 using SoulcraftArena.Multiplayer;
 using DORTEVIKInterfaces;
-using ComponentInterfaces;
 using Delta.Utilities.Datatypes.Collisions;
 using Android.Runtime;
 

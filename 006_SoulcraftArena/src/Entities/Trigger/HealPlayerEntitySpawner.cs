@@ -8,17 +8,13 @@ using SoulcraftArena.Engine;
 using SoulcraftArena.Level.GameModes;
 using SoulcraftArena.Multiplayer.Events;
 using Soulcraft.Entities.Environment;
-using SoulcraftArena.Engine.PhysicsEngine;
 using SoulcraftArena.Entities.Units;
 using System.Runtime.CompilerServices;
 using Delta.Audio;
-using SoulcraftArena.Networking;
 using SoulcraftArenaServerDatatypes;
-using SoulcraftArenaServerDatatypes.Tcp;
 using Delta.UserInterface;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using SoulcraftArena.Utilities;
 using Delta.Utilities.Xml;
 using Delta.Rendering.Basics.Drawing;
 

@@ -4,15 +4,12 @@ using Delta;
 using Android.Runtime;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Multiplayer.Events;
-using SoulcraftArena.Entities.Units.Enemies.Creeps;
 using SoulcraftArena.Entities.Units;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Datatypes;
-using SoulcraftArenaServerDatatypes.Tcp;
 
 using Delta.Utilities.Xml;
 using SoulcraftArena.Entities.Units.Enemies;
-using SoulcraftArena.Entities.Units.Enemies.LaneBosses;
 using SoulcraftArena.Multiplayer;
 
 

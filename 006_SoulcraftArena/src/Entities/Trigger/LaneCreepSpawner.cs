@@ -10,14 +10,11 @@ using Delta.Rendering.Basics;
 using Delta.Rendering.Basics.Drawing;
 using SoulcraftArena.Helpers;
 using Delta.Utilities.Datatypes;
-using SoulcraftArena.Level.Permission;
 
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Environment;
 using SoulcraftArena.Entities.Units.Enemies.LaneCreeps;
-using SoulcraftArena.UI.Scenes.Menus;
 using SoulcraftArena.Level.GameModes;
-using SoulcraftArena.Level.Content;
 using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.Multiplayer;
 using Delta.Utilities;

@@ -1,6 +1,5 @@
 using System;
 using Android.Runtime;
-using ContentInterfaces;
 using Delta.Engine;
 using Delta.PhysicsEngine;
 using Delta.Rendering.Basics.Drawing;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using ContentInterfaces;
 using Delta.Engine;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Utilities.Datatypes;

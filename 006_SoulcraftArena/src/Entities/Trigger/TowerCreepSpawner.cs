@@ -12,7 +12,6 @@ using Delta.Rendering.Basics.Drawing;
 using SoulcraftArena.Entities.Units.Enemies.Towers;
 using SoulcraftArena.Entities.Environment;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Entities.Units.Enemies.Structures;
 using SoulcraftArena.Controller;
 using SoulcraftArena.Multiplayer;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic.Extension;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using Android.Runtime;
-using ContentInterfaces;
 using Delta.Engine;
 using Delta.PhysicsEngine;
 using Delta.Rendering.Basics.Drawing;

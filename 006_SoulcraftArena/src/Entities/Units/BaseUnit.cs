@@ -40,7 +40,6 @@ using SoulcraftArena.UI.Scenes;
 using Color = Delta.Utilities.Datatypes.Color;
 using PreciseColor = Delta.Utilities.Datatypes.PreciseColor;
 using MathHelper = Delta.Utilities.Helpers.MathHelper;
-using SoulcraftArena.Map;
 
 namespace SoulcraftArena.Entities.Units{
     /// <summary>
@@ -1966,12 +1965,12 @@ namespace SoulcraftArena.Entities.Units{
 
 		        if (dealer != null)
 		        {
-			        ShortTermMemory.Remember<BaseUnit>((int)AiMemoryKey.NearestEnemyAttacker, dealer, 3f);
-			        dealer.ShortTermMemory.Remember<BaseUnit>((int)AiMemoryKey.NearestAchievedUnit, this, 5f);
+			        ShortTermMemory.Remember<BaseUnit>((int)MemoryCategoryType.LastAttackers, dealer, 3f);
+			        dealer.ShortTermMemory.Remember<BaseUnit>((int)MemoryCategoryType.LastAttackedUnit, this, 5f);
 
 			        if (dealer is BasePlayer && !IsEnemy)
 			        {
-				        ShortTermMemory.Remember<BaseUnit>((int)AiMemoryKey.PlayerAttacker, dealer, 10f);
+				        ShortTermMemory.Remember<BaseUnit>((int)MemoryCategoryType.LastPlayerAttackers, dealer, 10f);
 			        }
 		        }
 		        

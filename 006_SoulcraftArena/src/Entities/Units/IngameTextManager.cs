@@ -8,7 +8,6 @@ using Delta.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using SoulcraftArena.Engine;
-using SoulcraftArena.Utilities;
 
 namespace SoulcraftArena.Entities.Units
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Loader;
 using SoulcraftArena.Components;
 using SoulcraftArena.Helpers;
 

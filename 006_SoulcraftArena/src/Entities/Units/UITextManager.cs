@@ -10,7 +10,6 @@ using Delta.UserInterface.Elements.Types;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using SoulcraftArena.Engine;
-using SoulcraftArena.Map;
 
 namespace SoulcraftArena.Entities.Units
 {

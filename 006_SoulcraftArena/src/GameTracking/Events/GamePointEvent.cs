@@ -1,6 +1,5 @@
 using System.IO;
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Network;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.GameTracking;
 using SoulcraftArena.Multiplayer.Events;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Delta.Utilities.Logging;
 using SoulcraftArena.Entities.Units;
 
 namespace SoulcraftArena.GameTracking.Events

@@ -2,7 +2,6 @@ using Delta.Engine;
 using SoulcraftArena.Authentication;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.Towers;
-using SoulcraftArena.Entities.Units.Players;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.UI.Scenes;

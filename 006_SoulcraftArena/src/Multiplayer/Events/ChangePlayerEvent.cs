@@ -1,19 +1,16 @@
 using System.IO;
 using SoulcraftArena.Entities;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Entities.Units.Monsters;
 using SoulcraftArena.Entities.Units.Player;
-using SoulcraftArena.Entities.Units.Superior;
 using SoulcraftArena.UI.Scenes;
 using Delta.Engine;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Datatypes.Reference;
-using SoulcraftArena.Projectiles;
 using SoulcraftArena.Helpers;
 using Delta.Engine.Scene;
 using Delta.Utilities.Datatypes;
+using SoulcraftArenaServerDatatypes;
 using SoulcraftArena.Engine;
 namespace SoulcraftArena.Multiplayer.Events
 {

@@ -2,7 +2,6 @@ namespace SoulcraftArena.Multiplayer.Events
 {
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Entities.Units.Player;
-    using SoulcraftArena.GameModes;
     using SoulcraftArena.UI.Scenes;
     using SoulcraftArenaServerDatatypes;
     using System.IO;

@@ -5,20 +5,10 @@ using Delta.Rendering.Effects;
 using SoulcraftArena.Authentication;
 using SoulcraftArena.Effects;
 using SoulcraftArena.Entities;
-using SoulcraftArena.Entities.Human;
 using SoulcraftArena.Entities.Projectiles;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.Towers;
-using SoulcraftArena.Entities.Units.Players;
-using SoulcraftArena.Lab;
-using SoulcraftArena.Lab.Contests;
-using SoulcraftArena.Lab.History;
-using SoulcraftArena.Multiplayer.QuickPlay;
-using SoulcraftArena.Specials;
-using SoulcraftArena.Specials.ActiveSpecials;
-using SoulcraftArena.UI.Menus.Elements;
 using SoulcraftArena.UI.Scenes;
-using SoulcraftArena.UI.Hud.Parts;
 using Delta.Engine;
 
 namespace SoulcraftArena.Multiplayer.Events

@@ -1,7 +1,6 @@
 namespace SoulcraftArena.Multiplayer.Events
 {
     using Delta.Engine;
-    using SoulcraftArena.Entities.Skills;
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Entities.Units.Player;
     using SoulcraftArena.Helpers;

@@ -1,6 +1,5 @@
 using System.IO;
 using SoulcraftArena.Controller;
-using SoulcraftArena.Entities.Units.Control;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Helpers;
 using SoulcraftArenaServerDatatypes;

@@ -5,7 +5,6 @@ using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Helpers;
 using SoulcraftArena.UI.Scenes;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Multiplayer.Events.Chat;
 namespace SoulcraftArena.Multiplayer.GameServer
 {
 	/// <summary>

@@ -5,6 +5,6 @@ namespace SoulcraftArena.UI.Buttons
     /// </summary>
     public enum ActionButtonLayoutType
     {
-        Standard, Advice, Yellow
+        Standard, Advice, Yellow, Disabled, NotEnough, NotSufficient, OneButtonTiled, OneButtonTiledDisabled
     }
 }

@@ -5,7 +5,6 @@ namespace SoulcraftArena.UI.Cards
 	using Delta.UserInterface.Controls.Scrolling;
 	using SoulcraftArena.UI.Tiles;
 	using Delta.Utilities.Datatypes;
-	using SoulcraftArena.UI.Common;
 	using SoulcraftArena.Equipment;
 	using Delta.Utilities.Helpers;
 	using SoulcraftArena.UI.Scenes;

@@ -7,7 +7,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Animations;
 using Delta.Rendering.Basics;
 using Delta.Rendering.Visuals;
 using Delta.Rendering.Visuals.Quads;
@@ -15,7 +14,6 @@ using Delta.Scene;
 using Delta.UserInterface.LayoutProperties;
 using SoulcraftArena.Engine;
 using SoulcraftArena.I18n;
-using SoulcraftArena.UI.Controls.Texts;
 
 namespace SoulcraftArena.UI.Cards
 {

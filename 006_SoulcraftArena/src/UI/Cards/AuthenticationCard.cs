@@ -6,10 +6,10 @@ using Delta.UserInterface.Scene;
 using Delta.Utilities.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
-using SoulcraftArena.UI.Scenes.Popups.Default;
 
 namespace SoulcraftArena.UI.Cards
 {
+	using Authentication = Delta.Utilities.Authentication.Authentication;
 	/// <summary>
 	/// This card is shown before the user is logged in.
 	/// Allows to define authentication data before pressing on the login button and allows to change authentication mode by

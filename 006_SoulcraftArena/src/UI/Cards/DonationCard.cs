@@ -5,7 +5,7 @@ namespace SoulcraftArena.UI.Cards
     using Delta.Utilities;
     using Delta.Utilities.Helpers.Preloading;
 
-    using SoulcraftArena.UI.Scenes.Pages.MainPages.DonationPage;
+    using static SoulcraftArena.UI.Scenes.Pages.MainPages.DonationPage;
 
     [UICache]
     public class DonationCard : Panel

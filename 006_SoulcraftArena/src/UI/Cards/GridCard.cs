@@ -1,7 +1,6 @@
 using SoulcraftArena.Player;
 using SoulcraftArena.UI.Controls;
 using SoulcraftArena.UI.Tiles;
-using SoulcraftArena.UI.Utility;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.LayoutProperties;

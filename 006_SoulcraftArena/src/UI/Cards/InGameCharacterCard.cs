@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SoulcraftArena.Entities.Units.Player;
-using SoulcraftArena.Entities.Units.Talents;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Equipment;
 using SoulcraftArena.Helpers;

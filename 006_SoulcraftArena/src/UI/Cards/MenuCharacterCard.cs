@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Extensions;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using SoulcraftArena.Equipment;

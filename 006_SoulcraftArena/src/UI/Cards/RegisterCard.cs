@@ -8,6 +8,7 @@ using SoulcraftArena.Helpers; // NetworkHelper
 
 namespace SoulcraftArena.UI.Cards
 {
+	using Authentication = Delta.Utilities.Authentication.Authentication;
 	/// <summary>
 	/// Registration card; the chosen server is an index into NetworkHelper.AvailableServers, and -1
 	/// means none chosen yet.
@@ -73,7 +74,7 @@ namespace SoulcraftArena.UI.Cards
 				showPasswordLabel.Text = Localization.Get("account_password_show");
 				showPasswordCheckbox.Visible = true;
 			}
-			selectedServerIndex = Player.SoulcraftArenaSettings.Instance.LastSelectedServerIndex;
+			selectedServerIndex = SoulcraftArenaSettings.Instance.LastSelectedServerIndex;
 			// A negative stored index shows server 0, but selectedServerIndex stays negative until
 			// the player cycles the server.
 			serverTextBox.Text = Localization.Get(NetworkHelper.AvailableServers[selectedServerIndex < 0 ? 0 : selectedServerIndex].Item2);

@@ -5,7 +5,6 @@ using Delta.UserInterface.Controls.Card;
 using Delta.UserInterface.LayoutProperties;
 using SoulcraftArena.Helpers;
 using SoulcraftArena.Multiplayer;
-using SoulcraftArena.State;
 using SoulcraftArena.UI.Controls;
 using Delta.Utilities.Helpers.Preloading;
 using SoulcraftArena.Equipment;

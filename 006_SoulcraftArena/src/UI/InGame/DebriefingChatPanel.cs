@@ -3,7 +3,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
-using SoulcraftArena.Entities.Units.Hero;
 using Delta.UserInterface.LayoutProperties;
 using Delta.Utilities.Datatypes;
 using Delta.UserInterface.I18n;

@@ -23,7 +23,6 @@ using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Player;
 using SoulcraftArena.UI.Filters;
 using SoulcraftArena.UI.Scenes;
-using SoulcraftArena.UI.Skills;
 using SoulcraftArena.UI.Tiles;
 
 namespace SoulcraftArena.UI.InGame

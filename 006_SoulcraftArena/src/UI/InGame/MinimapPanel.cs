@@ -336,7 +336,7 @@ namespace SoulcraftArena.UI.InGame
             return unit as BaseTower != null || 
                     unit.StatProperties.HasBuff(BuffType.Revealed) ||
                     MultiplayerSystem.Instance.GameMode == SoulcraftArenaServerDatatypes.MatchmakingGameMode.Mode5v5Deathmatch ||
-                    !unit.IsHidden && unit.ShortTermMemory.ContainsObject(BaseUnitSkillProcessorMemoryKey.Sight, MultiplayerSystem.Instance.OwnCharacter);
+                    !unit.IsHidden && unit.ShortTermMemory.ContainsObject<BasePlayer>((int)Memory.MemoryCategoryType.VisibleToPlayer, MultiplayerSystem.Instance.OwnCharacter);
         }
 
         /// <summary>

@@ -7,12 +7,10 @@ using Delta.UserInterface.Scenes;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
-using SoulcraftArena.Input;
 using SoulcraftArena.Level.GameModes;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.UI.Buttons;
-using SoulcraftArena.UI.Windows;
 
 using Point = Delta.Utilities.Datatypes.Point;
 using Color = Delta.Utilities.Datatypes.Color;

@@ -15,7 +15,6 @@ using SoulcraftArena.Level.GameModes;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.UI.Buttons;
-using SoulcraftArena.UI.Windows;
 using System;
 using System.Collections.Generic;
 using Application = Delta.Engine.Application;

@@ -20,7 +20,6 @@ using SoulcraftArena.Network;
 using SoulcraftArena.Player;
 using SoulcraftArena.Skills;
 using SoulcraftArena.Social.Friends;
-using SoulcraftArena.Social.Pictures;
 using SoulcraftArena.Social.RecentlyPlayed;
 using SoulcraftArena.UI.Hooks;
 using SoulcraftArena.UI.Scenes.Pages;
@@ -46,25 +45,16 @@ using Delta.Utilities.Authentication;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Helpers.Collections;
-using Delta.Utilities.Helpers.Disk;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Helpers.Threading;
 using Delta.Utilities.Tracker;
-using Delta.Utilities.Vendor.Kochava;
 using Delta.Platforms.MonoDroid.AdMob;
 using Delta.Platforms.MonoDroid;
 using Delta.PhysicsEngine;
-using SoulcraftArena.UI.Scenes.Popups.Menu.Shop;
 using SoulcraftVersionInfo;
 using Delta.ContentSystem;
 using SoulcraftArena.Helpers;
-using SoulcraftArena.Player.Customization.PetColorize;
-using SoulcraftArena.Level.Entities.Supporter;
-using SoulcraftArena.Entities.Units.Titans.Colossals.Beast_Titan;
-using SoulcraftArena.Entities.Units.Titans;
-using SoulcraftArena.Training.Challenges;
 using SoulcraftArenaServerDatatypes;
 using AuthenticationMode = Delta.Utilities.Authentication.Authentication.AuthenticationMode;
 
@@ -1214,9 +1204,9 @@ namespace SoulcraftArena.UI.Scenes
                 NetworkClient = null;
             }
 
-            Tuple<string, int> saLobbyAddress = NetworkHelper.SoulcraftArenaLobbyServerAddress;
+            var saLobbyAddress = NetworkHelper.SoulcraftArenaLobbyServerAddress;
 
-            // The port is fixed at 5042 and the port stored with the server address is not used.
+            // The port is fixed at 5042.
             // The timeout is reset so this attempt gets the full 64 s.
             NetworkClient = new SCClient(saLobbyAddress.Item1, 5042, Authenticator.Instance.AuthenticationData);
             clientConnectionTimeout = 0;

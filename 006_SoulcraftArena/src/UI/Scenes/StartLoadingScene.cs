@@ -1,7 +1,6 @@
 using Delta.Engine;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
-using Delta.Utilities.Exceptions;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface.Controls;

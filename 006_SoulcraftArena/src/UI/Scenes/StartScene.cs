@@ -5,7 +5,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Materials;
 using Delta.UserInterface.Scenes;
 using SoulcraftArena.UI.Buttons;
-using SoulcraftArena.UI.Windows;
 
 namespace SoulcraftArena.UI.Scenes
 {

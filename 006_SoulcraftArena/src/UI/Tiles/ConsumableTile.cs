@@ -1,6 +1,5 @@
 using Delta.Utilities.Helpers.Preloading;
 using SoulcraftArena.Billing.Shop;
-using SoulcraftArena.Constants;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Skills;

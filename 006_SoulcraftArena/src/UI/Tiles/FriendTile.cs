@@ -3,7 +3,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface.Controls;
-using SoulcraftArena.Constants;
 using SoulcraftArena.Player;
 using SoulcraftArena.Social.Friends;
 

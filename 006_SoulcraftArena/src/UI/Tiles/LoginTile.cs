@@ -7,6 +7,7 @@ using Delta.Utilities.Datatypes;
 
 namespace SoulcraftArena.UI.Tiles
 {
+    using Authentication = Delta.Utilities.Authentication.Authentication;
     [UICache]
     public class LoginTile : BaseTile
     {

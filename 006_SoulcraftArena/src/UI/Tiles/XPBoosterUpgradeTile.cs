@@ -1,7 +1,6 @@
 using System.Linq;
 
 using Delta;
-using Delta.Utilities.IOC;
 using Delta.UserInterface.Base;
 
 using SoulcraftArena.UI.Tiles;

@@ -40,7 +40,7 @@ namespace SoulcraftArena.AI.States.JungleCreeps
 			// Stealth ends the fight even without a reveal check, unlike the lane minions.
 			if (Unit.TargetUnit == null || !Unit.TargetUnit.IsActive || Unit.TargetUnit.StatProperties.HasBuff(BuffType.Stealth))
 			{
-				StateMachine.State = (int) UnitAIStates.Return;
+				StateMachine.State = (int)JungleCreepState.Returning;
 				return;
 			}
 
@@ -96,13 +96,13 @@ namespace SoulcraftArena.AI.States.JungleCreeps
 			if (jungleCreep.JungleCreepSpawner != null && Vector.Distance(jungleCreep.Position, jungleCreep.HomePosition) > jungleCreep.JungleCreepSpawner.AggroResetRange)
 			{
 				jungleCreep.TargetUnit = null;
-				StateMachine.State = (int)UnitAIStates.Return;
+				StateMachine.State = (int)JungleCreepState.Returning;
 				return;
 			}
 
 			if (Unit.TargetUnit.IsDead)
 			{
-				StateMachine.State = (int) UnitAIStates.Return;
+				StateMachine.State = (int)JungleCreepState.Returning;
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace SoulcraftArena.AI.States.JungleCreeps
             // Losing the target, or the target gaining stealth, sends the monster home.
             if (jungleCreep.TargetUnit == null || !jungleCreep.TargetUnit.IsActive || jungleCreep.TargetUnit.StatProperties.HasBuff(BuffType.Stealth))
             {
-                StateMachine.State = (int) UnitAIStates.Return;
+                StateMachine.State = (int)JungleCreepState.Returning;
                 return;
             }
 
@@ -73,7 +73,7 @@ namespace SoulcraftArena.AI.States.JungleCreeps
 				if (jungleCreep.JungleCreepSpawner != null && Vector.Distance(jungleCreep.Position, jungleCreep.HomePosition) > jungleCreep.JungleCreepSpawner.AggroResetRange)
 				{
 					jungleCreep.TargetUnit = null;
-					StateMachine.State = (int) UnitAIStates.Return;
+					StateMachine.State = (int)JungleCreepState.Returning;
 					return;
 				}
 

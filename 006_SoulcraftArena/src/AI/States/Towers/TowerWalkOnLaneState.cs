@@ -9,13 +9,11 @@ using SoulcraftArena.Engine.Pathfinding;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies;
 using SoulcraftArena.Entities.Units.Enemies.Towers;
-using SoulcraftArena.Entities.Units.LifeForms;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Helpers;
 using SoulcraftArena.Entities;
 using Delta.Engine;
 using SoulcraftArena.Skills;
-using SoulcraftArena.Scenes.Vault;
 
 namespace SoulcraftArena.AI.States.Towers
 {

@@ -10,6 +10,7 @@ using Android.Runtime;
 using Delta.Engine;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
+using Range = Delta.Utilities.Datatypes.Range;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Rendering.Effects;
 using Delta.Utilities.Helpers;

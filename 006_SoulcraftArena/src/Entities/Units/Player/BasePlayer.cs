@@ -28,7 +28,6 @@ using SoulcraftArena.Controller;
 using SoulcraftArena.Effects;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Engine.FSM;
-using SoulcraftArena.Entities.Units.Objects;
 using SoulcraftArena.Entities.Units.Skins;
 using SoulcraftArena.Equipment;
 using SoulcraftArena.GameTracking.Events;

@@ -6,9 +6,7 @@ using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Components;
 using SoulcraftArena.Engine;
-using SoulcraftArena.Users;
 using Android.Runtime;
-using SoulcraftArena.Mapper.Setup;
 
 namespace SoulcraftArena.Entities.Units.Skins
 {

@@ -82,7 +82,7 @@ namespace SoulcraftArena.UI.InGame.UILayout
             menuButton.Active = false;
             foreach(BaseElement element in childPanels)
             {
-                if(element is UILayout.ItemShopPanel)
+                if(element is ItemShopPanel)
                 {
                     anyPanelVisible |= element.Visible;
                     shopButton.Active = element.Visible;

@@ -1,19 +1,14 @@
 using Delta;
 using Delta.UserInterface.Controls;
-using SoulcraftArena.UI.Base;
 using Delta.UserInterface.Base;
 using SoulcraftArena.UI.Buttons;
-using SoulcraftArena.Modes;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Data;
 using Delta.Rendering;
 using Delta.OrbitCamera;
 using Delta.Utilities;
 using Delta.InputSystem;
 using SoulcraftArena.Engine;
-using Game = SoulcraftArena.Engine.Game;
 using Delta.UserInterface.Base.TextEditor;
-using SoulcraftArena.Statistics;
 using Delta.UserInterface.Layouts;
 using SoulcraftArena.Entities.Units.Player;
 

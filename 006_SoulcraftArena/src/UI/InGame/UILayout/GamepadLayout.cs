@@ -6,8 +6,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Materials;
 
 using SoulcraftArena.Database;
-using SoulcraftArena.Entities.Items;
-using SoulcraftArena.Entities.Players.Skills;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.UI.Buttons;
 using SoulcraftArena.Engine;

@@ -12,7 +12,6 @@ namespace SoulcraftArena.UI.InGame.UILayout
     using SoulcraftArena.Entities.Units.Player;
     using SoulcraftArena.GameTracking;
     using SoulcraftArena.Level.GameModes;
-    using SoulcraftArena.UI.InGame.UILayout.InfoPanelLayout;
     using SoulcraftArena.UI.Scenes;
 
     /// <summary>

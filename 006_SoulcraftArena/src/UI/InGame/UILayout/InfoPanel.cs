@@ -4,7 +4,6 @@ using Delta;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base.TextEditor;
-using Delta.Utilities.FileStructures;
 using Delta.UserInterface.Layouts;
 
 namespace SoulcraftArena.UI.InGame.UILayout
@@ -89,7 +88,7 @@ namespace SoulcraftArena.UI.InGame.UILayout
 
             if (versionLabel != null)
             {
-                var version = SoulcraftArena.SoulcraftVersionInfo.SoulcraftVersion.CurrentVersion;
+                var version = SoulcraftVersionInfo.SoulcraftVersion.CurrentVersion;
                 // Shown as Major.Minor.Build, for example 1.4.212; the revision part is left out.
                 versionLabel.Text = version.Major + "." + version.Minor + "." + version.Build;
             }

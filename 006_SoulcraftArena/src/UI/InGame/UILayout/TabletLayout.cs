@@ -1,22 +1,11 @@
 using Delta.UserInterface.Controls;
 using SoulcraftArena.UI.Buttons;
 using Delta.UserInterface.Base;
-using SoulcraftArena.UI.Base;
 using Delta.InputSystem.Devices;
 using Delta.InputSystem;
 using SoulcraftArena.Engine;
-using SoulcraftArena.Modes;
 using SoulcraftArena.Entities.Units;
-using SoulcraftArena.Data;
-using SoulcraftArena.Inventory;
-using SoulcraftArena.ItemSystem;
-using SoulcraftArena.Statistics;
-using SoulcraftArena.UI.Inventory;
-using SoulcraftArena.ShowCaseElementSystem;
 using Delta.Audio;
-using Game = SoulcraftArena.Engine.Game;
-using SoulcraftArena.UI.ShowCaseElement;
-using GameUserSettings = Delta.Data.GameUserSettings;
 using Delta.UserInterface.Layouts;
 using SoulcraftArena.Entities.Units.Player;
 

@@ -1,7 +1,6 @@
  using System.Collections.Generic;
 using System;
 using SoulcraftArena.Notifications.GameNotifications;
-using SoulcraftArena.UI.Input;
 using SoulcraftArena.UI.Tiles;
 using SoulcraftArena.Analytics;
 using SoulcraftArena.Helpers;

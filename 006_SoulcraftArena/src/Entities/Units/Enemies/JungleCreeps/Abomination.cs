@@ -1,15 +1,12 @@
 using Android.Runtime;
-using SoulcraftArena.Attacks;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Level.GameModes;
-using SoulcraftArena.Level.Standard;
 using SoulcraftArena.Skills;
 using SoulcraftArena.UI.Scenes;
 using Delta.Rendering;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 using SoulcraftArena.Entities.Trigger;
-using SoulcraftArena.Users;
 
 namespace SoulcraftArena.Entities.Units.Enemies.JungleCreeps
 {

@@ -1,14 +1,14 @@
 namespace SoulcraftArena.Entities.Units.Enemies.JungleCreeps
 {
     /// <summary>
-    /// None is last, so the zero default is Idle, not None.
+    /// None is last, so the zero default is Idling, not None.
     /// </summary>
-    public enum JungleCreepAIStates
+    public enum JungleCreepState
     {
-        Idle,
+        Idling,
         Awake,
-        Attack,
-        Return,
+        Attacking,
+        Returning,
         None
     }
 }

@@ -1,8 +1,6 @@
 using Android.Runtime;
-using SoulcraftArena.Attacks;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Level.GameModes;
-using SoulcraftArena.Level.Standard;
 using SoulcraftArena.Skills;
 using SoulcraftArena.UI.Scenes;
 using Delta.Utilities.Datatypes;

@@ -3,7 +3,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using SoulcraftArena.AI.States.LaneCreeps;
 using SoulcraftArena.Engine.FSM;
-using SoulcraftArena.Engine.Graphics;
 using SoulcraftArena.Entities.Environment;
 using SoulcraftArena.Level;
 using SoulcraftArena.Level.GameModes;

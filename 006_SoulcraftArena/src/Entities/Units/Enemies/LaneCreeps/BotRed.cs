@@ -1,7 +1,6 @@
 using Android.Runtime;
 using Delta;
 using Delta.Utilities.Datatypes;
-using SoulcraftArena.Engine.Graphics;
 using SoulcraftArena.Skills;
 
 namespace SoulcraftArena.Entities.Units.Enemies.LaneCreeps

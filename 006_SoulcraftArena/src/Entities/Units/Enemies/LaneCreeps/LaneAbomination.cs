@@ -2,7 +2,6 @@ using Android.Runtime;
 using Delta;
 using Delta.Utilities.Datatypes;
 using SoulcraftArena.Engine;
-using SoulcraftArena.Engine.Graphics;
 using SoulcraftArena.Skills;
 using SoulcraftArena.UI.Scenes;
 

@@ -3,7 +3,6 @@ using SoulcraftArena.Engine;
 using SoulcraftArena.UI.Scenes;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using SoulcraftArena.Attacks;
 using SoulcraftArena.Entities.Trigger;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Skills;

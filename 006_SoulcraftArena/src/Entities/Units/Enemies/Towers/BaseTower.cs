@@ -15,9 +15,7 @@ using SoulcraftArena.Entities.Trigger;
 using SoulcraftArena.Entities.Units.Enemies;
 using SoulcraftArena.Level;
 using SoulcraftArena.Level.GameModes;
-using SoulcraftArena.Localization;
 using SoulcraftArena.Multiplayer;
-using SoulcraftArena.UI.Game;
 using SoulcraftArena.UI.InGame;
 using SoulcraftArenaServerDatatypes;
 
@@ -213,7 +211,7 @@ namespace SoulcraftArena.Entities.Units.Enemies.Towers
 
 				// Changes state only when the target differs from the current point, so asking to
 				// move to the same point again does nothing.
-				fsm.State = States.Moving;
+				fsm.State = (int)TowerStates.Moving;
 			}
 		}
 

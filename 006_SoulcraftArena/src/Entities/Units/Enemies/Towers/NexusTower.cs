@@ -1,6 +1,5 @@
 using Android.Runtime;
 using Delta.Utilities.Datatypes;
-using SoulcraftArena.Entities.Units.Heroes;
 
 namespace SoulcraftArena.Entities.Units.Enemies.Towers
 {

@@ -5,7 +5,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using SoulcraftArena.Billing;
-using SoulcraftArena.Billing.Cache;
 using SoulcraftArena.Billing.Shop;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.UI.Buttons;

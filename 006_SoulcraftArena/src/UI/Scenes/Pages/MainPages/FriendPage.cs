@@ -14,7 +14,6 @@ using Delta.Engine.Dynamic;
 using Delta.UserInterface.Controls;
 using SoulcraftArena.UI.Buttons;
 using SoulcraftArena.UI.Cards;
-using SoulcraftArena.UI.Constants;
 using SoulcraftArena.UI.Filters;
 using SoulcraftArena.UI.Scenes.Popups.Menu;
 using SoulcraftArena.UI.Tiles;
@@ -34,14 +33,11 @@ using Android.Nfc;
 using Android.OS;
 using System;
 using SoulcraftArena.Network;
-using Delta.Utilities.Helpers.DataManagement.Database.Settings;
 using SoulcraftArenaServerDatatypes;
 using SoulcraftArena.Authentication;
 using Math = System.Math;
 
 using Delta.UserInterface.Animations;
-using SoulcraftArena.UI.Animations;
-using SoulcraftArena.Social.Common;
 
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 {

@@ -5,7 +5,6 @@ using Delta.Graphics;
 using Delta.Platforms.MonoDroid;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Logging;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;

@@ -24,7 +24,6 @@ using Delta.Utilities.Helpers;
 using Delta.Platforms.MonoDroid;
 using Delta.Utilities;
 using Point = Delta.Utilities.Datatypes.Point;
-using SoulcraftArena.Schedule;
 using SoulcraftArena.Billing;
 using SoulcraftArena.Billing.Shop;
 using SoulcraftArena.Engine;

@@ -1,7 +1,5 @@
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 {
-  using Data;
-  using Datatypes;
   using Effects;
   using Engine;
   using Equipment;
@@ -518,7 +516,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
           // pack purchase.
           foreach (SoulcraftArena.Notifications.GameNotifications.BaseNotification notification in ParentPage.Notifications)
           {
-            if (notification.NotificationType == NotificationType.UnclaimedReward)
+            if (notification.NotificationType == GameNotificationTypes.UnclaimedAccountReward)
             {
               SoulcraftArena.Notifications.GameNotifications.UnclaimedRewardNotification rewardNotification =
                 notification as SoulcraftArena.Notifications.GameNotifications.UnclaimedRewardNotification;

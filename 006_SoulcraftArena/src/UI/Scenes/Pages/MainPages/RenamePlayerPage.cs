@@ -1,9 +1,6 @@
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 {
-  using Data;
-  using Datatypes;
   using UI.Cards;
-  using UI.Popups;
   using UI.Buttons;
   using UI.Scenes.Pages;
   using Delta.Engine;

@@ -27,6 +27,7 @@ using Android.Views;
 
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 {
+    using Authentication = Delta.Utilities.Authentication.Authentication;
     /// <summary>
     /// Defines the <see cref="SettingsPage"/> class.
     /// </summary>

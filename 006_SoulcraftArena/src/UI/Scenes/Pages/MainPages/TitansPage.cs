@@ -5,7 +5,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Helpers.Settings;
 
 using SoulcraftArena.Billing;
 using SoulcraftArena.Billing.Shop;
@@ -13,7 +12,6 @@ using SoulcraftArena.Equipment;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.UI.Buttons;
 using SoulcraftArena.UI.Cards;
-using SoulcraftArena.UI.Tracking;
 using SoulcraftArena.UI.Tiles;
 
 using SoulcraftArenaServerDatatypes.Equipment;

@@ -6,9 +6,7 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 
 using SoulcraftArena.UI.Cards;
-using SoulcraftArena.UI.Scenes.Pages.Overlay;
 using SoulcraftArena.UI.Buttons;
-using SoulcraftArena.UI.Tracking;
 using SoulcraftArena.UI.Tiles;
 
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages

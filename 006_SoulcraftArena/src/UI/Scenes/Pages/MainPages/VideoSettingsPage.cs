@@ -2,11 +2,8 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Helpers.Settings;
 
 using SoulcraftArena.UI.Cards;
-using SoulcraftArena.UI.Scenes.Pages.Overlay;
-using SoulcraftArena.UI.Tracking;
 
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 {

@@ -9,12 +9,9 @@ using Delta.UserInterface.Scenes;
 using Delta.Utilities.Datatypes;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Commands;
-using Delta.Utilities.Extensions;
-using SoulcraftArena.UI.Scenes.Pages.Menu;
 using SoulcraftArena.UI.Buttons;
 using SoulcraftArena.UI.Hooks;
 using SoulcraftArena.UI.Scenes.Pages;
-using SoulcraftArena.UI.Containers;
 using Delta.Engine;
 
 namespace SoulcraftArena.UI.Scenes.Popups.Base

@@ -1,7 +1,6 @@
 using Delta;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using SoulcraftArena.Game.Player;
 using SoulcraftArena.UI.Scenes.Popups.Base;
 
 namespace SoulcraftArena.UI.Scenes.Popups.Game

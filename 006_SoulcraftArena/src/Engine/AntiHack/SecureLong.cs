@@ -1,0 +1,43 @@
+using System;
+
+namespace SoulcraftArena.Engine.AntiHack
+{
+	/// <summary>
+	/// A long kept masked in memory (gold), so memory scanners don't find its plain value.
+	/// </summary>
+	public struct SecureLong
+	{
+		private static readonly Random KeySource = new Random();
+		private readonly long key;
+		private readonly long maskedValue;
+
+		public SecureLong(long value)
+		{
+			lock (KeySource)
+			{
+				key = KeySource.NextInt64();
+			}
+			maskedValue = value ^ key;
+		}
+
+		public long GetValue()
+		{
+			return maskedValue ^ key;
+		}
+
+		public static implicit operator long(SecureLong value)
+		{
+			return value.GetValue();
+		}
+
+		public static implicit operator SecureLong(long value)
+		{
+			return new SecureLong(value);
+		}
+
+		public override string ToString()
+		{
+			return GetValue().ToString();
+		}
+	}
+}
