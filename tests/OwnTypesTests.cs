@@ -1,4 +1,3 @@
-#if GAME_BUILDS
 using System.Collections.Generic;
 using System.Linq;
 using Delta.Utilities.Datatypes;
@@ -94,4 +93,3 @@ public class OwnTypesTests
 		Assert.Equal(new Vector(1, 0, 0), path.Last().Position);
 	}
 }
-#endif

@@ -48,16 +48,14 @@ namespace SoulcraftArena.Authentication
                 case StatusCode.ServerFull: return "messagetext_server_full";
                 case StatusCode.ProtocolVersionMismatch: return "messagetext_protocol_version_mismatch";
                 case StatusCode.InternalFailure: return "messagetext_internal_failure";
-                case StatusCode.LoginWrong: return "messagetext_login_wrong";
+                case StatusCode.UsernamePasswordWrong: return "messagetext_login_wrong";
                 case StatusCode.UsernameAlreadyExists: return "messagetext_username_already_exists";
                 case StatusCode.InvalidAuthenticationMode: return "messagetext_invalid_authentication_mode";
                 case StatusCode.TokenExpired: return "messagetext_token_expired";
-                case StatusCode.SavegameFailed: return "messagetext_savegame_failed";
+                case StatusCode.StoreSavegameFailed: return "messagetext_savegame_failed";
                 case StatusCode.StoreLadderFailed: return "messagetext_store_ladder_failed";
-                // AccountDataTooOld uses the key "messagetext_accountdata_to_new", so renaming it
-                // needs the localization tables changed too.
-                case StatusCode.AccountDataTooOld: return "messagetext_accountdata_to_new";
-                case StatusCode.OfflineCheck: return "messagetext_offline_check";
+                case StatusCode.AccountdataToNew: return "messagetext_accountdata_to_new";
+                case StatusCode.Offline: return "messagetext_offline_check";
                 default: return "";
             }
         }

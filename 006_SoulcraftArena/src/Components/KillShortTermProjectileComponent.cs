@@ -39,7 +39,7 @@ namespace SoulcraftArena.Components
             if (projectile != null)
             {
                 // kill projectile
-                if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server || MultiplayerSystem.Instance.Mode == MultiplayerMode.Singleplayer)
+                if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server || MultiplayerSystem.Instance.Mode == MultiplayerMode.Single)
                 {
                     // OnHit is called with no hit unit and 0 to end the projectile through its
                     // normal hit path.

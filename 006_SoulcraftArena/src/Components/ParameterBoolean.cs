@@ -47,7 +47,12 @@ namespace SoulcraftArena.Components
             };
         }
 
-        public static bool GetValue(ParameterBoolean parameterValue, ComponentProperties componentProperties, bool defaultValue)
+        public bool GetValue(ComponentProperties componentProperties, bool defaultValue)
+        {
+            return GetValue(this, componentProperties, defaultValue);
+        }
+
+        public static bool GetValue(ParameterBoolean parameterValue, ComponentProperties componentProperties, bool defaultValue = false)
         {
             if (parameterValue.Name.StartsWith("!"))
             {

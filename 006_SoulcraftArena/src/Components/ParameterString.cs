@@ -45,7 +45,7 @@ namespace SoulcraftArena.Components
             return ParameterString.Parse(s);
         }
 
-        public static string GetValue(ParameterString parameterValue, ComponentProperties componentProperties, string defaultValue)
+        public static string GetValue(ParameterString parameterValue, ComponentProperties componentProperties, string defaultValue = "")
         {
             if (parameterValue.Name.StartsWith("!"))
             {

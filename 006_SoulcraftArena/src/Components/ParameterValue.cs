@@ -58,7 +58,12 @@ namespace SoulcraftArena.Components
             return parameterValue;
         }
 
-        public static float GetValue(ParameterValue parameterValue, ComponentProperties componentProperties, float defaultValue)
+        public float GetValue(ComponentProperties componentProperties, float defaultValue)
+        {
+            return GetValue(this, componentProperties, defaultValue);
+        }
+
+        public static float GetValue(ParameterValue parameterValue, ComponentProperties componentProperties, float defaultValue = 0)
         {
             if (parameterValue.Name.StartsWith("!"))
             {

@@ -27,13 +27,13 @@ namespace SoulcraftArena.Components
         }
 
         /// <summary>
-        /// Only PlayerSpawnPoint is handled; every other TeleportTarget yields Vector.Zero.
+        /// Only Base (the player's spawn point) is handled; every other TeleportTarget yields Vector.Zero.
         /// </summary>
         protected Vector GetTargetPosition(BaseUnit unit)
         {
             switch(TeleportTarget)
             {
-                case TeleportTarget.PlayerSpawnPoint:
+                case TeleportTarget.Base:
                 {
                     // Non-player units have no spawn point, so they fall through to Vector.Zero.
                     BasePlayer player = unit as BasePlayer;
@@ -65,7 +65,7 @@ namespace SoulcraftArena.Components
         {
             switch(TeleportTarget)
             {
-                case TeleportTarget.PlayerSpawnPoint:
+                case TeleportTarget.Base:
                 {
                     BasePlayer player = unit as BasePlayer;
 

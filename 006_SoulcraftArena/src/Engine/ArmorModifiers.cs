@@ -14,13 +14,13 @@ namespace SoulcraftArena.Engine
         {
         }
         /// <summary>
-        /// Holds one slot per UnitArmor value. Only Unarmored and Fortified are set; every other
+        /// Holds one slot per UnitArmor value. Only Default and Fortified are set; every other
         /// slot stays 0.
         /// </summary>
         public ArmorModifiers(float fortified)
         {
             modifiers = new float[EnumHelper.GetCount<UnitArmor>()];
-            modifiers[(int)UnitArmor.Unarmored] = 1f;
+            modifiers[(int)UnitArmor.Default] = 1f;
             modifiers[(int)UnitArmor.Fortified] = fortified;
         }
 

@@ -57,6 +57,10 @@ namespace SoulcraftArena.Engine
         Recall,
 
         MouseToggleMove,
-        CameraFreeMoveHold
+        CameraFreeMoveHold,
+
+        Quit,
+        Start,
+        Jump
     }
 }

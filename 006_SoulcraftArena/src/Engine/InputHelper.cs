@@ -87,17 +87,17 @@ namespace SoulcraftArena.Engine
             Input.AddButton((int)GameInputAction.Jump, (int)KeyboardButton.Space, InputState.Down);
 
             //Add Keyboard mappings - Movement and Highlights
-            Input.AddButton((int)GameInputAction.MovementLeft, (int)KeyboardButton.A, InputState.Pressed);
-            Input.AddButton((int)GameInputAction.MovementLeft, (int)KeyboardButton.A, InputState.Down);
+            Input.AddButton((int)GameInputAction.MoveLeft, (int)KeyboardButton.A, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.MoveLeft, (int)KeyboardButton.A, InputState.Down);
 
-            Input.AddButton((int)GameInputAction.MovementRight, (int)KeyboardButton.D, InputState.Pressed);
-            Input.AddButton((int)GameInputAction.MovementRight, (int)KeyboardButton.D, InputState.Down);
+            Input.AddButton((int)GameInputAction.MoveRight, (int)KeyboardButton.D, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.MoveRight, (int)KeyboardButton.D, InputState.Down);
 
-            Input.AddButton((int)GameInputAction.MovementUp, (int)KeyboardButton.W, InputState.Pressed);
-            Input.AddButton((int)GameInputAction.MovementUp, (int)KeyboardButton.W, InputState.Down);
+            Input.AddButton((int)GameInputAction.MoveUp, (int)KeyboardButton.W, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.MoveUp, (int)KeyboardButton.W, InputState.Down);
 
-            Input.AddButton((int)GameInputAction.MovementDown, (int)KeyboardButton.S, InputState.Pressed);
-            Input.AddButton((int)GameInputAction.MovementDown, (int)KeyboardButton.S, InputState.Down);
+            Input.AddButton((int)GameInputAction.MoveDown, (int)KeyboardButton.S, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.MoveDown, (int)KeyboardButton.S, InputState.Down);
 
             //Add Gamepad mappings.
             Input.AddButton((int)GameInputAction.Quit, (int)GamePadButton.B, InputState.Down);
@@ -105,18 +105,18 @@ namespace SoulcraftArena.Engine
             Input.AddButton((int)GameInputAction.Start, (int)GamePadButton.Start, InputState.Down);
 
             //Add stick mapping
-            Input.AddButton((int)GameInputAction.MovementRight, (int)GamePadButton.DPadHorizontal, new Point(0.25f, 0f));
-            Input.AddButton((int)GameInputAction.MovementLeft, (int)GamePadButton.DPadHorizontal, new Point(-0.25f, 0f));
-            Input.AddButton((int)GameInputAction.MovementUp, (int)GamePadButton.DPadVertical, new Point(0f, 0.25f));
-            Input.AddButton((int)GameInputAction.MovementDown, (int)GamePadButton.DPadVertical, new Point(0f, -0.25f));
+            Input.AddButton((int)GameInputAction.MoveRight, (int)GamePadButton.DPadHorizontal, new Point(0.25f, 0f));
+            Input.AddButton((int)GameInputAction.MoveLeft, (int)GamePadButton.DPadHorizontal, new Point(-0.25f, 0f));
+            Input.AddButton((int)GameInputAction.MoveUp, (int)GamePadButton.DPadVertical, new Point(0f, 0.25f));
+            Input.AddButton((int)GameInputAction.MoveDown, (int)GamePadButton.DPadVertical, new Point(0f, -0.25f));
 
-            Input.AddStick((int)GameStickAction.MeleeAttackTarget, (int)GamePadStick.Left);
-            Input.AddStick((int)GameStickAction.MovementDirection, (int)GamePadStick.Right);
+            Input.AddStick((int)GameStickAction.MovementPrimary, (int)GamePadStick.Left);
+            Input.AddStick((int)GameStickAction.MovementSecondary, (int)GamePadStick.Right);
 
             //Add touch mappings.
             Input.AddButton((int)GameInputAction.Quit, (int)TouchId.AnyScreenInput, InputState.Down);
             Input.AddButton((int)GameInputAction.Start, (int)TouchId.AnyScreenInput, InputState.Up);
-            Input.AddButton((int)GameInputAction.MovementDown, (int)TouchId.AnyScreenInput, InputState.Up);
+            Input.AddButton((int)GameInputAction.MoveDown, (int)TouchId.AnyScreenInput, InputState.Up);
         }
 
         public static bool Check(GameInputAction gameInputAction)

@@ -27,7 +27,7 @@ namespace SoulcraftArena.Entities {
 	/// Base entity, can act as an object type on its own.
 	/// </summary>
 	[Android.Runtime.Preserve(AllMembers = true)]
-	public abstract class BaseEntity : IActor3D, INetworkObject {
+	public abstract class BaseEntity : IActor3D, IPickable, IXmlSavable, INetworkObject {
 		#region Constants
 		/// <summary>
 		/// Xml identifier for this class.

@@ -189,7 +189,7 @@ namespace SoulcraftArena.Equipment
             List<EquipmentData> equipmentList = new List<EquipmentData>();
             // Same as the list overload, but the entries are read from the stream first; a
             // duplicate Id also throws here.
-            foreach (EquipmentData data in ObjectHelper.ListFromStream<EquipmentData>(reader))
+            foreach (EquipmentData data in ObjectHelper.ListFromStream<EquipmentData>(reader, SoulcraftArenaServerDatatypes.ReadWriteMode.Full))
             {
                 XmlNode node = XmlNode.LoadSnippet(data.XmlData);
                 XmlInfo xmlInfo = new XmlInfo(node) { Mode = LoadSaveMode.Write };

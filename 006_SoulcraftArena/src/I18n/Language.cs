@@ -6,6 +6,7 @@ using Delta;
 using Delta.Utilities.Xml;
 using Delta.ContentSystem.Xml;
 using Delta.UserInterface.I18n;
+using static SoulcraftArena.Setup;
 
 namespace SoulcraftArena.I18n
 {

@@ -713,7 +713,7 @@ namespace SoulcraftArena.Level
                             // if caster is stealthed, the player can't see the caster, and is not the Spectators game mode and the caster hasn't remember the player
                             if (!(teamEffect.Caster.StatProperties.HasBuff(BuffType.Stealth) == true &&
                                   teamEffect.Caster.StatProperties.HasBuff(BuffType.Revealed) == false &&
-                                  MultiplayerSystem.Instance.GameMode != MatchmakingGameMode.Spectators && foundCaster.ShortTermMemory.ContainsObject(2, ownPlayer) == false))
+                                  MultiplayerSystem.Instance.GameMode != MatchmakingGameMode.Spectators && foundCaster.ShortTermMemory.ContainsObject<BasePlayer>(2, ownPlayer) == false))
                             {
                                 teamEffect.Effect.Effect.IsVisible = true;
                             }
@@ -1466,7 +1466,7 @@ namespace SoulcraftArena.Level
                     // tower, is the local player, the game is in spectator mode, or the unit still
                     // remembers the player in slot 2. Otherwise it is deferred to
                     // notRenderedUnits.
-                    if (unit == null || unit as BaseTower != null || unit == ownPlayer || MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.Spectators || unit.ShortTermMemory.ContainsObject(2, ownPlayer))
+                    if (unit == null || unit as BaseTower != null || unit == ownPlayer || MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.Spectators || unit.ShortTermMemory.ContainsObject<BasePlayer>(2, ownPlayer))
                     {
                         if ((cam != null && (cam.Target - entity.Position).LengthSquared < squaredRenderDistance) || MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.Spectators)
                         {

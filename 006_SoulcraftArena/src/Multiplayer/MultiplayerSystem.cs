@@ -693,12 +693,12 @@ namespace SoulcraftArena.Multiplayer
                 // In client mode the client argument is ignored and everything goes to the server.
                 if (Mode == MultiplayerMode.Client)
                 {
-                    this.client.Send((byte) MessageId.Event, stream);
+                    this.client.Send((byte) MultiplayerMessage.Event, stream);
 
                 }
                 else if (Mode == MultiplayerMode.Server)
                 {
-                    server.Send(client, (byte) MessageId.Event, stream);
+                    server.Send(client, (byte) MultiplayerMessage.Event, stream);
                 }
             }
         }
@@ -747,12 +747,12 @@ namespace SoulcraftArena.Multiplayer
                 var compressed = SimpleCompression.Compress(stream.ToArray());
                 if (Mode == MultiplayerMode.Client)
                 {
-                    this.client.SendBytes((byte)MessageId.Object, compressed);
+                    this.client.SendBytes((byte)MultiplayerMessage.ServerUpdateObjects, compressed);
 
                 }
                 else if (Mode == MultiplayerMode.Server)
                 {
-                    server.SendBytes(client, (byte)MessageId.Object, compressed);
+                    server.SendBytes(client, (byte)MultiplayerMessage.ServerUpdateObjects, compressed);
                 }
             }
         }
@@ -794,12 +794,12 @@ namespace SoulcraftArena.Multiplayer
 
                 if (Mode == MultiplayerMode.Client)
                 {
-                    this.client.SendBytes((byte)MessageId.Object, compressed);
+                    this.client.SendBytes((byte)MultiplayerMessage.ServerUpdateObjects, compressed);
 
                 }
                 else if (Mode == MultiplayerMode.Server)
                 {
-                    server.SendBytes(client, (byte)MessageId.Object, compressed);
+                    server.SendBytes(client, (byte)MultiplayerMessage.ServerUpdateObjects, compressed);
                 }
             }
         }

@@ -18,6 +18,7 @@ using SoulcraftArena.Equipment;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
 using SoulcraftArena.UI.Controls;
 using SoulcraftArena.Rewards;
+using SoulcraftArena.Billing.Caldato;
 
 namespace SoulcraftArena.Network
 {
@@ -523,7 +524,7 @@ namespace SoulcraftArena.Network
             // answer.
             ItemInfoAvailable = false;
 
-            Send((byte)Messages.ClientGetAvailableEquipment);
+            Send((byte)Messages.ClientGetAvailableEquipment, null);
         }
 
         public void SendProductInfoQuery(UserData userData)
@@ -558,7 +559,7 @@ namespace SoulcraftArena.Network
                 // request.
                 writer.Write(tvModeServerLocalIp);
 
-                Send((byte)Messages.ClientGoToGame, memoryStream);
+                Send((byte)Messages.ClientMatchMe, memoryStream);
             }
         }
 
@@ -574,7 +575,7 @@ namespace SoulcraftArena.Network
 
                 writer.Write((byte)gameMode);
 
-                Send((byte)Messages.ClientGoToGroupGame, memoryStream);
+                Send((byte)Messages.ClientMatchGroup, memoryStream);
             }
         }
 
@@ -759,7 +760,7 @@ namespace SoulcraftArena.Network
 
                 writer.Flush();
 
-                Send((byte)Messages.ClientProcessPurchaseAndroid, memoryStream);
+                Send((byte)Messages.ClientPurchaseAndroid, memoryStream);
             }
         }
 
@@ -779,7 +780,7 @@ namespace SoulcraftArena.Network
 
                 writer.Flush();
 
-                Send((byte)Messages.ClientProcessPurchaseIOS, memoryStream);
+                Send((byte)Messages.ClientPurchaseIOS, memoryStream);
             }
         }
 
@@ -799,7 +800,7 @@ namespace SoulcraftArena.Network
 
                 writer.Flush();
 
-                Send((byte)Messages.ClientProcessPurchaseMetro, memoryStream);
+                Send((byte)Messages.ClientPurchaseMetro, memoryStream);
             }
         }
 
@@ -818,7 +819,24 @@ namespace SoulcraftArena.Network
 
                 writer.Flush();
 
-                Send((byte)Messages.ClientProcessPurchaseAmazon, memoryStream);
+                Send((byte)Messages.ClientPurchaseAmazon, memoryStream);
+            }
+        }
+
+        public void SendPurchaseCaldato(CaldatoPurchase purchase, UserData userData)
+        {
+            using (MemoryStream memoryStream = new MemoryStream())
+            {
+                BinaryWriter writer = new BinaryWriter(memoryStream);
+
+                purchase.WriteToStream(writer);
+                writer.Write(userData.Version);
+                writer.Write(userData.Platform);
+                writer.Write(userData.Accountlevel);
+
+                writer.Flush();
+
+                Send((byte)Messages.ClientPurchaseCaldato, memoryStream);
             }
         }
 

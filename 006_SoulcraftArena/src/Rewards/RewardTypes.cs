@@ -9,5 +9,6 @@ namespace SoulcraftArena.Rewards
         TitanReward,
         HeroReward,
         ItemReward,
+        AchievementReward,
     }
 }

@@ -168,7 +168,7 @@ namespace SoulcraftArena.Skills
 
             this.ForEachSkill(skill =>
             {
-                if (skill.Type == SkillSlotType.Attack || skill.Type == SkillSlotType.Common)
+                if (skill.Type == SkillSlotType.First || skill.Type == SkillSlotType.Common)
                 {
                     skill.Learned = true;
                 }
@@ -257,7 +257,7 @@ namespace SoulcraftArena.Skills
             {
                 // Cancels other double tap skills that are still preparing. If any were cancelled,
                 // slot 0 is selected and this press is consumed without pressing the skill.
-                if (activeSkill != skill && activeSkill.MainSkillActionContainer.CurrentSkillAction != null && activeSkill.MainSkillActionContainer.CurrentSkillAction.InputInfo.Type == InputInfoType.DoubleTap && activeSkill.MainSkillActionContainer.RemainingState.RemainingPrepareTime > 0.0f)
+                if (activeSkill != skill && activeSkill.MainSkillActionContainer.CurrentSkillAction != null && activeSkill.MainSkillActionContainer.CurrentSkillAction.InputInfo.Type == InputType.DoubleTap && activeSkill.MainSkillActionContainer.RemainingState.RemainingPrepareTime > 0.0f)
                 {
                     activeSkill.IsSelected = false;
                     activeSkill.Cancel(false);
@@ -436,7 +436,7 @@ namespace SoulcraftArena.Skills
             {
                 skill.Reset(true);
 
-                if (skill.Type == SkillSlotType.Attack)
+                if (skill.Type == SkillSlotType.First)
                 {
                     skill.IsSelected = true;
                 }
@@ -556,15 +556,14 @@ namespace SoulcraftArena.Skills
         // Check the remaining cooldown, prepare time, energy and gold to see if the skill is ready.
         public bool IsSkillReady(SkillSlotType slotType)
         {
-            // The cooldown and prepare checks use the given slot, while the energy and gold costs
-            // are read from the Attack slot. Gold compares the sum of account and game gold.
+            // Gold compares the sum of account and game gold.
             bool skillReady = ((Skills[(int)slotType].MainSkillActionContainer.RemainingState.RemainingCooldown <= 0.0f) //no skill on cooldown
             && (Skills[(int)slotType].MainSkillActionContainer.RemainingState.RemainingPrepareTime <= 0.0f) //not before an attack has begun
-            && (Caster.Energy >= Skills[(int)SkillSlotType.Attack].MainSkillActionContainer.GetValue(SkillValueType.EnergyCost))); //enough energy
+            && (Caster.Energy >= Skills[(int)slotType].MainSkillActionContainer.GetValue(SkillValueType.EnergyCost))); //enough energy
 
             BasePlayer myCharacter = Caster as BasePlayer;
 
-            if (myCharacter != null && myCharacter.AccountGold + myCharacter.GameGold < Skills[(int)SkillSlotType.Attack].MainSkillActionContainer.GetValue(SkillValueType.GoldCost))
+            if (myCharacter != null && myCharacter.AccountGold + myCharacter.GameGold < Skills[(int)slotType].MainSkillActionContainer.GetValue(SkillValueType.GoldCost))
             {
                 return false;
             }

@@ -700,6 +700,7 @@ namespace SoulcraftPhysics
                 {
                     int parentIndex = 0;
                     Delta.Utilities.Datatypes.Collisions.BoundingBox parentBox = rootNodeBox;
+                    bool placed = false;
 
                     // Descent stops when the box no longer holds the triangle, or its diagonal
                     // squared is 1 or less; that is, a diagonal of at most 1 unit.
@@ -724,6 +725,7 @@ namespace SoulcraftPhysics
                         // The triangle crosses a split, so it stays in this node.
                         if (child == -1)
                         {
+                            placed = true;
                             buildNodes[parentIndex].TriangleIndices.Add(i);
                             break;
                         }
@@ -760,6 +762,10 @@ namespace SoulcraftPhysics
                             }
                         }
                     }
+
+                    // A node too small to be split further keeps the triangle.
+                    if (!placed)
+                        buildNodes[parentIndex].TriangleIndices.Add(i);
                 }
 
                 nodes = new Node[buildNodes.Count];
@@ -806,6 +812,7 @@ namespace SoulcraftPhysics
                 {
                     int parentIndex = 0;
                     Delta.Utilities.Datatypes.Collisions.BoundingBox parentBox = this.rootNodeBox;
+                    bool placed = false;
 
                     while (parentBox.ContainsHorizontal(this.triangleBoxes[i]) == Delta.Utilities.Datatypes.Collisions.ContainmentType.Contains &&
                             (parentBox.Max - parentBox.Min).LengthSquared > 1.0f)
@@ -825,6 +832,7 @@ namespace SoulcraftPhysics
 
                         if (child == -1)
                         {
+                            placed = true;
                             buildNodes[parentIndex].TriangleIndices.Add(i);
                             break;
                         }
@@ -859,6 +867,10 @@ namespace SoulcraftPhysics
                             }
                         }
                     }
+
+                    // A node too small to be split further keeps the triangle.
+                    if (!placed)
+                        buildNodes[parentIndex].TriangleIndices.Add(i);
                 }
 
                 this.nodes = new Node[buildNodes.Count];

@@ -9,7 +9,7 @@ namespace Delta.Utilities.Helpers.Networking
 	public static class StreamHelper
 	{
 		#region Methods
-		public static void WriteNumberMostlySmallerThan255(BinaryWriter writer, int number)
+		public static void WriteNumberMostlySmallerThan255(this BinaryWriter writer, int number)
 		{
 			if (number >= 0 && number < byte.MaxValue)
 			{
@@ -22,13 +22,13 @@ namespace Delta.Utilities.Helpers.Networking
 			}
 		}
 
-		public static int ReadNumberMostlySmallerThan255(BinaryReader reader)
+		public static int ReadNumberMostlySmallerThan255(this BinaryReader reader)
 		{
 			byte number = reader.ReadByte();
 			return number < byte.MaxValue ? number : reader.ReadInt32();
 		}
 
-		public static void WriteNumberMostlySmallerThan16Bit(BinaryWriter writer, int number)
+		public static void WriteNumberMostlySmallerThan16Bit(this BinaryWriter writer, int number)
 		{
 			if (number >= 0 && number < ushort.MaxValue)
 			{
@@ -41,7 +41,7 @@ namespace Delta.Utilities.Helpers.Networking
 			}
 		}
 
-		public static int ReadNumberMostlySmallerThan16Bit(BinaryReader reader)
+		public static int ReadNumberMostlySmallerThan16Bit(this BinaryReader reader)
 		{
 			ushort number = reader.ReadUInt16();
 			return number < ushort.MaxValue ? number : reader.ReadInt32();

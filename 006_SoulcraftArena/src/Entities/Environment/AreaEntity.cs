@@ -219,9 +219,9 @@ namespace SoulcraftArena.Entities.Environment {
             BaseComponentList = info.ListFromXml<BaseComponent>(node, BaseComponentListKeyword);
             string teamAttribute = node.GetAttribute(TeamKeyword, false);
             string areaDisabledAttr = node.GetAttribute(AreaDisabledKeyword, false);
-            // With no Team attribute the area uses BothTeam; the name must match a UnitTeam member
-            // exactly or Parse throws.
-            this.Team = teamAttribute != "" ? (UnitTeam) System.Enum.Parse(typeof(UnitTeam), teamAttribute) : UnitTeam.BothTeam;
+            // With no Team attribute the area uses Enemy1, which takes every team; the name must match
+            // a UnitTeam member exactly or Parse throws.
+            this.Team = teamAttribute != "" ? (UnitTeam) System.Enum.Parse(typeof(UnitTeam), teamAttribute) : UnitTeam.Enemy1;
             if (areaDisabledAttr != "")
             {
                 // Missing means enabled; "True" or "False" as written by SaveToXml parse back.

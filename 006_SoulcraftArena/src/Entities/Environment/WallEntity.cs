@@ -281,7 +281,7 @@ namespace SoulcraftArena.Entities.Environment
       Vector transformedVertex = Vector.Zero;
       for (int i = 0; i < vectors.Length; i++)
       {
-        Vector.Transform(ref vectors[i], ref rotation, out transformedVertex);
+        Vector.Transform(ref vectors[i], ref rotation, ref transformedVertex);
         vectors[i] = transformedVertex;
       }
 

@@ -27,7 +27,7 @@ namespace SoulcraftArena.Entities.Projectiles
 				Direction = target.Position - Position;
 
 				if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server
-					|| MultiplayerSystem.Instance.Mode == MultiplayerMode.Local)
+					|| MultiplayerSystem.Instance.Mode == MultiplayerMode.Single)
 				{
 					// does not hit
 					if (target.IsDead)

@@ -254,7 +254,7 @@ namespace SoulcraftArena.Entities.Trigger
                     if (this.Team == UnitTeam.Team0 || this.Team == UnitTeam.Team1)
                     {
                         enemy.Level = this.ParentLevel.GameMode.Distributor.DistributionState.GetTeamLevel(
-                            this.Team == UnitTeam.Team0 ? UnitTeam.Team2 : UnitTeam.Team1);
+                            this.Team == UnitTeam.Team0 ? UnitTeam.Team1 : UnitTeam.Team0);
 
                         var percentageBuff = this.ParentLevel.GameMode.Distributor.DistributionState.TeamSoul[this.Team == UnitTeam.Team0 ? 2 : 1];
 

@@ -7,6 +7,7 @@ using Android.Runtime;
 using Delta.Engine;
 using Delta.PhysicsEngine;
 using Delta.Rendering.Basics.Drawing;
+using Delta.ContentSystem.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Collisions;
 using Delta.Utilities.Helpers.Preloading;
@@ -52,7 +53,7 @@ namespace SoulcraftArena.Entities.Trigger
 				position    = value;
                 // The picking box is rebuilt on every position change so picking follows the
                 // action.
-                pickingBox = value.CreateBoundingBox(1);
+                pickingBox = value.CreateBoundingBox(Vector.One);
 			}
 		}
 	

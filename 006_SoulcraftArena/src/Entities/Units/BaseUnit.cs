@@ -2060,7 +2060,7 @@ namespace SoulcraftArena.Entities.Units{
             IncreaseEnergy(StatProperties.GetStat(StatType.Energy));
             if(unitNumberManager!=null)unitNumberManager.Clear();
             if(fsm!=null){
-                fsm.State=(int)UnitAIStates.Reset;
+                fsm.State=(int)UnitAIStates.Idle;
             }
             BlendAnimation("Idle",true);
         }

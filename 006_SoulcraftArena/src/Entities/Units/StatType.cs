@@ -102,5 +102,7 @@ namespace SoulcraftArena.Entities.Units
         /// unchanged.
         /// </summary>
         OutOfCombatEnergyRegen,
+
+        Damage_Inner,
     }
 }

@@ -115,14 +115,14 @@ namespace SoulcraftArena.Level.Distribution
                 writer.Write(DistributionState.UnitGoldList[unit]);
             }
 
+            writer.Write(DistributionState.TeamExp[(int)UnitTeam.Team0]);
             writer.Write(DistributionState.TeamExp[(int)UnitTeam.Team1]);
-            writer.Write(DistributionState.TeamExp[(int)UnitTeam.Team2]);
 
+            writer.Write(DistributionState.TeamSoul[(int)UnitTeam.Team0]);
             writer.Write(DistributionState.TeamSoul[(int)UnitTeam.Team1]);
-            writer.Write(DistributionState.TeamSoul[(int)UnitTeam.Team2]);
 
+            writer.Write(DistributionState.TeamGold[(int)UnitTeam.Team0]);
             writer.Write(DistributionState.TeamGold[(int)UnitTeam.Team1]);
-            writer.Write(DistributionState.TeamGold[(int)UnitTeam.Team2]);
         }
 
         public virtual void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
@@ -166,15 +166,14 @@ namespace SoulcraftArena.Level.Distribution
                     DistributionState.UnitGoldList[unit] = value;
             }
 
-            // Team0 entries are left as they were, since only Team1 and Team2 are sent.
+            DistributionState.TeamExp[(int)UnitTeam.Team0] = reader.ReadInt32();
             DistributionState.TeamExp[(int)UnitTeam.Team1] = reader.ReadInt32();
-            DistributionState.TeamExp[(int)UnitTeam.Team2] = reader.ReadInt32();
 
+            DistributionState.TeamSoul[(int)UnitTeam.Team0] = reader.ReadInt32();
             DistributionState.TeamSoul[(int)UnitTeam.Team1] = reader.ReadInt32();
-            DistributionState.TeamSoul[(int)UnitTeam.Team2] = reader.ReadInt32();
 
+            DistributionState.TeamGold[(int)UnitTeam.Team0] = reader.ReadInt32();
             DistributionState.TeamGold[(int)UnitTeam.Team1] = reader.ReadInt32();
-            DistributionState.TeamGold[(int)UnitTeam.Team2] = reader.ReadInt32();
         }
 
         #endregion

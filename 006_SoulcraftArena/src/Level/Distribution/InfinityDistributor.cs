@@ -127,8 +127,8 @@ namespace SoulcraftArena.Level.Distribution
             var neutralEnemies = 0;
 
             // The opposing team of the destination; any team other than Team0 or Team1 maps to
-            // NoTeam.
-            var team = dest.Team == UnitTeam.Team0 ? UnitTeam.Team1 : (dest.Team == UnitTeam.Team1 ? UnitTeam.Team0 : UnitTeam.NoTeam);
+            // Neutral.
+            var team = dest.Team == UnitTeam.Team0 ? UnitTeam.Team1 : (dest.Team == UnitTeam.Team1 ? UnitTeam.Team0 : UnitTeam.Neutral);
             // Counts registered players on the destination's opposing team and on its own team.
             foreach (var unit in DistributionState.UnitExpList.Keys)
             {
@@ -154,7 +154,7 @@ namespace SoulcraftArena.Level.Distribution
 
             // Resources go to the opposing team only when no enemy player of the destination is
             // registered.
-            if (aggroEnemies == 0 && team != UnitTeam.NoTeam)
+            if (aggroEnemies == 0 && team != UnitTeam.Neutral)
             {
                 // Amounts are truncated to whole numbers; for example 10.9 souls give 10.
                 if (soulAmount > 0) GiveSoulToTeam((int)soulAmount, team);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Delta.ContentSystem.Xml;
 using Delta.Engine;
+using Delta.UserInterface.I18n;
 using Delta.UserInterface.LayoutProperties;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Networking;

@@ -82,8 +82,8 @@ namespace SoulcraftArena.Level.GameModes
                         if (tower.CurrentSpawnPointEntity.LaneId == 0)
                         {
                             // The winner is the team opposite the one whose last lane-0 tower
-                            // fell: Team0 maps to Team2 and Team1 to Team1.
-                            var team = tower.Team == UnitTeam.Team0 ? UnitTeam.Team2 : tower.Team == UnitTeam.Team1 ? UnitTeam.Team1 : UnitTeam.Team0;
+                            // fell.
+                            var team = tower.Team == UnitTeam.Team0 ? UnitTeam.Team1 : tower.Team == UnitTeam.Team1 ? UnitTeam.Team0 : UnitTeam.Neutral;
                             EndGame(team);
                         }
                         else
@@ -94,20 +94,17 @@ namespace SoulcraftArena.Level.GameModes
                             {
                                 if (tower.Team == UnitTeam.Team0)
                                 {
-                                    PrimaryLaneTeamBonusCount[(int)UnitTeam.Team2] = 1;
-                                    // The event's team argument is one below the array index it
-                                    // reports, so Team1 carries the Team2 count and Team0 the
-                                    // Team1 count.
+                                    PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1] = 1;
                                     MultiplayerSystem.Instance.EventManager.AddSendEvent(
                                         new SetPrimaryLaneTeamBonusEvent(UnitTeam.Team1,
-                                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team2]));
+                                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1]));
                                 }
                                 else if (tower.Team == UnitTeam.Team1)
                                 {
-                                    PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1] = 1;
+                                    PrimaryLaneTeamBonusCount[(int)UnitTeam.Team0] = 1;
                                     MultiplayerSystem.Instance.EventManager.AddSendEvent(
                                         new SetPrimaryLaneTeamBonusEvent(UnitTeam.Team0,
-                                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1]));
+                                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team0]));
                                 }
                             }
                         }
@@ -146,18 +143,18 @@ namespace SoulcraftArena.Level.GameModes
                 {
                     // Bonuses already granted by a fallen lane are left as they are; only teams
                     // without one get it.
+                    if (PrimaryLaneTeamBonusCount[(int)UnitTeam.Team0] < 1)
+                    {
+                        PrimaryLaneTeamBonusCount[(int)UnitTeam.Team0] = 1;
+                        MultiplayerSystem.Instance.EventManager.AddSendEvent(new SetPrimaryLaneTeamBonusEvent(UnitTeam.Team0,
+                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team0]));
+                    }
+
                     if (PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1] < 1)
                     {
                         PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1] = 1;
-                        MultiplayerSystem.Instance.EventManager.AddSendEvent(new SetPrimaryLaneTeamBonusEvent(UnitTeam.Team0,
-                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1]));
-                    }
-
-                    if (PrimaryLaneTeamBonusCount[(int)UnitTeam.Team2] < 1)
-                    {
-                        PrimaryLaneTeamBonusCount[(int)UnitTeam.Team2] = 1;
                         MultiplayerSystem.Instance.EventManager.AddSendEvent(new SetPrimaryLaneTeamBonusEvent(UnitTeam.Team1,
-                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team2]));
+                            PrimaryLaneTeamBonusCount[(int)UnitTeam.Team1]));
                     }
 
                     // Set after both checks so this block runs once per level; PrepareLevelStart

@@ -1,4 +1,5 @@
 using System.IO;
+using Delta.Utilities.Helpers.Networking;
 using SoulcraftArena.Controller;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Helpers;
@@ -32,7 +33,7 @@ namespace SoulcraftArena.Multiplayer.Events
 
             if (player != null)
             {
-                BaseClient playerClient = MultiplayerSystem.Instance.GetClient(player.IsAlternativePlayer ? player.AlternativePlayer.NetworkOwnerId : player.NetworkOwnerId);
+                ClientData playerClient = MultiplayerSystem.Instance.GetClient(player.IsAlternativePlayer ? player.AlternativePlayer.NetworkOwnerId : player.NetworkOwnerId);
                 if (playerClient == Client)
                 {
                     player.ServerIdleTime = 0f;

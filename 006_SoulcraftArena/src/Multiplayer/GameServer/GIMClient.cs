@@ -63,41 +63,41 @@ namespace SoulcraftArena.Multiplayer.GameServer
 		
 		public void SendGameInstanceStatus(GameStateType gameState, int remainingGameModeSeconds)
 		{
-			ErrorData.Command = (int)GIMMessages.GameInstanceStatus;
+			ErrorData.Command = (int)GIMMessages.ClientGameInstanceStatus;
 			using (MemoryStream stream = new MemoryStream())
 			{
 				BinaryWriter writer = new BinaryWriter(stream);
 				writer.Write((int)gameState);
 				writer.Write(remainingGameModeSeconds);
 				writer.Flush();
-				Send((byte)GIMMessages.GameInstanceStatus, stream);
+				Send((byte)GIMMessages.ClientGameInstanceStatus, stream);
 			}
 		}
 
 		public void SendGameServerReady()
 		{
-			ErrorData.Command = (int)GIMMessages.GameServerReady;
+			ErrorData.Command = (int)GIMMessages.ClientGameInstanceReady;
 			using (MemoryStream stream = new MemoryStream())
 			{
-				Send((byte)GIMMessages.GameServerReady, null);
+				Send((byte)GIMMessages.ClientGameInstanceReady, null);
 			}
 		}
 
 		public void SendPlayerDisconnected(long userId)
 		{
-			ErrorData.Command = (int)GIMMessages.PlayerDisconnected;
+			ErrorData.Command = (int)GIMMessages.ClientPlayerDisconnected;
 			using (MemoryStream stream = new MemoryStream())
 			{
 				BinaryWriter writer = new BinaryWriter(stream);
 				writer.Write(userId);
 				writer.Flush();
-				Send((byte)GIMMessages.PlayerDisconnected, stream);
+				Send((byte)GIMMessages.ClientPlayerDisconnected, stream);
 			}
 		}
 
 		public void SendGameInstancePlayerStatus(List<MatchmakingPlayer> players)
 		{
-			ErrorData.Command = (int)GIMMessages.GameInstancePlayerStatus;
+			ErrorData.Command = (int)GIMMessages.ClientGameInstancePlayerStatus;
 			using (MemoryStream stream = new MemoryStream())
 			{
 				BinaryWriter writer = new BinaryWriter(stream);
@@ -107,7 +107,7 @@ namespace SoulcraftArena.Multiplayer.GameServer
 					player.WriteToStream(writer);
 				}
 				writer.Flush();
-				Send((byte)GIMMessages.GameInstancePlayerStatus, stream);
+				Send((byte)GIMMessages.ClientGameInstancePlayerStatus, stream);
 			}
 		}
 	}

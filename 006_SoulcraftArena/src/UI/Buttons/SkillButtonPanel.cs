@@ -352,11 +352,11 @@ namespace SoulcraftArena.UI.Buttons
             // The upgrade hint appears only while a skill panel is open, points are left, and the
             // level is below Two. The info hint appears only when the upgrade hint does not, so
             // the two never show together.
-            this.skillUpgradeButton.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skill.SkillLevel < (int)SkillLevel.Two);
+            this.skillUpgradeButton.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skill.SkillLevel < 2);
             this.skillInfoButton.Visible = !this.skillUpgradeButton.Visible && this.isAnySkillPanelVisible;
 
             // Enabled show of upgrade panel only when current skill is upgradeable and skill book is visible
-            this.nextLevelPanel.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skillUpgradePanel.Skill == this.skill && this.skill.SkillLevel < (int)SkillLevel.Two);
+            this.nextLevelPanel.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skillUpgradePanel.Skill == this.skill && this.skill.SkillLevel < 2);
 
             // While only the info hint shows, the whole button is half dimmed.
             this.Transparency = this.skillInfoButton.Visible ? OtherSkillActiveTransparency : 0.0f;
@@ -432,7 +432,7 @@ namespace SoulcraftArena.UI.Buttons
 
             switch (skillLevel)
             {
-                case (int)SkillLevel.Zero:
+                case 0:
                     {
                         if (this.skill.Type == SkillSlotType.Common || this.IsInstantReviceMode)
                         {
@@ -466,21 +466,21 @@ namespace SoulcraftArena.UI.Buttons
 
                     break;
 
-                case (int)SkillLevel.One:
+                case 1:
                     this.nextLevelPanel.DefaultMaterial.Name = "IngamebuttonThreeMouseoverIndividual";
                     this.button.DefaultMaterial.Name = "IngamebuttonTwoNormal";
                     this.button.PressedMaterial.Name = "IngamebuttonTwoPressed";
                     this.button.HoveredMaterial.Name = "IngamebuttonTwoMouseover";
                     break;
 
-                case (int)SkillLevel.Two:
+                case 2:
                     this.nextLevelPanel.DefaultMaterial.Name = "IngamebuttonThreeMouseoverIndividual";
                     this.button.DefaultMaterial.Name = "IngamebuttonThreeNormal";
                     this.button.PressedMaterial.Name = "IngamebuttonThreePressed";
                     this.button.HoveredMaterial.Name = "IngamebuttonThreeMouseover";
                     break;
 
-                case (int)SkillLevel.Three:
+                case 3:
                     this.nextLevelPanel.DefaultMaterial.Name = "IngamebuttonThreeMouseoverIndividual";
                     this.button.DefaultMaterial.Name = "IngamebuttonFourNormal";
                     this.button.PressedMaterial.Name = "IngamebuttonFourPressed";

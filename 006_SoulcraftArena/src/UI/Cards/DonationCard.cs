@@ -41,12 +41,12 @@ namespace SoulcraftArena.UI.Cards
                     this.rememberToCheckIfLoaded = true;
                 }
 
-                // Support and Progress share the same look; Progress differs only in data, and the
+                // Default and Donate share the same look; Donate differs only in data, and the
                 // progress panel stays hidden.
                 switch (this.state)
                 {
-                    case DonationPageState.Support:
-                    case DonationPageState.Progress:
+                    case DonationPageState.Default:
+                    case DonationPageState.Donate:
                         if (this.topLabel != null)
                         {
                             this.topLabel.Text = Localization.Get("button_support");

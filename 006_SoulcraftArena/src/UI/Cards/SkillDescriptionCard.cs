@@ -47,7 +47,7 @@ namespace SoulcraftArena.UI.Cards
 			if (skillCache == null || !skillCache.Name.Equals(hero.SkillList[SkillIndex]))
 			{
 				// Indexes 0 to 2 map to slots 1 to 3; any higher index uses slot 4.
-				Skills.SkillSlotType slotType = SkillIndex == 0 ? SkillSlotType.Skill1 : SkillIndex == 1 ? SkillSlotType.Skill2 : SkillIndex == 2 ? SkillSlotType.Skill3 : SkillSlotType.Skill4;
+				Skills.SkillSlotType slotType = SkillIndex == 0 ? SkillSlotType.First : SkillIndex == 1 ? SkillSlotType.Second : SkillIndex == 2 ? SkillSlotType.Third : SkillSlotType.Fourth;
 				skillCache = new ActiveSkill(hero.SkillList[SkillIndex], null, slotType);
 			}
 

@@ -86,7 +86,7 @@ namespace SoulcraftArena.UI.Controls
 
 		protected override void DrawControl() {
 			base.DrawControl();
-			if (Orientation == LayoutProperties.OrientationType.Horizontal) {
+			if (Orientation == Delta.UserInterface.LayoutProperties.OrientationType.Horizontal) {
 				if (EmptyIcon != null) {
 					// The empty icon sits just left of the track and is centered on it vertically.
 					Delta.Utilities.Datatypes.Rectangle leftArea = new Delta.Utilities.Datatypes.Rectangle(

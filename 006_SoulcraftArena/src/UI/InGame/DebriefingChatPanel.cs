@@ -216,7 +216,7 @@ namespace SoulcraftArena.UI.InGame
 			if (!hasSentMessage)
 			{			
 				// The sent index comes from the emoteIndices mapping, not the button slot itself.
-				Multiplayer.MultiplayerSystem.Instance.EventManager.AddSendEvent(new Multiplayer.Events.EmoticonSentEvent(Multiplayer.MultiplayerSystem.Instance.OwnCharacter, emoteIndices[ControllerEmoteSelectionIndex], Multiplayer.Events.EmoticonSentEvent.ChatChannel.Post));
+				Multiplayer.MultiplayerSystem.Instance.EventManager.AddSendEvent(new Multiplayer.Events.EmoticonSentEvent(Multiplayer.MultiplayerSystem.Instance.OwnCharacter, emoteIndices[ControllerEmoteSelectionIndex], Multiplayer.Events.EmoticonSentEvent.ChatChannel.Debriefing));
 				hasSentMessage = true;
 				emoteSelectionOuterFrame.Visible = false;
 				boostSelectionOuterFrame.Visible = true;

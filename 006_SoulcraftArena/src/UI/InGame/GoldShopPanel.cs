@@ -87,7 +87,7 @@ namespace SoulcraftArena.UI.InGame
         return;
       // Clearing the parent page's button selection keeps gamepad focus from staying on a control
       // outside this panel.
-      Program.RootScene.GetActivePage().ParentPage.activeButtonSelection = (BaseControl) null;
+      Program.RootScene.GetActivePage().ParentPage.activeButtonSelection = null;
       this.gridCard.Load();
       this.gridCard.InitializeCustomElements();
       this.GetChild<Panel>("RightPanel").Add((BaseElement) this.gridCard);

@@ -1176,7 +1176,7 @@ namespace SoulcraftArena.UI.InGame
                 case SkillActivationPreventReason.OnCooldown:
                     ActivateNotification(Localization.Get("skill_msg_on_cooldown"));
                     break;
-                case SkillActivationPreventReason.Success:
+                case SkillActivationPreventReason.None:
                     break;
                 default:
                     break;
@@ -1201,7 +1201,7 @@ namespace SoulcraftArena.UI.InGame
 
                 // Shows why the skill may fail, but still returns true; the skill system makes the
                 // final decision.
-                if(skillButton.Skill.Type != SkillSlotType.None)
+                if(skillButton.Skill.Type != SkillSlotType.All)
                     ViewSkillActivationPreventReason(player.SkillSystem.Skills[(int)skillButton.Skill.Type].SkillActivationPreventReason); // view precise fail information
 
                 return true;

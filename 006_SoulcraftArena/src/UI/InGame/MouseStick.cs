@@ -73,7 +73,7 @@ namespace SoulcraftArena.UI.InGame
 
             // Any device other than mouse or keyboard cancels the sticky toggle, so switching to a
             // gamepad never leaves the hero walking.
-            if(Input.ActiveDevice != Devices.DeviceType.Mouse && Input.ActiveDevice != Devices.DeviceType.Keyboard)
+            if(Input.ActiveDevice != Delta.InputSystem.Devices.DeviceType.Mouse && Input.ActiveDevice != Delta.InputSystem.Devices.DeviceType.Keyboard)
             {
                 moveToggleOn = false;
                 ReleaseCursor = true;

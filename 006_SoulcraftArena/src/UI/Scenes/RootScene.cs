@@ -1299,7 +1299,7 @@ namespace SoulcraftArena.UI.Scenes
 
             Players.Add(newPlayer);
 
-            MultiplayerSystem.StartMultiplayerSession(MultiplayerMode.Single, null, gameMode);
+            MultiplayerSystem.StartMultiplayerSession(MultiplayerMode.Single, null, gameMode, 0);
             MultiplayerSystem.Instance.Characters = Players;
             MultiplayerSystem.Instance.SetOwnCharacter(newPlayer);
 
@@ -1366,7 +1366,7 @@ namespace SoulcraftArena.UI.Scenes
             if (!lockPopup.IsOpen)
             {
                 lockPopup.Visible = true;
-                lockPopup.Open(allowCancel ? ButtonFlags.Cancel : ButtonFlags.None);
+                lockPopup.Open(allowCancel ? ButtonFlags.Right : ButtonFlags.None);
             }
         }
 

@@ -42,7 +42,7 @@ namespace SoulcraftArena.AI.States.Enemies
 				{
 					float distanceToTargetUnit = Vector.Distance(Unit.Position, Unit.TargetUnit.Position);
 					float searchRange = 0.0f;
-					Unit.PickNextSkill(scoreMultiplier: 0.8f, scoreThreshold: out searchRange);
+					Unit.PickNextSkill(0.8f, out searchRange);
 
 					// A target within the skill search range (score multiplier 0.8) goes to state
 					// 2, otherwise to state 1 to walk.

@@ -106,7 +106,7 @@ namespace SoulcraftArena.AI.States.Enemies
 				attackRange = 0.0f;
 				// A 0.6 multiplier is the loosest of the states here. The chosen skill is fired
 				// right away before switching to attackState.
-				if (Unit.PickNextSkill(scoreMultiplier: 0.6f, scoreThreshold: out attackRange))
+				if (Unit.PickNextSkill(0.6f, out attackRange))
 				{
 					if (!Unit.NextSkill.IsActive && Unit.NextSkill.CanActivate)
 					{

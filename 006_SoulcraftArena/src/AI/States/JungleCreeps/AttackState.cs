@@ -71,7 +71,7 @@ namespace SoulcraftArena.AI.States.JungleCreeps
 			}
 
 			float searchRange = 0.0f;
-			Unit.PickNextSkill(scoreMultiplier: 1.0f, scoreThreshold: out searchRange);
+			Unit.PickNextSkill(1.0f, out searchRange);
 
 			var nextSkill = Unit.NextSkill;
 			if (nextSkill != null && !nextSkill.IsActive && nextSkill.CanActivate)

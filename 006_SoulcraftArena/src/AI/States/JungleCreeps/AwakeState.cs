@@ -95,7 +95,7 @@ namespace SoulcraftArena.AI.States.JungleCreeps
 			attackRange = 0.0f;
 			// A 0.75 multiplier is used here against 1.0 while attacking. Attack is entered as
 			// soon as a skill qualifies.
-			if (Unit.PickNextSkill(scoreMultiplier: 0.75f, scoreThreshold: out attackRange))
+			if (Unit.PickNextSkill(0.75f, out attackRange))
 			{
 				StateMachine.State = (int) UnitAIStates.Attack;
 				reachedLastNode = true;

@@ -50,7 +50,7 @@ namespace SoulcraftArena.AI.States.LaneCreeps
 
                 // The memory check still uses the original player, even when the target was just
                 // switched.
-                if(!Unit.ShortTermMemory.ContainsObject(2, player))
+                if(!Unit.ShortTermMemory.ContainsObject<BasePlayer>(2, player))
                 {
                     StateMachine.State = (int)EnemyApproachStates.WalkOnLane;
                     return;

@@ -79,8 +79,8 @@ namespace SoulcraftArena.AI.States.LaneCreeps
 					{
                         BaseUnit baseUnit = entity as BaseUnit;
 						// Only live, active units of another team are candidates, and units on
-						// Player0 or Enemy1 are skipped.
-						if (baseUnit != null && !baseUnit.IsDead && baseUnit.IsActive && baseUnit.Team != laneCreep.Team && baseUnit.Team != UnitTeam.Player0 && baseUnit.Team != UnitTeam.Enemy1)
+						// Neutral or Enemy1 are skipped.
+						if (baseUnit != null && !baseUnit.IsDead && baseUnit.IsActive && baseUnit.Team != laneCreep.Team && baseUnit.Team != UnitTeam.Neutral && baseUnit.Team != UnitTeam.Enemy1)
 						{
 							BasePlayer basePlayer = baseUnit as BasePlayer;
 							if (basePlayer != null)

@@ -95,7 +95,7 @@ namespace SoulcraftArena.AI.States.LaneCreeps
                     }
                 }
 
-                if(!Unit.ShortTermMemory.ContainsObject(2, player))
+                if(!Unit.ShortTermMemory.ContainsObject<BasePlayer>(2, player))
                 {
                     StateMachine.State = (int)EnemyApproachStates.WalkOnLane;
                     return;

@@ -361,7 +361,7 @@ namespace SoulcraftArena.Entities.Units.Player
 				{
 					if (fsm != null)
 					{
-						fsm.State = (Int32)AIState.Idle;
+						fsm.State = (Int32)UnitAIStates.Idle;
 					}
 				}
 			}
@@ -382,7 +382,7 @@ namespace SoulcraftArena.Entities.Units.Player
 				{
 					if (fsm != null)
 					{
-						fsm.State = (Int32)AIState.Idle;
+						fsm.State = (Int32)UnitAIStates.Idle;
 					}
 					overrideAI = value;
 				}
@@ -541,7 +541,7 @@ namespace SoulcraftArena.Entities.Units.Player
 				{
 					if (SkillSystem == null)
 					{
-						return new int[(Int32)SkillSlotType.EnumLength];
+						return new int[(Int32)SkillSlotType.All];
 					}
 					expectedPostUpgradeSkillLevels = new int[SkillSystem.Skills.Length];
 
@@ -774,8 +774,8 @@ namespace SoulcraftArena.Entities.Units.Player
 		}
 
 		/// <summary>
-		/// The state machine keys must match the AIState values, because other code sets fsm.State
-		/// to (Int32)AIState values.
+		/// The state machine keys must match the UnitAIStates values, because other code sets fsm.State
+		/// to (Int32)UnitAIStates values.
 		/// </summary>
 		public BasePlayer(string setName, Vector setPosition, Vector setOrientation, bool isTitan)
 			: base(setName, setPosition, setOrientation)
@@ -800,10 +800,10 @@ namespace SoulcraftArena.Entities.Units.Player
 			LastMovementData = null;
 
 			fsm = new StateMachine(this);
-			//Must match AIState enum
-			fsm.Add((Int32)AIState.Idle, new PlayerIdleState(this));
-			fsm.Add((Int32)AIState.Moving, new PlayerWalkState(this));
-			fsm.Add((Int32)AIState.Attacking, new PlayerAttackState(this));
+			//Must match UnitAIStates enum
+			fsm.Add((Int32)UnitAIStates.Idle, new PlayerIdleState(this));
+			fsm.Add((Int32)UnitAIStates.Walk, new PlayerWalkState(this));
+			fsm.Add((Int32)UnitAIStates.Attack, new PlayerAttackState(this));
 
 			maxHealth = GetMaxHealth();
 
@@ -1046,7 +1046,7 @@ namespace SoulcraftArena.Entities.Units.Player
 					{
 						// Every unit this player sees remembers it as a known enemy for 0.2
 						// seconds, so the memory lapses unless it is renewed every tick.
-						unit.ShortTermMemory.Remember<BasePlayer>((Int32)SharedMemory.KnownEnemies, this, 0.2f);
+						unit.ShortTermMemory.Remember<BasePlayer>((Int32)Memory.MemoryCategoryType.VisibleToPlayer, this, 0.2f);
 					}
 					return true;
 				});
@@ -1740,7 +1740,7 @@ namespace SoulcraftArena.Entities.Units.Player
 			{
 				return false;
 			}
-			for (int i = 0; i < (int)EquipmentType.EnumLength; i++)
+			for (int i = 0; i < (int)SoulcraftArenaServerDatatypes.Equipment.EquipmentType.EnumLength; i++)
 			{
 				if (!OwnedItems.ContainsKey(i))
 				{
@@ -1897,7 +1897,7 @@ namespace SoulcraftArena.Entities.Units.Player
 				{
 					Color color = IsOwnMultiplayerCharacterOrTitan ? Color.Red : Color.White;
 
-					unitNumberManager.AddStatus(position, MathHelper.Round(damage).GetValue(2), color, 1);
+					unitNumberManager.AddStatus(position, ValueHelper.GetValue(MathHelper.Round(damage), 2), color, 1);
 				}
 			}
 		}
@@ -1926,10 +1926,10 @@ namespace SoulcraftArena.Entities.Units.Player
 			if (SoulNumbers == null)
 			{
 				SoulNumbers = new UITextManager(
-					textAreaPosition: new Point(0f, -0.1f),
-					positionOffsetFront: new Point(-0.07f, 0.04f),
-					positionOffsetBack: new Point(-0.1f, 0.05f),
-					scaleAdjustment: 1.5f
+					new Point(0f, -0.1f),
+					new Point(-0.07f, 0.04f),
+					new Point(-0.1f, 0.05f),
+					1.5f
 				);
 			}
 
@@ -1972,7 +1972,7 @@ namespace SoulcraftArena.Entities.Units.Player
 		{
 			IPickable unitPicked;
 
-			if (ParentLevel != null && ParentLevel.RayCast(ray, out unitPicked))
+			if (ParentLevel != null && ParentLevel.RayCast(ray, out unitPicked, null))
 			{
 				if (unitPicked != this)
 				{
@@ -2160,7 +2160,7 @@ namespace SoulcraftArena.Entities.Units.Player
 
 			if (fsm != null)
 			{
-				fsm.State = (Int32)AIState.Idle;
+				fsm.State = (Int32)UnitAIStates.Idle;
 			}
 			if (unitNumberManager != null)
 			{
@@ -2424,7 +2424,7 @@ namespace SoulcraftArena.Entities.Units.Player
 			if (killer != null)
 			{
 				// Credit the kill to the last player who attacked this one, if the killer is no player.
-				BasePlayer lastPlayerAttacker = ShortTermMemory.ReflectFirstObject<BasePlayer>((Int32)SharedMemory.Attackers);
+				BasePlayer lastPlayerAttacker = ShortTermMemory.ReflectFirstObject<BasePlayer>((Int32)Memory.MemoryCategoryType.LastPlayerAttackers);
 				// A kill by a non-player is credited to the last player who attacked. This must
 				// happen before base.OnDeathDirect and the soul and experience rewards.
 				if (!(killer is BasePlayer) && lastPlayerAttacker != null)

@@ -205,7 +205,7 @@ namespace SoulcraftArena.UI.InGame.UILayout
         {
             if(stickPanel != null)
             {
-                Point offset = Input.GamePad.GetStickPosition(Input.GamePad.IsMicroGamePad ? Data.GamePadStick.RightStick : Data.GamePadStick.LeftStick);
+                Point offset = Input.GamePad.GetStickPosition(Input.GamePad.IsMicroGamePad ? Delta.InputSystem.Data.GamePadStick.RightStick : Delta.InputSystem.Data.GamePadStick.LeftStick);
                 // The stick offset is scaled to 95% of the stick width, and Y is flipped from
                 // stick space to screen space.
                 offset = offset * stickPanel.DrawArea.Width * 0.95f;

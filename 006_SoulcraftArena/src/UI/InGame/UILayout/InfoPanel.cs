@@ -72,14 +72,14 @@ namespace SoulcraftArena.UI.InGame.UILayout
             ItemsHintPanel = ControlHintsPanel.GetChild<Panel>("ShopKey");
             // Shifts the shop key 0.005 to the right of its content position; right and bottom
             // margins are reset to 0.
-            ItemsHintPanel.Margin = new LayoutProperties.Margin(ItemsHintPanel.Margin.Left + 0.005f, ItemsHintPanel.Margin.Top, 0.0f, 0.0f);
+            ItemsHintPanel.Margin = new Delta.UserInterface.LayoutProperties.Margin(ItemsHintPanel.Margin.Left + 0.005f, ItemsHintPanel.Margin.Top, 0.0f, 0.0f);
             StatsHintPanel = ControlHintsPanel.GetChild<Panel>("StatsKey");
             OptionsHintPanel = ControlHintsPanel.GetChild<Panel>("OptionsKey");
             EmotesHintPanel = ControlHintsPanel.GetChild<Panel>("ChatKey");
             SkillsHintPanel = ControlHintsPanel.GetChild<Panel>("SkillKey");
             // Shifts the skill key 0.005 to the left and grows its right margin by the same
             // amount.
-            SkillsHintPanel.Margin = new LayoutProperties.Margin(SkillsHintPanel.Margin.Left - 0.005f, SkillsHintPanel.Margin.Top, SkillsHintPanel.Margin.Right + 0.005f, 0.0f);
+            SkillsHintPanel.Margin = new Delta.UserInterface.LayoutProperties.Margin(SkillsHintPanel.Margin.Left - 0.005f, SkillsHintPanel.Margin.Top, SkillsHintPanel.Margin.Right + 0.005f, 0.0f);
         }
 
         public override void InitializeCustomElements()

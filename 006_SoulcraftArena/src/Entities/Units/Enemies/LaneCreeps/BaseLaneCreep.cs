@@ -143,7 +143,7 @@ namespace SoulcraftArena.Entities.Units.Enemies.LaneCreeps
                         // Scale wave creep stats with the following GameModeSettings
                         switch (cl.StatType)
                         {
-                            case StatType.MaximumHitpoints:
+                            case StatType.Health:
                                 cl.Value *=
                                     ParentLevel.GameMode.GameModeSettings.GetStat(GameModeScaleProperties.MinionHpScaler);
                                 break;

@@ -96,9 +96,9 @@ namespace SoulcraftArena.Entities.Units.Enemies.LaneCreeps
         {
             base.GetPreloadData(data);
 
-            data.AddEffect("HeroDeathRedEffect");
-            data.AddEffect("HeroDeathBlueEffect");
-            data.AddEffect("HeroDeathNeutralEffect");
+            data.AddEffect("HeroDeathRedEffect", 1);
+            data.AddEffect("HeroDeathBlueEffect", 1);
+            data.AddEffect("HeroDeathNeutralEffect", 1);
         }
     }
 }

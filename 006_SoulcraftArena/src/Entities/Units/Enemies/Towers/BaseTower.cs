@@ -335,7 +335,7 @@ namespace SoulcraftArena.Entities.Units.Enemies.Towers
             {
                 shieldBuff = new StaticBuff();
                 shieldBuff.Caster = this;
-                shieldBuff.Type = Components.BuffType.DamageImmune;
+                shieldBuff.Type = BuffType.DamageImmune;
                 shieldBuff.Activate(this);
             }
 

@@ -36,7 +36,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
         public AuthenticationSelectionPage(bool constructFromContent) : base(constructFromContent)
         {
-            this.MenuVisbilityFlags = BaseMainPage.TopMenuFlags.None;
+            this.MenuVisbilityFlags = TopMenuFlags.None;
             this.ButtonVisibilityFlags = ButtonFlags.Left | ButtonFlags.Right;
             this.ShowMenuButton = false;
             this.ShowFilterControl = false;
@@ -123,7 +123,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
                 this.ParentPage.SwitchToPage(typeof(MainHomePage));
                 // Auto-login is attempted only when no login state has been set yet.
-                if (Program.RootScene.LoginState == RootScene.LoginStates.Undefined)
+                if (Program.RootScene.LoginState == Multiplayer.LoginStateTypes.Disconnected)
                 {
                     Program.RootScene.TryAutoLogin();
                 }

@@ -77,7 +77,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
       /// Last selectable tile picked in the grid; cleared on every Open so a stale tile from a
       /// previous visit is not reused.
       /// </summary>
-      protected BaseTile ex;
+      protected BaseTile selectedTile;
       private bool ShowBetaButton;
 
       protected bool gamePadLeftStickControlsGridCard;
@@ -110,7 +110,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         ShowTabControl = false;
         isSwiping = false;
         swipeStart = Point.Zero;
-        ex = null;
+        selectedTile = null;
         ShowBetaButton = false;
         gamePadLeftStickControlsGridCard = true;
         ShowMenuButton = true;
@@ -169,7 +169,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
       public virtual void Open()
       {
           Visible = true;
-          ex = null;
+          selectedTile = null;
           
           // Filter and tab panels are shown from the flags each time the page opens, so a subclass
           // can change the flags between visits.
@@ -255,8 +255,8 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         var bt = sender as BaseTile;
         if (bt != null && bt.Selectable)
         {
-          // Tiles that cannot be selected leave the previous selection in ex.
-          ex = bt;
+          // Tiles that cannot be selected leave the previous selection in selectedTile.
+          selectedTile = bt;
         }
 
         // Selecting the beta tile shows the beta card and turns on the support and forum buttons;
@@ -689,16 +689,16 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
       }
 
       /// <summary>
-      /// Sets text, visibility, enable state and action state, then goes back to the standard
+      /// Sets text, visibility (confirm), enable state and action state, then goes back to the standard
       /// layout. A null button is ignored.
       /// </summary>
-      protected void SetupButton(ActionButton button, string setText, bool setVisible = true, bool setEnable = true, ActionButtonState setState = ActionButtonState.None)
+      protected void SetupButton(ActionButton button, string setText, bool confirm = true, bool enabled = true, ActionButtonState setState = ActionButtonState.None)
       {
         if (button == null) return;
 
-        button.Visible = setVisible;
+        button.Visible = confirm;
         button.ButtonLabel.Text = setText;
-        button.Enable = setEnable;
+        button.Enable = enabled;
         button.ActionState = setState;
         button.SetLayout(ActionButtonLayoutType.Standard);
       }

@@ -26,7 +26,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 		public CraftingPage(bool constructFromContent)
 			: base(constructFromContent)
 		{
-			MenuVisbilityFlags = TopMenuFlags.BackButton | TopMenuFlags.PlayerGold | TopMenuFlags.Skulls | TopMenuFlags.Crystals | TopMenuFlags.TopMenu | TopMenuFlags.TopMenuBackground;
+			MenuVisbilityFlags = TopMenuFlags.BackButton | TopMenuFlags.GoldPanel | TopMenuFlags.Skulls | TopMenuFlags.Crystals | TopMenuFlags.TopMenu | TopMenuFlags.TopMenuBackground;
 			ButtonVisibilityFlags = ButtonFlags.None;
 			ShowFilterControl = false;
 			ShowPlayerModel = false;
@@ -71,7 +71,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
 			// Show equip button
 
-			SetupButton(ParentPage.ButtonBar[(int)ActionButtonType.NeutralNoBack2], Localization.Get("button_equip"), true, true);
+			SetupButton(ParentPage.ButtonBar[2], Localization.Get("button_equip"), true, true);
 		}
 
 		public override void InitializeCustomElements()

@@ -65,7 +65,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         public DonationPage(bool constructFromContent)
             : base(constructFromContent)
         {
-            MenuVisbilityFlags = TopMenuFlags.Money | TopMenuFlags.ScoreMulti | TopMenuFlags.Cogwheel;
+            MenuVisbilityFlags = TopMenuFlags.Money | TopMenuFlags.ScoreMulti | TopMenuFlags.Settings;
             ButtonVisibilityFlags = ButtonFlags.All;
             PreviousPage = typeof(MainHomePage);
 
@@ -175,7 +175,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                     descriptionCard.DescriptionText = Localization.Get("info_donate_default");
                     SetupButton(ParentPage.ButtonBar[0], Localization.Get("button_donate"), true, true, ActionButtonState.None);
                     // The share button is enabled only on platforms that support a web view.
-                    SetupButton(ParentPage.ButtonBar[1], Localization.Get("button_share"), Engine.Settings.SupportsWebView, true, ActionButtonState.None);
+                    SetupButton(ParentPage.ButtonBar[1], Localization.Get("button_share"), Delta.Engine.Settings.SupportsWebView, true, ActionButtonState.None);
                     SetupButton(ParentPage.ButtonBar[2], Localization.Get("button_rate_us"), true, true, ActionButtonState.None);
 
                     break;
@@ -298,7 +298,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                     {
                         Program.RootScene.NetworkClient.SendUpdateRateInformation(info.LastLevelRated, info.LastVersionRated);
                     }
-                    Engine.Application.Window.OpenWebsite("https://play.google.com/store/apps/details?id=APP_PACKAGE_ID&referrer=utm_source%3Dandroid%26utm_medium%3Ddonation%26anid%3Dadmob");
+                    Delta.Engine.Application.Window.OpenWebsite("https://play.google.com/store/apps/details?id=APP_PACKAGE_ID&referrer=utm_source%3Dandroid%26utm_medium%3Ddonation%26anid%3Dadmob");
                     break;
                 case DonationPageState.Donate:
                     if (donate10Product != null)

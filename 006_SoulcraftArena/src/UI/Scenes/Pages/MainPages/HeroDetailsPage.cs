@@ -33,7 +33,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
 		public	HeroDetailsPage(bool constructFromContent) : base(constructFromContent)
 		{
-			MenuVisbilityFlags			= TopMenuFlags.Full & ~TopMenuFlags.Home;
+			MenuVisbilityFlags			= TopMenuFlags.All & ~TopMenuFlags.Home;
 			ButtonVisibilityFlags		= ButtonFlags.Left | ButtonFlags.LeftMiddle | ButtonFlags.Right;
 			ShowFilterControl			= false;
 			ShowTitanModel				= false;

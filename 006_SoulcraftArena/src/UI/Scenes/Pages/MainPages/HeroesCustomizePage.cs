@@ -111,7 +111,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         public HeroesCustomizePage(bool constructFromContent)
             : base(constructFromContent)
         {
-            MenuVisbilityFlags = TopMenuFlags.CurrencyFrame | TopMenuFlags.SettingsButton | TopMenuFlags.HelpButton2 | TopMenuFlags.Heroes | TopMenuFlags.Backpack;
+            MenuVisbilityFlags = TopMenuFlags.CurrencyFrame | TopMenuFlags.Settings | TopMenuFlags.HelpButton2 | TopMenuFlags.Heroes | TopMenuFlags.Backpack;
             ButtonVisibilityFlags = ButtonFlags.Left | ButtonFlags.LeftMiddle | ButtonFlags.Right;
             ShowFilterControl = false;
             ShowTitanModel = true;

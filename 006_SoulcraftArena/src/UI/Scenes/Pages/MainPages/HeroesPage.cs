@@ -77,7 +77,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         public HeroesPage (bool constructFromContent)
             : base(constructFromContent)
         { 
-            MenuVisbilityFlags = TopMenuFlags.BackButton | TopMenuFlags.TopMenu | TopMenuFlags.TopMenuBackground | TopMenuFlags.GemsDisplay | TopMenuFlags.GoldDisplay | TopMenuFlags.LevelDisplay;
+            MenuVisbilityFlags = TopMenuFlags.BackButton | TopMenuFlags.TopMenu | TopMenuFlags.TopMenuBackground | TopMenuFlags.GemsDisplay | TopMenuFlags.GoldPanel | TopMenuFlags.LevelDisplay;
             ButtonVisibilityFlags = ButtonFlags.Left | ButtonFlags.Right;
             ShowFilterControl = true;
             ShowPlayerModel = true;
@@ -116,7 +116,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 ParentPage.ButtonBar[0].SetLayout(ActionButtonLayoutType.Standard);
             }
-			pPanel = null;
+			selectedTile = null;
             SoulcraftArenaSettings.Instance.Save();
 
             if (Program.RootScene.UserInfo != null)
@@ -488,9 +488,9 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         private void HandleButtonClick(BaseControl sender)
         {
             HeroTile heroTile = gridCard.SelectedElement as HeroTile;
-            // Setting tiles are found through pPanel, while hero tiles are read from the grid's
+            // Setting tiles are found through selectedTile, while hero tiles are read from the grid's
             // selected element.
-            SettingTile settingTile = pPanel as SettingTile;
+            SettingTile settingTile = selectedTile as SettingTile;
 
             if (settingTile != null)
             {

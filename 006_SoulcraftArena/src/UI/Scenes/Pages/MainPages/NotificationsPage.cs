@@ -30,7 +30,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         public NotificationsPage(bool constructFromContent)
             : base(constructFromContent)
         {
-            MenuVisbilityFlags = TopMenuFlags.Trophies | TopMenuFlags.Level | TopMenuFlags.Roundstreak | TopMenuFlags.Gold | TopMenuFlags.Titanium | TopMenuFlags.OnlinePremiumCurrency;
+            MenuVisbilityFlags = TopMenuFlags.Trophies | TopMenuFlags.Level | TopMenuFlags.Roundstreak | TopMenuFlags.GoldPanel | TopMenuFlags.Titanium | TopMenuFlags.OnlinePremiumCurrency;
             ButtonVisibilityFlags = ButtonFlags.Right;
             ShowFilterControl = false;
             ShowPlayerModel = false;

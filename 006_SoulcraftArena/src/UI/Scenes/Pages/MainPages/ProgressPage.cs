@@ -445,7 +445,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
       if (Program.RootScene.UserInfo.Gold >= 200 && Program.RootScene.CheckOnlineState())
       {
         Program.RootScene.ActivateWaitLock();
-        Program.RootScene.NetworkClient.SendPurchaseProduct((int)IAPLookupIndices.ItemPack, Program.RootScene.TrackingInfo);
+        Program.RootScene.NetworkClient.SendPurchaseProduct(Network.SCClient.ItemCrateBoughtProductId, Program.RootScene.TrackingInfo);
         reboughtItemPack = true;
       }
     }

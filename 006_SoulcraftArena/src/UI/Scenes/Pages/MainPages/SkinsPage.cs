@@ -238,7 +238,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                 }
 
                 Dictionary<int, SkinData> skinDatas = Program.RootScene.EquipmentManager.GetAllMap<SkinData>();
-                IList<Product> purchaseableSkinProducts = Program.RootScene.ProductManager.GetProducts(PurchaseType.Equipment);
+                IEnumerable<Product> purchaseableSkinProducts = Program.RootScene.ProductManager.GetProducts(PurchaseType.Equipment);
 
                 foreach (Product p in purchaseableSkinProducts)
                 {

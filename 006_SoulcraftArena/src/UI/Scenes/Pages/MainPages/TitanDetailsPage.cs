@@ -45,7 +45,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
         public TitanDetailsPage(bool constructFromContent) : base(constructFromContent)
         {
-            this.MenuVisbilityFlags = BaseMainPage.TopMenuFlags.Shop | BaseMainPage.TopMenuFlags.Titans | BaseMainPage.TopMenuFlags.Heroes | BaseMainPage.TopMenuFlags.Items | BaseMainPage.TopMenuFlags.Skills; 
+            this.MenuVisbilityFlags = TopMenuFlags.Shop | TopMenuFlags.Titans | TopMenuFlags.Heroes | TopMenuFlags.Items | TopMenuFlags.Skills; 
             this.ButtonVisibilityFlags = ButtonFlags.Left | ButtonFlags.LeftMiddle | ButtonFlags.Right;
             this.ShowFilterControl = false;
             this.ShowPlayerModel = false;

@@ -28,10 +28,10 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
         private TitanTile selectedTitanTile
         {
-            // The tile selection is held in the base page's "ex" field; a cast that fails yields
+            // The tile selection is held in the base page's "selectedTile" field; a cast that fails yields
             // null, so this is null whenever a non-titan tile such as the bundle tile is selected.
-            get { return ex as TitanTile; }
-            set { ex = value; }
+            get { return selectedTile as TitanTile; }
+            set { selectedTile = value; }
         }
 
 
@@ -200,7 +200,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                 // Shop tiles are built only for equipment products whose PurchaseData is a known
                 // titan id; other equipment products are skipped.
                 Dictionary<int, TitanData> allTitans = Program.RootScene.EquipmentManager.GetAllMap<TitanData>();
-                List<Product> billboardProductsList = Program.RootScene.ProductManager.GetProducts(PurchaseType.Equipment);
+                IEnumerable<Product> billboardProductsList = Program.RootScene.ProductManager.GetProducts(PurchaseType.Equipment);
                 foreach (Product billboardProduct in billboardProductsList)
                 {
                     if (allTitans.ContainsKey(billboardProduct.PurchaseData))
@@ -375,7 +375,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             base.Button3Clicked(sender);
 
             // Checked before the titan tile, since the bundle tile leaves selectedTitanTile null.
-            SettingTile settingTile = ex as SettingTile;
+            SettingTile settingTile = selectedTile as SettingTile;
 
             if (settingTile != null)
             {

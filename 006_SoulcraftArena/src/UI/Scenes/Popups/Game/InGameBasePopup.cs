@@ -22,7 +22,7 @@ namespace SoulcraftArena.UI.Scenes.Popups.Game
 		
 		PlayerStatPackageManager statPackageManager;
 
-        public InGameBasePopup() : this(false, ButtonFlags.Back | ButtonFlags.OK)
+        public InGameBasePopup() : this(false, ButtonFlags.Left | ButtonFlags.Right)
         {
         }
 
