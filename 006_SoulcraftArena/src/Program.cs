@@ -110,7 +110,11 @@ namespace SoulcraftArena
 
 		public static void Main( string[] args )
 		{
-			StartSoulcraft( args );
+			// Server <port> <instanceId> <gameMode>: the headless game server; gameMode is a MatchmakingGameMode name or number.
+			if( args.Length == 4 && args[0] == "Server" )
+				StartSoulcraftServer( int.Parse( args[1] ), int.Parse( args[2] ), (MatchmakingGameMode)Enum.Parse( typeof( MatchmakingGameMode ), args[3] ) );
+			else
+				StartSoulcraft( args );
 		}
 
 

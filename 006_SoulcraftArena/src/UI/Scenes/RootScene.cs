@@ -820,6 +820,7 @@ namespace SoulcraftArena.UI.Scenes
             }
 
             T newElement = new T();
+            newElement.Load();
             uiCache.Add(typeof(T), newElement);
 
             return newElement;
@@ -827,7 +828,7 @@ namespace SoulcraftArena.UI.Scenes
 
         /// <summary>
         /// A cached instance yields a clone, so the caller's changes don't affect the shared one.
-        /// Without a cache entry a new T is returned but not cached.
+        /// Without a cache entry a new, loaded T is returned but not cached.
         /// </summary>
         public T GetClonedUIInstance<T>() where T : BaseElement, new()
         {
@@ -838,7 +839,9 @@ namespace SoulcraftArena.UI.Scenes
                 return foundElement.Clone() as T;
             }
 
-            return new T();
+            T newElement = new T();
+            newElement.Load();
+            return newElement;
         }
         public void CheckCharacterUpdateStates()
         {
