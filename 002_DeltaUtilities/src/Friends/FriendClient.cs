@@ -13,7 +13,7 @@ namespace Delta.Utilities.Friends
 	public class FriendClient : Client
 	{
 		#region Fields
-		public static string FriendServerAddress = "friend-server.example";
+		public static string FriendServerAddress = "127.0.0.1";
 		public static int FriendServerPort = 5044;
 
 		private readonly List<Friend> friends = new List<Friend>();
