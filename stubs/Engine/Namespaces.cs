@@ -1,7 +1,6 @@
 // Stand-in for the Delta engine namespaces that the game only imports: one empty internal class each, so the imports resolve.
 // Left out: Delta, Delta.ContentSystem, Delta.Platforms, Delta.Rendering.Basics and Delta.UserInterface (they hold namespaces
-// with types), Delta.Engine.Settings (the Settings class has that name) and Delta.UserInterface.Input (a stale import whose
-// namespace would hide Delta.InputSystem.Input from code in Delta.UserInterface.*).
+// with types).
 namespace Delta.Audio { internal static class NamespacePlaceholder { } }
 namespace Delta.ContentSystem.Warehouses { internal static class NamespacePlaceholder { } }
 namespace Delta.Engine.Datatypes { internal static class NamespacePlaceholder { } }

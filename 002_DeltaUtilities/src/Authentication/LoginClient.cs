@@ -14,10 +14,7 @@ namespace Delta.Utilities.Authentication
     {
         public static readonly string Realm = "WelvoFen";
 
-        /// <summary>Environment variable naming the login server's address; this machine when unset.</summary>
-        public const string LoginServerVariable = "DELTA_LOGIN_SERVER";
-
-        public static readonly string LoginServerAddress = Environment.GetEnvironmentVariable(LoginServerVariable) ?? "127.0.0.1";
+        public static readonly string LoginServerAddress = Environment.GetEnvironmentVariable("DELTA_LOGIN_SERVER") ?? "127.0.0.1";
 
 	    public SymmetricEncryptedUserIdTokenData CurrentTokenData;
 

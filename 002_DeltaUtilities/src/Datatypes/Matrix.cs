@@ -1,5 +1,6 @@
 using System;
 using System.Numerics;
+using Delta.Utilities.Helpers;
 
 namespace Delta.Utilities.Datatypes
 {
@@ -145,8 +146,7 @@ namespace Delta.Utilities.Datatypes
 		/// <summary>Turns about the Z axis by degrees, counterclockwise seen from +Z (UnitX towards UnitY).</summary>
 		public static Matrix CreateRotationZ(float degrees)
 		{
-			float cos, sin;
-			CosSin(degrees, out cos, out sin);
+			float cos = MathHelper.Cos(degrees), sin = MathHelper.Sin(degrees);
 			Matrix result = Identity;
 			result.M11 = cos;
 			result.M12 = sin;
@@ -158,8 +158,7 @@ namespace Delta.Utilities.Datatypes
 		/// <summary>Turns about the X axis by degrees (UnitY towards UnitZ).</summary>
 		public static Matrix CreateRotationX(float degrees)
 		{
-			float cos, sin;
-			CosSin(degrees, out cos, out sin);
+			float cos = MathHelper.Cos(degrees), sin = MathHelper.Sin(degrees);
 			Matrix result = Identity;
 			result.M22 = cos;
 			result.M23 = sin;
@@ -171,8 +170,7 @@ namespace Delta.Utilities.Datatypes
 		/// <summary>Turns about the Y axis by degrees (UnitZ towards UnitX).</summary>
 		public static Matrix CreateRotationY(float degrees)
 		{
-			float cos, sin;
-			CosSin(degrees, out cos, out sin);
+			float cos = MathHelper.Cos(degrees), sin = MathHelper.Sin(degrees);
 			Matrix result = Identity;
 			result.M11 = cos;
 			result.M13 = -sin;
@@ -185,13 +183,6 @@ namespace Delta.Utilities.Datatypes
 		public static Matrix CreateRotationZYX(float xDegrees, float yDegrees, float zDegrees)
 		{
 			return CreateRotationX(xDegrees) * CreateRotationY(yDegrees) * CreateRotationZ(zDegrees);
-		}
-
-		private static void CosSin(float degrees, out float cos, out float sin)
-		{
-			double radians = degrees * Math.PI / 180.0;
-			cos = (float)Math.Cos(radians);
-			sin = (float)Math.Sin(radians);
 		}
 		#endregion
 

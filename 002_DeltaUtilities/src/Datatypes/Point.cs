@@ -1,4 +1,5 @@
 using System;
+using Delta.Utilities.Helpers;
 
 namespace Delta.Utilities.Datatypes
 {
@@ -107,7 +108,7 @@ namespace Delta.Utilities.Datatypes
 		/// </summary>
 		public static float GetRotation(Point direction)
 		{
-			float degrees = (float)(Math.Atan2(-direction.X, direction.Y) * 180 / Math.PI);
+			float degrees = MathHelper.Atan(-direction.X, direction.Y);
 			return degrees < 0 ? degrees + 360 : degrees;
 		}
 
@@ -131,9 +132,8 @@ namespace Delta.Utilities.Datatypes
 		/// <summary>Turns this point about the origin by the angle in degrees (counterclockwise for a Y-up view).</summary>
 		public void Rotate(float degrees)
 		{
-			double radians = degrees * Math.PI / 180;
-			float cos = (float)Math.Cos(radians);
-			float sin = (float)Math.Sin(radians);
+			float cos = MathHelper.Cos(degrees);
+			float sin = MathHelper.Sin(degrees);
 			float x = X * cos - Y * sin;
 			Y = X * sin + Y * cos;
 			X = x;

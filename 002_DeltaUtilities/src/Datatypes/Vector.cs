@@ -164,8 +164,8 @@ namespace Delta.Utilities.Datatypes
 			{
 				return 0f;
 			}
-			float cosine = Math.Max(-1f, Math.Min(1f, Dot(value1, value2) / lengths));
-			float angle = (float)(Math.Acos(cosine) * 180.0 / Math.PI);
+			float cosine = MathHelper.Clamp(Dot(value1, value2) / lengths, -1f, 1f);
+			float angle = MathHelper.Acos(cosine);
 			// Counterclockwise around Z, 0 to 360, so that CreateRotationZ turns the angle back into the direction.
 			return Cross(value1, value2).Z < 0 ? 360f - angle : angle;
 		}
@@ -195,7 +195,7 @@ namespace Delta.Utilities.Datatypes
 			{
 				return start;
 			}
-			float t = Math.Max(0f, Math.Min(1f, Dot(point - start, segment) / lengthSquared));
+			float t = MathHelper.Clamp(Dot(point - start, segment) / lengthSquared);
 			return start + segment * t;
 		}
 
@@ -293,7 +293,7 @@ namespace Delta.Utilities.Datatypes
 		/// <summary>"(X, Y, Z)" in invariant culture, read back by FromString.</summary>
 		public override string ToString()
 		{
-			return "(" + X.ToString(CultureInfo.InvariantCulture) + ", " + Y.ToString(CultureInfo.InvariantCulture) + ", " + Z.ToString(CultureInfo.InvariantCulture) + ")";
+			return StringParts.Join(X, Y, Z);
 		}
 		#endregion
 	}

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System;
 using System.Globalization;
 
 namespace Delta.Utilities.Helpers
@@ -9,44 +9,24 @@ namespace Delta.Utilities.Helpers
 		#region Methods
 		public static string ConvertArrayToString(float[] values)
 		{
-			string[] parts = new string[values.Length];
-			for (int i = 0; i < values.Length; i++)
-			{
-				parts[i] = values[i].ToString("R", CultureInfo.InvariantCulture);
-			}
-			return string.Join(",", parts);
+			return string.Join(",", Array.ConvertAll(values, value => value.ToString("R", CultureInfo.InvariantCulture)));
 		}
 
 		public static string ConvertArrayToString(long[] values)
 		{
-			string[] parts = new string[values.Length];
-			for (int i = 0; i < values.Length; i++)
-			{
-				parts[i] = values[i].ToString(CultureInfo.InvariantCulture);
-			}
-			return string.Join(",", parts);
+			return string.Join(",", Array.ConvertAll(values, value => value.ToString(CultureInfo.InvariantCulture)));
 		}
 
 		/// <summary>An empty or missing text gives an empty list.</summary>
 		public static float[] ConvertStringToFloatArray(string text)
 		{
-			List<float> result = new List<float>();
-			foreach (string part in StringHelper.Split(text, ","))
-			{
-				result.Add(float.Parse(part, CultureInfo.InvariantCulture));
-			}
-			return result.ToArray();
+			return Array.ConvertAll(StringHelper.Split(text, ","), part => float.Parse(part, CultureInfo.InvariantCulture));
 		}
 
 		/// <summary>An empty or missing text gives an empty list.</summary>
 		public static long[] ConvertStringToLongArray(string text)
 		{
-			List<long> result = new List<long>();
-			foreach (string part in StringHelper.Split(text, ","))
-			{
-				result.Add(long.Parse(part, CultureInfo.InvariantCulture));
-			}
-			return result.ToArray();
+			return Array.ConvertAll(StringHelper.Split(text, ","), part => long.Parse(part, CultureInfo.InvariantCulture));
 		}
 		#endregion
 	}

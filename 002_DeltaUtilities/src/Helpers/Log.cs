@@ -178,7 +178,7 @@ namespace Delta.Utilities.Helpers
             Profiler.EndProfile(ProfileTickType.LogSpamming);
         }
         /// <summary>Writes a warning message.</summary>
-        public static void Warning(LogCategory category, int level, string message, bool showStackTrace)
+        public static void Warning(LogCategory category, int level, string message, bool showStackTrace = false)
         {
             if (level > maxLogLevelShown[(int)category])
             {
@@ -194,11 +194,6 @@ namespace Delta.Utilities.Helpers
 
             // Classic warning message:
             Instance.WriteWarning(category, level, message, showStackTrace);
-        }
-        /// <summary>Writes a warning message without a stack trace.</summary>
-        public static void Warning(LogCategory category, int level, string message)
-        {
-            Warning(category, level, message, false);
         }
         /// <summary>Archives the log file. Log files are not written on this platform, so there is nothing to archive.</summary>
         public void ArchiveLogFile()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Delta.Utilities.Helpers;
 
 namespace Delta.Utilities.Xml
 {
@@ -81,7 +82,7 @@ namespace Delta.Utilities.Xml
 		public XmlNode SaveToXml<T>(XmlNode parentNode, string keyword, T obj)
 		{
 			XmlNode node = parentNode.AddChild(keyword);
-			node.AddAttribute(TypeAttribute, obj.GetType().FullName + "," + obj.GetType().Assembly.GetName().Name);
+			node.AddAttribute(TypeAttribute, TypeHelper.GetTypeName(obj.GetType()));
 			IXmlSavable savable = obj as IXmlSavable;
 			if (savable != null && savable.GetIdentifier(true) != -1)
 			{

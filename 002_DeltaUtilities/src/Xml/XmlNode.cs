@@ -26,23 +26,15 @@ namespace Delta.Utilities.Xml
 
 		/// <summary>The node this one was added to; null for a root.</summary>
 		internal XmlNode Parent { get; private set; }
-
-		/// <summary>True for the root node of a file.</summary>
-		public bool IsRootNode { get; private set; }
 		#endregion
 
 		#region Constructors
-		public XmlNode(string name)
-			: this(name, false)
-		{
-		}
-
-		public XmlNode(string name, bool isRootNode)
+		/// <summary>isRootNode is what callers say of a file's root node; nothing here treats a root differently.</summary>
+		public XmlNode(string name, bool isRootNode = false)
 		{
 			Name = name;
 			Value = "";
 			Children = new List<XmlNode>();
-			IsRootNode = isRootNode;
 		}
 		#endregion
 
@@ -137,7 +129,6 @@ namespace Delta.Utilities.Xml
 				child.Parent.Children.Remove(child);
 			}
 			child.Parent = this;
-			child.IsRootNode = false;
 			Children.Add(child);
 			return child;
 		}
@@ -163,9 +154,7 @@ namespace Delta.Utilities.Xml
 			}
 			try
 			{
-				XmlNode root = FromElement(XDocument.Parse(xmlText).Root);
-				root.IsRootNode = true;
-				return root;
+				return FromElement(XDocument.Parse(xmlText).Root);
 			}
 			catch (XmlException)
 			{

@@ -5,8 +5,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using Java.Interop;
 
 namespace AdColonyDelta

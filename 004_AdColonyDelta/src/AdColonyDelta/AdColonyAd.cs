@@ -1,4 +1,3 @@
-using System;
 using Android.Runtime;
 
 namespace AdColonyDelta
@@ -9,6 +8,5 @@ namespace AdColonyDelta
 	[Register("com/jirbo/adcolony/AdColonyAd", DoNotGenerateAcw = true)]
 	public class AdColonyAd : global::Java.Lang.Object
 	{
-		protected AdColonyAd(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 }

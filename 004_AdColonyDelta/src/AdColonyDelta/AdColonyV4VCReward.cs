@@ -1,4 +1,3 @@
-using System;
 using Android.Runtime;
 
 namespace AdColonyDelta
@@ -9,6 +8,5 @@ namespace AdColonyDelta
 	[Register("com/jirbo/adcolony/AdColonyV4VCReward", DoNotGenerateAcw = true)]
 	public class AdColonyV4VCReward : global::Java.Lang.Object
 	{
-		protected AdColonyV4VCReward(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 }

@@ -34,7 +34,7 @@ namespace SoulcraftArena.Engine
         /// </summary>
         public void Setup()
         {
-            if (keyboardButtons.Count > 0 || gamepadButtons.Count > 0)
+            if (keyboardButtons.Count > 0)
             {
                 return;
             }

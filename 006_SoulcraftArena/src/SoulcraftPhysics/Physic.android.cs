@@ -700,7 +700,6 @@ namespace SoulcraftPhysics
                 {
                     int parentIndex = 0;
                     Delta.Utilities.Datatypes.Collisions.BoundingBox parentBox = rootNodeBox;
-                    bool placed = false;
 
                     // Descent stops when the box no longer holds the triangle, or its diagonal
                     // squared is 1 or less; that is, a diagonal of at most 1 unit.
@@ -725,8 +724,6 @@ namespace SoulcraftPhysics
                         // The triangle crosses a split, so it stays in this node.
                         if (child == -1)
                         {
-                            placed = true;
-                            buildNodes[parentIndex].TriangleIndices.Add(i);
                             break;
                         }
                         else
@@ -763,9 +760,8 @@ namespace SoulcraftPhysics
                         }
                     }
 
-                    // A node too small to be split further keeps the triangle.
-                    if (!placed)
-                        buildNodes[parentIndex].TriangleIndices.Add(i);
+                    // The node the descent ended in keeps it, also one too small to split.
+                    buildNodes[parentIndex].TriangleIndices.Add(i);
                 }
 
                 nodes = new Node[buildNodes.Count];
@@ -812,7 +808,6 @@ namespace SoulcraftPhysics
                 {
                     int parentIndex = 0;
                     Delta.Utilities.Datatypes.Collisions.BoundingBox parentBox = this.rootNodeBox;
-                    bool placed = false;
 
                     while (parentBox.ContainsHorizontal(this.triangleBoxes[i]) == Delta.Utilities.Datatypes.Collisions.ContainmentType.Contains &&
                             (parentBox.Max - parentBox.Min).LengthSquared > 1.0f)
@@ -832,8 +827,6 @@ namespace SoulcraftPhysics
 
                         if (child == -1)
                         {
-                            placed = true;
-                            buildNodes[parentIndex].TriangleIndices.Add(i);
                             break;
                         }
                         else
@@ -868,9 +861,8 @@ namespace SoulcraftPhysics
                         }
                     }
 
-                    // A node too small to be split further keeps the triangle.
-                    if (!placed)
-                        buildNodes[parentIndex].TriangleIndices.Add(i);
+                    // The node the descent ended in keeps it, also one too small to split.
+                    buildNodes[parentIndex].TriangleIndices.Add(i);
                 }
 
                 this.nodes = new Node[buildNodes.Count];

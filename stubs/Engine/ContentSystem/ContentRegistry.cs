@@ -14,9 +14,6 @@ namespace Delta.ContentSystem
 	{
 		private static readonly Dictionary<(Type, string), object> loaded = new Dictionary<(Type, string), object>();
 
-		/// <summary>The Content folder below the application, where shipped content files would lie.</summary>
-		public static string ContentDirectory => Path.Combine(DirectoryHelper.GetBaseDirectory(), "Content");
-
 		public static T Get<T>(string name, Func<string, T> createBlank) where T : class
 		{
 			lock (loaded)
@@ -45,10 +42,10 @@ namespace Delta.ContentSystem
 			}
 		}
 
-		/// <summary>Path of the content file for a name, or null when the project doesn't ship it.</summary>
+		/// <summary>Path of the content file for a name in the Content folder, or null when the project doesn't ship it.</summary>
 		public static string FindFile(string name, string extension)
 		{
-			string path = Path.Combine(ContentDirectory, name + extension);
+			string path = Path.Combine(DirectoryHelper.GetBaseDirectory(), "Content", name + extension);
 			return File.Exists(path) ? path : null;
 		}
 	}

@@ -31,18 +31,15 @@ namespace Delta.ContentSystem.Graphics
 		public GeometryData(string name, int numberOfVertices, VertexFormat format, int numberOfIndices,
 			bool useSkinning, bool useDynamicData)
 		{
-			Name = name;
 			Format = format;
 			Indices = new ushort[numberOfIndices];
 			writer = new BinaryWriter(vertexStream);
 		}
 
-		public string Name { get; private set; }
 		public VertexFormat Format { get; private set; }
 		public ushort[] Indices { get; private set; }
 		public BoneData[] Bones { get; set; } = new BoneData[0];
 		public int NumberOfUsedVertices { get; private set; }
-		public int NumberOfUsedIndices { get; private set; }
 		public bool HasDataChanged { get; set; }
 		public BoundingBox BoundingBox { get; set; }
 		public BoundingSphere BoundingSphere { get; set; }
@@ -50,12 +47,12 @@ namespace Delta.ContentSystem.Graphics
 		public void ResetUsedVerticesAndIndices()
 		{
 			NumberOfUsedVertices = 0;
-			NumberOfUsedIndices = 0;
 			vertexStream.SetLength(0);
 		}
 
 		public void AddNumberOfUsedVertices(int count) => NumberOfUsedVertices += count;
-		public void AddNumberOfUsedIndices(int count) => NumberOfUsedIndices += count;
+		/// <summary>Nothing draws the indices, so the count isn't kept.</summary>
+		public void AddNumberOfUsedIndices(int count) { }
 
 		/// <summary>Position of a vertex written uncompressed with the position first, else zero.</summary>
 		public Vector GetPosition(int vertexIndex)

@@ -8,12 +8,10 @@ namespace Delta.ContentSystem.Xml
 	{
 		public XmlContent(string name)
 		{
-			Name = name;
 			string path = ContentRegistry.FindFile(name, ".xml");
 			XmlData = (path != null ? XmlNode.LoadFile(path) : null) ?? new XmlNode(name);
 		}
 
-		public string Name { get; private set; }
 		public XmlNode XmlData { get; private set; }
 	}
 }

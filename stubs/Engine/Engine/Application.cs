@@ -15,11 +15,6 @@ namespace Delta.Engine
 
 		public static Window Window { get; } = new Window();
 
-		public static void Start(RunDelegate tick)
-		{
-			Start(tick, null);
-		}
-
 		/// <summary>
 		/// Runs tick then draw once a frame until Quit is called, then returns. A frame lasts at least the
 		/// debug settings' minimum milliseconds (16 by default, about 60 frames a second).

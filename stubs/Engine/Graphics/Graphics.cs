@@ -23,30 +23,21 @@ namespace Delta.Graphics
 
 	public class Shader
 	{
-		private Shader(ShaderFeatureFlags flags)
-		{
-			Flags = flags;
-		}
+		private Shader() { }
 
-		public ShaderFeatureFlags Flags { get; private set; }
-
-		public static Shader Create(ShaderFeatureFlags flags) => new Shader(flags);
+		public static Shader Create(ShaderFeatureFlags flags) => new Shader();
 	}
 
 	/// <summary>A render target: its passes run, what they draw goes nowhere.</summary>
 	public class RenderToTexture
 	{
-		private RenderToTexture(Size size)
-		{
-			Size = size;
-		}
+		private RenderToTexture() { }
 
-		public Size Size { get; private set; }
 		// Delta.Graphics.Color is a namespace, so the colour type is named in full.
 		public Delta.Utilities.Datatypes.Color ClearColor { get; set; }
 
 		public static RenderToTexture Create(Size size, bool useDepthBuffer, bool useStencil, bool isFloat) =>
-			new RenderToTexture(size);
+			new RenderToTexture();
 
 		public void Render(RunDelegate renderPass) => renderPass();
 

@@ -1,13 +1,10 @@
-// Stand-in for the Delta engine's sound and music: play state, volume and looping are kept, no audio is output.
-using System.Diagnostics;
-
+// Stand-in for the Delta engine's sound and music: sound play state, volume and looping are kept, no audio is output.
 namespace Delta.Multimedia
 {
 	public enum MediaState
 	{
 		Stopped,
 		Playing,
-		Paused,
 	}
 
 	/// <summary>
@@ -16,7 +13,6 @@ namespace Delta.Multimedia
 	/// </summary>
 	public class Sound
 	{
-		private readonly Stopwatch playTime = new Stopwatch();
 		private MediaState state;
 
 		private Sound(string name)
@@ -30,45 +26,30 @@ namespace Delta.Multimedia
 		public float Pitch { get; set; }
 		public bool Looping { get; set; }
 
-		public MediaState State =>
-			state == MediaState.Playing && !Looping && playTime.Elapsed.TotalSeconds >= Length ? MediaState.Stopped : state;
+		public MediaState State => Looping ? state : MediaState.Stopped;
 
 		public static Sound Create(string name) => new Sound(name);
 
 		/// <summary>Frees the loaded data of a sound (a blank sound holds none).</summary>
 		public static void DisposeSound(string name) { }
 
-		public void Play()
-		{
-			state = MediaState.Playing;
-			playTime.Restart();
-		}
-
-		public void Stop()
-		{
-			state = MediaState.Stopped;
-			playTime.Reset();
-		}
+		public void Play() => state = MediaState.Playing;
+		public void Stop() => state = MediaState.Stopped;
 	}
 
-	/// <summary>A music track by content name.</summary>
+	/// <summary>A music track by content name; nothing is played.</summary>
 	public class Music
 	{
-		private Music(string name)
-		{
-			Name = name;
-		}
+		private Music() { }
 
-		public string Name { get; private set; }
 		public float Volume { get; set; } = 1;
 		public bool Looping { get; set; }
-		public MediaState State { get; private set; }
 
-		public static Music Create(string name) => new Music(name);
+		public static Music Create(string name) => new Music();
 
-		public void Play() => State = MediaState.Playing;
-		public void Pause() => State = MediaState.Paused;
-		public void Stop() => State = MediaState.Stopped;
-		public void Dispose() => Stop();
+		public void Play() { }
+		public void Pause() { }
+		public void Stop() { }
+		public void Dispose() { }
 	}
 }

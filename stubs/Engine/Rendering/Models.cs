@@ -170,12 +170,10 @@ namespace Delta.Rendering.Models
 
 		public Mesh(string name) : this(name, true) { }
 
-		public Mesh(string name, bool loadMaterial) : this(name, new MaterialData()) { }
-
-		private Mesh(string name, MaterialData materialData)
+		public Mesh(string name, bool loadMaterial)
 		{
 			Name = name;
-			Material = new Material(materialData);
+			Material = new Material(null);
 			Geometry = Geometry.Create(new GeometryData(name, 0,
 				new VertexFormat(new[] { new VertexElement(VertexElementType.Position3D, false) }), 0, false, false));
 		}
@@ -186,7 +184,7 @@ namespace Delta.Rendering.Models
 		public Vector PositionOffset { get; set; }
 
 		public static Mesh CreateBox(string name, float width, float depth, float height, MaterialData materialData) =>
-			new Mesh(name, materialData);
+			new Mesh(name, true);
 
 		public static void DrawWithPass(MeshDrawCall drawCall) { }
 
@@ -201,11 +199,9 @@ namespace Delta.Rendering.Models
 	{
 		public Model(string name)
 		{
-			Name = name;
 			Mesh = new Mesh(name, true);
 		}
 
-		public string Name { get; private set; }
 		public Mesh Mesh { get; private set; }
 		public AnimationPlayer Animation { get; } = new AnimationPlayer();
 		public AnimationGroupList AnimationGroups { get; } = new AnimationGroupList();
@@ -230,12 +226,8 @@ namespace Delta.Rendering.Models
 	{
 		public List<Mesh> levelMeshes = new List<Mesh>();
 
-		public Level(string name)
-		{
-			Name = name;
-		}
+		public Level(string name) { }
 
-		public string Name { get; private set; }
 		public bool IsFrustumCullingOn { get; set; }
 		public int RenderedMeshes => 0;
 

@@ -33,11 +33,6 @@ namespace Delta.Utilities.Helpers.Networking
 			base.Load(reader);
 			Username = reader.ReadString();
 		}
-
-		public override string ToString()
-		{
-			return Username;
-		}
 		#endregion
 	}
 }

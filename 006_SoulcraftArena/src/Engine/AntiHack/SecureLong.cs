@@ -7,16 +7,12 @@ namespace SoulcraftArena.Engine.AntiHack
 	/// </summary>
 	public struct SecureLong
 	{
-		private static readonly Random KeySource = new Random();
 		private readonly long key;
 		private readonly long maskedValue;
 
 		public SecureLong(long value)
 		{
-			lock (KeySource)
-			{
-				key = KeySource.NextInt64();
-			}
+			key = Random.Shared.NextInt64();
 			maskedValue = value ^ key;
 		}
 

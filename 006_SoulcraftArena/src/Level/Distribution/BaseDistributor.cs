@@ -89,8 +89,8 @@ namespace SoulcraftArena.Level.Distribution
         }
 
         /// <summary>
-        /// The order here (exp, soul, gold, then team pairs for Team1 and Team2) must match
-        /// ReadFromStream exactly. Team0 totals are not sent.
+        /// The order here (exp, soul, gold, then team pairs for Team0 and Team1) must match
+        /// ReadFromStream exactly.
         /// </summary>
         public virtual void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
         {

@@ -56,7 +56,7 @@ namespace SoulcraftArena.Social.RecentlyPlayed
             if (userId <= 0 || userId == Program.RootScene.UserInfo.UserId || Program.RootScene.FriendManager.IsFriendOfPlayer(userId))
                 return;
 
-            int heroId = player.CharacterData == null ? -1 : (int)player.CharacterData.HeroEquipmentId;
+            int heroId = player.CharacterData == null ? -1 : player.CharacterData.HeroEquipmentId;
             StrangersMap[userId] = new Inconnu(userId, player.Name, heroId);
             NeedSave = true;
         }

@@ -40,24 +40,12 @@ namespace Android.Content
 		public const string ActionMediaScannerScanFile = "android.intent.action.MEDIA_SCANNER_SCAN_FILE";
 
 		public Intent() { }
-		public Intent(string action) { Action = action; }
+		public Intent(string action) { }
 		public Intent(Context packageContext, Type type) { }
 
-		public string Action { get; private set; }
-		public string Package { get; private set; }
-		public Android.Net.Uri Data { get; private set; }
-
-		public Intent SetPackage(string packageName)
-		{
-			Package = packageName;
-			return this;
-		}
-
-		public Intent SetData(Android.Net.Uri data)
-		{
-			Data = data;
-			return this;
-		}
+		// Nothing here reads an intent's package or data.
+		public Intent SetPackage(string packageName) { return this; }
+		public Intent SetData(Android.Net.Uri data) { return this; }
 
 		// Nothing here puts extras into an intent.
 		public int GetIntExtra(string name, int defaultValue) { return defaultValue; }

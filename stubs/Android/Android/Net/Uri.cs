@@ -1,14 +1,8 @@
-// Stand-in for Mono.Android's Android.Net.Uri.
+// Stand-in for Mono.Android's Android.Net.Uri: nothing here reads a Uri back, so it keeps no text.
 namespace Android.Net
 {
 	public class Uri : Java.Lang.Object
 	{
-		readonly string uri;
-
-		Uri(string uri) { this.uri = uri; }
-
-		public static Uri FromFile(Java.IO.File file) { return new Uri("file://" + file.AbsolutePath); }
-
-		public override string ToString() { return uri; }
+		public static Uri FromFile(Java.IO.File file) { return new Uri(); }
 	}
 }

@@ -5,9 +5,10 @@ using Android.Runtime;
 
 namespace Android.OS
 {
-	public enum TransactionFlags { None = 0, Oneway = 1 }
+	// Callers pass 0 for both.
+	public enum TransactionFlags { }
 
-	public enum ParcelableWriteFlags { None = 0, ReturnValue = 1 }
+	public enum ParcelableWriteFlags { }
 
 	public interface IBinder : IJavaObject
 	{

@@ -9,12 +9,11 @@ namespace Android.Runtime
 {
 	public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
 
+	// No Java method runs here, so an argument's value is never read.
 	public struct JValue
 	{
-		IntPtr l;
-
-		public JValue(IntPtr handle) { l = handle; }
-		public JValue(IJavaObject value) { l = value == null ? IntPtr.Zero : value.Handle; }
+		public JValue(IntPtr handle) { }
+		public JValue(IJavaObject value) { }
 	}
 
 	public static class JNINativeWrapper

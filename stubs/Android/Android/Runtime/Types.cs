@@ -13,11 +13,10 @@ namespace Android.Runtime
 		AttributeTargets.Constructor | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
 	public sealed class RegisterAttribute : Attribute
 	{
-		public RegisterAttribute(string name) { Name = name; }
+		public RegisterAttribute(string name) { }
 
-		public RegisterAttribute(string name, string signature, string connector) : this(name) { }
+		public RegisterAttribute(string name, string signature, string connector) { }
 
-		public string Name { get; }
 		public bool DoNotGenerateAcw { get; set; }
 	}
 

@@ -3,9 +3,6 @@ namespace Delta.InputSystem.Buttons
 {
 	public enum InputDevice
 	{
-		Keyboard,
-		Mouse,
-		Touch,
 		GamePad,
 
 		Gamepad = GamePad,

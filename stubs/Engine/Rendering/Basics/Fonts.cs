@@ -35,14 +35,10 @@ namespace Delta.Rendering.Basics.Fonts
 
 		public Font(string name, int size, FontStyle style)
 		{
-			Name = name;
 			Size = size;
-			Style = style;
 		}
 
-		public string Name { get; private set; }
 		public int Size { get; private set; }
-		public FontStyle Style { get; private set; }
 		public RenderLayer DrawLayer { get; set; }
 
 		public float LineHeight => Size * PixelToScreen;

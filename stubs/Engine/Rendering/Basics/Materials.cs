@@ -1,4 +1,4 @@
-// Stand-in for the Delta engine's rendering materials: names, colours, layers and animation state, no renderer.
+// Stand-in for the Delta engine's rendering materials: colours and layers, no renderer.
 using Delta.ContentSystem.Graphics;
 using Delta.Graphics;
 using Delta.Rendering.Enums;
@@ -16,16 +16,10 @@ namespace Delta.Rendering.Basics.Materials
 	/// <summary>A 3D material from its description and shader.</summary>
 	public class Material : BaseMaterial
 	{
-		public Material(MaterialData data) : this(data, null) { }
+		public Material(MaterialData data) { }
 
-		public Material(MaterialData data, Shader shader)
-		{
-			Data = data ?? new MaterialData();
-			Shader = shader;
-		}
+		public Material(MaterialData data, Shader shader) { }
 
-		public MaterialData Data { get; private set; }
-		public Shader Shader { get; private set; }
 		public bool IsCompressed => false;
 
 		public void Draw(Geometry geometry, ref Matrix transform, Matrix[] boneMatrices,
@@ -38,15 +32,10 @@ namespace Delta.Rendering.Basics.Materials
 		public Material2D(RenderToTexture diffuseMap, string shaderName)
 		{
 			DiffuseMap = diffuseMap;
-			Data = new MaterialData { ShaderName = shaderName };
 		}
 
-		public Material2D(MaterialData data)
-		{
-			Data = data ?? new MaterialData();
-		}
+		public Material2D(MaterialData data) { }
 
-		public MaterialData Data { get; private set; }
 		public RenderToTexture DiffuseMap { get; set; }
 		public RenderToTexture FogOfWarMap { get; set; }
 		public Vector BlurKernelOffset { get; set; }
@@ -54,29 +43,20 @@ namespace Delta.Rendering.Basics.Materials
 		public void Draw(Rectangle area) { }
 	}
 
-	/// <summary>
-	/// An image by content name with a blend colour and frame animation. What the project doesn't
-	/// ship is a blank 1x1 pixel image.
-	/// </summary>
+	/// <summary>An image by content name with a blend colour; what the project doesn't ship is a blank 1x1 pixel image.</summary>
 	public class Material2DColored : BaseMaterial
 	{
 		// A field, so callers can set one component (BlendColor.A = ...).
 		public Color BlendColor = Color.White;
 
-		public Material2DColored(string name)
-		{
-			Name = name;
-		}
+		public Material2DColored(string name) { }
 
-		public string Name { get; private set; }
 		public Size PixelSize => Size.One;
-		public int CurrentFrame { get; private set; }
 		public float AnimationSpeed { get; set; }
-		public bool IsAnimating { get; private set; } = true;
 
-		public void SetAnimationFrame(int frame) => CurrentFrame = frame;
-		public void StartAnimation() => IsAnimating = true;
-		public void StopAnimation() => IsAnimating = false;
+		public void SetAnimationFrame(int frame) { }
+		public void StartAnimation() { }
+		public void StopAnimation() { }
 
 		public void Draw(Rectangle area) { }
 		public void Draw(Rectangle area, float rotation) { }

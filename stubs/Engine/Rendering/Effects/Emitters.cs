@@ -1,5 +1,4 @@
 // Stand-in for the Delta engine's particle emitters: their settings are kept, no particles exist.
-using System.Collections.Generic;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Effects.Modifiers;
 using Delta.Rendering.Enums;
@@ -11,10 +10,6 @@ namespace Delta.Rendering.Effects.Emitters
 	/// <summary>Spawns particles from its start delay until stopped.</summary>
 	public class SpawnEmitter
 	{
-		private readonly List<BaseModifier> modifiers = new List<BaseModifier>();
-		private float maxLifeTime;
-		private Range particleMaxLifeTime;
-
 		public Vector Position { get; set; }
 		public Vector PositionStarted { get; set; }
 		public int MaxParticleLimit { get; set; }
@@ -25,7 +20,7 @@ namespace Delta.Rendering.Effects.Emitters
 		public Model AssociatedModel { get; set; }
 		public string AssociatedModelAnimation { get; set; }
 		public float ModelAnimationSpeed { get; set; }
-		public Range ParticleMaxLifeTime { get => particleMaxLifeTime; set { particleMaxLifeTime = value; maxLifeTime = value.End; } }
+		public Range ParticleMaxLifeTime { get; set; }
 		public Range ParticleWidth { get; set; }
 		public Range ParticleHeight { get; set; }
 		public Range ParticleSizeRandomFactor { get; set; }
@@ -45,12 +40,13 @@ namespace Delta.Rendering.Effects.Emitters
 		/// <summary>Effect time at which spawning was stopped, or -1 while spawning.</summary>
 		internal float StoppedAt { get; set; } = -1;
 
-		public void Add(BaseModifier modifier) => modifiers.Add(modifier);
+		/// <summary>Modifiers change particles; there are none to change.</summary>
+		public void Add(BaseModifier modifier) { }
 
 		/// <summary>Effect time after which no more particles are spawned.</summary>
 		protected virtual float SpawnEnd => StoppedAt >= 0 ? StoppedAt : float.PositiveInfinity;
 
-		internal bool IsFinished(float effectTime) => effectTime >= SpawnEnd + maxLifeTime;
+		internal bool IsFinished(float effectTime) => effectTime >= SpawnEnd + ParticleMaxLifeTime.End;
 	}
 
 	/// <summary>Spawns its particles once, after the start delay.</summary>

@@ -46,7 +46,7 @@ namespace Delta.UserInterface.Base
 				pressedControl = FindControlAt(root, position, false);
 				if (pressedControl != null)
 				{
-					pressedControl.RaisePressed(position);
+					pressedControl.OnPressed(position);
 				}
 			}
 			else if (down && pressedControl != null)
@@ -77,8 +77,8 @@ namespace Delta.UserInterface.Base
 			BaseControl focused = BaseElement.HighlightedElement;
 			if (enterDown && !enterWasDown && focused != null && focused.Visible && focused.Enable)
 			{
-				focused.RaisePressed(position);
-				focused.RaiseReleased(position);
+				focused.OnPressed(position);
+				focused.OnReleased(position);
 			}
 			enterWasDown = enterDown;
 		}
@@ -97,8 +97,7 @@ namespace Delta.UserInterface.Base
 
 		private static bool IsDown(InputState state)
 		{
-			return state == InputState.Pressed || state == InputState.Pressing || state == InputState.Down ||
-				state == InputState.Hold;
+			return state == InputState.Pressed || state == InputState.Down;
 		}
 
 		/// <summary>
@@ -120,7 +119,7 @@ namespace Delta.UserInterface.Base
 				control.CancelPress();
 				return;
 			}
-			control.RaiseReleased(position);
+			control.OnReleased(position);
 			for (BaseElement parent = control.Parent; parent != null; parent = parent.Parent)
 			{
 				StackPanel stackPanel = parent as StackPanel;
@@ -132,7 +131,7 @@ namespace Delta.UserInterface.Base
 			if (control == lastReleased && Time.Milliseconds - lastReleaseTime <= BaseControl.DoubleClickMilliseconds)
 			{
 				lastReleased = null;
-				control.RaiseDoubleClicked();
+				control.OnDoubleClicked();
 				return;
 			}
 			lastReleased = control;

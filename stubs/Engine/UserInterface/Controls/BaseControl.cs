@@ -86,7 +86,7 @@ namespace Delta.UserInterface.Controls
 			return other == null ? 1 : string.CompareOrdinal(Identifier, other.Identifier);
 		}
 
-		protected virtual void OnPressed(Point screenPosition)
+		protected internal virtual void OnPressed(Point screenPosition)
 		{
 			ControlState = ControlState.PressedDown;
 			if (Pressed != null)
@@ -95,7 +95,7 @@ namespace Delta.UserInterface.Controls
 			}
 		}
 
-		protected virtual void OnReleased(Point screenPosition)
+		protected internal virtual void OnReleased(Point screenPosition)
 		{
 			ControlState = ControlState.Default;
 			if (Released != null)
@@ -104,7 +104,7 @@ namespace Delta.UserInterface.Controls
 			}
 		}
 
-		protected virtual void OnDoubleClicked()
+		protected internal virtual void OnDoubleClicked()
 		{
 			if (DoubleClicked != null)
 			{
@@ -117,21 +117,6 @@ namespace Delta.UserInterface.Controls
 		/// </summary>
 		internal virtual void OnDragged(Point screenPosition)
 		{
-		}
-
-		internal void RaisePressed(Point position)
-		{
-			OnPressed(position);
-		}
-
-		internal void RaiseReleased(Point position)
-		{
-			OnReleased(position);
-		}
-
-		internal void RaiseDoubleClicked()
-		{
-			OnDoubleClicked();
 		}
 
 		/// <summary>

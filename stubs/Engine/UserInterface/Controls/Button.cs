@@ -3,11 +3,7 @@ namespace Delta.UserInterface.Controls
 {
 	public class Button : BaseControl
 	{
-		public Button() : this(false)
-		{
-		}
-
-		public Button(bool constructFromContent) : base(constructFromContent)
+		public Button()
 		{
 			// The caption is part of the button: touches on it go to the button.
 			ButtonLabel = new Label { Identifier = "ButtonLabel" };

@@ -7,11 +7,7 @@ namespace Delta.UserInterface.Controls
 
 	public class CheckBox : BaseControl
 	{
-		public CheckBox() : this(false)
-		{
-		}
-
-		public CheckBox(bool constructFromContent) : base(constructFromContent)
+		public CheckBox()
 		{
 			// The box image is part of the check box: touches on it go to the check box.
 			CheckboxButton = new Button { Identifier = "CheckboxButton", HandleInput = false };
@@ -52,7 +48,7 @@ namespace Delta.UserInterface.Controls
 			isChecked = value;
 		}
 
-		protected override void OnReleased(Point screenPosition)
+		protected internal override void OnReleased(Point screenPosition)
 		{
 			base.OnReleased(screenPosition);
 			IsChecked = !IsChecked;

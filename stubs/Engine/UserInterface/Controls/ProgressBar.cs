@@ -5,11 +5,7 @@ namespace Delta.UserInterface.Controls
 {
 	public class ProgressBar : BaseControl
 	{
-		public ProgressBar() : this(false)
-		{
-		}
-
-		public ProgressBar(bool constructFromContent) : base(constructFromContent)
+		public ProgressBar()
 		{
 			HandleInput = false;
 			ProgressColor = Color.White;

@@ -6,14 +6,6 @@ namespace Delta.UserInterface.Controls
 {
 	public class ScrollPanel : StackPanel
 	{
-		public ScrollPanel() : this(false)
-		{
-		}
-
-		public ScrollPanel(bool constructFromContent) : base(constructFromContent)
-		{
-		}
-
 		/// <summary>
 		/// Scroll distance per second, applied every update.
 		/// </summary>

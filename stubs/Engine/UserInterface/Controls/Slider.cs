@@ -52,7 +52,7 @@ namespace Delta.UserInterface.Controls
 			value = newValue < 0 ? 0 : newValue > 1 ? 1 : newValue;
 		}
 
-		protected override void OnPressed(Point screenPosition)
+		protected internal override void OnPressed(Point screenPosition)
 		{
 			base.OnPressed(screenPosition);
 			OnDragged(screenPosition);

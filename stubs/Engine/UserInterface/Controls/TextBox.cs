@@ -5,11 +5,7 @@ namespace Delta.UserInterface.Controls
 	{
 		public static bool GlobalShowCursor { get; set; }
 
-		public TextBox() : this(false)
-		{
-		}
-
-		public TextBox(bool constructFromContent) : base(constructFromContent)
+		public TextBox()
 		{
 			HandleInput = true;
 			AllowWhitespace = true;

@@ -4,7 +4,6 @@ namespace Delta.UserInterface.I18n
 	public interface ILocalization
 	{
 		string GetText(string identifier, params string[] args);
-		void SetLanguageByIdentifer(string languageIdentifier);
 	}
 
 	public static class Localization

@@ -66,8 +66,8 @@ namespace Delta.UserInterface.Scenes
 			{
 				return false;
 			}
-			control.RaisePressed(command.Position);
-			control.RaiseReleased(command.Position);
+			control.OnPressed(command.Position);
+			control.OnReleased(command.Position);
 			return true;
 		}
 

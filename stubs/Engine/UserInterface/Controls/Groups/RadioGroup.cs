@@ -8,15 +8,7 @@ namespace Delta.UserInterface.Controls.Groups
 
 	public class RadioButton : Button
 	{
-		public RadioButton() : this(false)
-		{
-		}
-
-		public RadioButton(bool constructFromContent) : base(constructFromContent)
-		{
-		}
-
-		protected override void OnReleased(Point screenPosition)
+		protected internal override void OnReleased(Point screenPosition)
 		{
 			base.OnReleased(screenPosition);
 			RadioGroup group = Parent as RadioGroup;
@@ -32,14 +24,6 @@ namespace Delta.UserInterface.Controls.Groups
 	/// </summary>
 	public class RadioGroup : Panel
 	{
-		public RadioGroup() : this(false)
-		{
-		}
-
-		public RadioGroup(bool constructFromContent) : base(constructFromContent)
-		{
-		}
-
 		public event ActiveChangedEvent ActiveChanged;
 
 		private RadioButton activeButton;

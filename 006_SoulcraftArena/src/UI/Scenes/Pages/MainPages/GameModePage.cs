@@ -9,6 +9,8 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Achievements;
 using Delta.Utilities.Authentication;
+using SoulcraftArena.UI.Common;
+using SoulcraftArena.UI.Scenes.Controllers;
 using Delta.Utilities.Tracker;
 
 namespace SoulcraftArena.UI.Scenes.Pages.MainPages
