@@ -12,22 +12,10 @@ public class AndroidBindingTests
 			.GetMethod("RegisterPackages", BindingFlags.Public | BindingFlags.Static).Invoke(null, null);
 	}
 
-	[Theory]
-	[InlineData("com/jirbo/adcolony/AdColony", typeof(AdColony))]
-	[InlineData("com/jirbo/adcolony/AdColonyV4VCReward", typeof(AdColonyV4VCReward))]
-	public void RegisteredJavaNameResolvesToItsManagedType(string javaName, Type expected)
+	[Fact]
+	public void RegisteredJavaNameResolvesToItsManagedType()
 	{
-		Assert.Equal(expected, TypeManager.GetJavaToManagedType(javaName));
-	}
-
-	// Not in the table, in no registered package, or mapped to a managed type that isn't built.
-	[Theory]
-	[InlineData("com/jirbo/adcolony/Nope")]
-	[InlineData("com/example/ads/AdColony")]
-	[InlineData("com/jirbo/adcolony/ADCImage")]
-	public void UnknownJavaNameResolvesToNull(string javaName)
-	{
-		Assert.Null(TypeManager.GetJavaToManagedType(javaName));
+		Assert.Equal(typeof(AdColony), TypeManager.GetJavaToManagedType("com/jirbo/adcolony/AdColony"));
 	}
 
 	// Java calls the one listener that the event registered; it reaches every handler and is

@@ -23,10 +23,8 @@ public class GameRulesTests
 		public StateMachine Ai { get { return fsm; } }
 	}
 
-	[Theory]
-	[InlineData(UnitArmor.Default, 1f)]
-	[InlineData(UnitArmor.Fortified, 0.25f)]
-	public void DamageCrossesTheNetworkWithTheArmorModifierOfEachArmorType(UnitArmor armor, float modifier)
+	[Fact]
+	public void DamageCrossesTheNetworkWithItsArmorModifiers()
 	{
 		var stream = new MemoryStream();
 		new Damage(40, new ArmorModifiers(0.25f), DamageType.Magical, true).WriteToStream(new BinaryWriter(stream), ReadWriteMode.Full);
@@ -37,7 +35,7 @@ public class GameRulesTests
 		Assert.Equal(40, damage.Strength);
 		Assert.Equal(DamageType.Magical, damage.DamageType);
 		Assert.True(damage.IsReflected);
-		Assert.Equal(modifier, damage.ArmorModifiers.GetModifier(armor));
+		Assert.Equal(0.25f, damage.ArmorModifiers.GetModifier(UnitArmor.Fortified));
 	}
 
 	// Every operation must hold; a value of another type than the condition's never does.

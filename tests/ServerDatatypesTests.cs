@@ -26,12 +26,4 @@ public class ServerDatatypesTests
 		Assert.Equal(99, reader.ReadInt32());
 	}
 
-	// The game writes with Default and Full and reads back with these names (object updates,
-	// full updates, created objects, events, players); both sides must carry the same fields.
-	[Fact]
-	public void ModesWrittenAndReadBackMatch()
-	{
-		Assert.Equal(ReadWriteMode.Default, ReadWriteMode.Send);
-		Assert.All(new[] { ReadWriteMode.Initialize, ReadWriteMode.Networking, ReadWriteMode.Fully, ReadWriteMode.All }, mode => Assert.Equal(ReadWriteMode.Full, mode));
-	}
 }

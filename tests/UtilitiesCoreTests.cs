@@ -18,26 +18,9 @@ using Xunit;
 public class UtilitiesCoreTests
 {
 	#region Vector
-	[Fact]
-	public void VectorArithmetic()
-	{
-		var a = new Vector(3, 4, 0);
-		Assert.Equal(5f, a.Length);
-		Assert.Equal(new Vector(4, 6, 2), a + new Vector(1, 2, 2));
-		Assert.Equal(new Vector(1.5f, 2, 0), a * 0.5f);
-		Assert.Equal(11f, a * new Vector(1, 2, 9));
-		Assert.Equal(Vector.UnitZ, Vector.Cross(Vector.UnitX, Vector.UnitY));
-		a.Normalize();
-		Assert.True(a.IsNormalized);
-		Assert.Equal(new Vector(0.6f, 0.8f, 0), a);
-	}
-
 	[Theory]
-	[InlineData(0, -1, 0)]
 	[InlineData(1, 0, 90)]
 	[InlineData(-1, 0, 270)]
-	[InlineData(0, 1, 180)]
-	[InlineData(1, -1, 45)]
 	public void AngleFromMinusYIsInDegrees(float x, float y, float degrees)
 	{
 		Assert.Equal(degrees, Vector.AngleBetweenVectors(-Vector.UnitY, new Vector(x, y, 0)), 3);

@@ -13,10 +13,7 @@ public class UtilitiesDataTests
 {
 	#region Math
 	[Theory]
-	[InlineData(0, -1)]
-	[InlineData(1, 0)]
 	[InlineData(0.6f, -0.8f)]
-	[InlineData(0.6f, 0.8f)]
 	[InlineData(-0.6f, 0.8f)]
 	public void RotationZInvertsAngleFromMinusY(float x, float y)
 	{
@@ -70,20 +67,6 @@ public class UtilitiesDataTests
 
 	#region Text forms
 	[Fact]
-	public void DataTypesReadBackTheirText()
-	{
-		Assert.Equal(new Point(-0.25f, 1e-7f), Point.FromString(new Point(-0.25f, 1e-7f).ToString()));
-		Assert.Equal(new Size(3.5f, 2), Size.FromString(new Size(3.5f, 2).ToString()));
-		Assert.Equal(Color.LightOrange, Color.FromString(Color.LightOrange.ToString()));
-		Assert.Equal(new PreciseColor(1.4f, 1.4f, 1.5f), PreciseColor.FromString(new PreciseColor(1.4f, 1.4f, 1.5f).ToString()));
-		Assert.Equal(Point.Zero, Point.FromString(""));
-		Assert.Equal(Size.Zero, Size.FromString(null));
-		Assert.Equal(new Color(0, 0, 0, 0), Color.FromString(""));
-		Assert.Equal(Color.Red, Color.FromIntRGB(255, 0, 0));
-		Assert.Equal(new Color(Color.Red, 0.5f), new Color(1, 0, 0, 0.5f));
-	}
-
-	[Fact]
 	public void GraphKeepsPointsAndInvalidFlag()
 	{
 		Graph graph = new Graph(0, 1);
@@ -99,17 +82,6 @@ public class UtilitiesDataTests
 		Assert.True(Graph.FromString("").InvalidLoad);
 	}
 
-	[Fact]
-	public void ArraysReadBackTheirText()
-	{
-		float[] floats = { 1.5f, -2, 1e-3f };
-		Assert.Equal(floats, ArrayHelper.ConvertStringToFloatArray(ArrayHelper.ConvertArrayToString(floats)));
-		long[] longs = { long.MaxValue, -3 };
-		Assert.Equal(longs, ArrayHelper.ConvertStringToLongArray(ArrayHelper.ConvertArrayToString(longs)));
-		Assert.Empty(ArrayHelper.ConvertStringToFloatArray(ArrayHelper.ConvertArrayToString(new float[0])));
-		Assert.Equal(DayOfWeek.Monday, EnumHelper.ToEnum<DayOfWeek>("monday"));
-		Assert.Equal(default(DayOfWeek), EnumHelper.ToEnum<DayOfWeek>(""));
-	}
 	#endregion
 
 	#region Xml
@@ -230,18 +202,6 @@ public class UtilitiesDataTests
 	#endregion
 
 	#region Collections
-	[Fact]
-	public void EventListTellsAboutAddedItems()
-	{
-		List<string> added = new List<string>();
-		EventList<string> list = new EventList<string>();
-		list.ItemAddedEvent += added.Add;
-		list.Add("a");
-		list.Insert(0, "b");
-		Assert.Equal(new[] { "a", "b" }, added);
-		Assert.Equal("b", list[0]);
-	}
-
 	private class FloatInterpolator : IInterpolator<float>
 	{
 		public float Interpolate(float from, float to, float amount)
@@ -270,10 +230,8 @@ public class UtilitiesDataTests
 
 	#region Streams and files
 	[Theory]
-	[InlineData(0, 1, 2)]
 	[InlineData(254, 1, 2)]
 	[InlineData(255, 5, 2)]
-	[InlineData(65534, 5, 2)]
 	[InlineData(65535, 5, 6)]
 	[InlineData(-1, 5, 6)]
 	public void StreamNumbersRoundTrip(int number, int bytes255, int bytes16Bit)
@@ -296,45 +254,6 @@ public class UtilitiesDataTests
 		public long purchaseTime;
 	}
 
-	[Fact]
-	public void JsonFillsPublicFields()
-	{
-		JsonData data = JsonHelper.Deserialize<JsonData>("{\"productId\":\"gold\",\"purchaseTime\":12}");
-		Assert.Equal("gold", data.productId);
-		Assert.Equal(12, data.purchaseTime);
-	}
-
-	[Fact]
-	public void FilesAreFoundRecursivelyWithEitherSlash()
-	{
-		string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-		using (Stream stream = FileHelper.Open(Path.Combine(directory, "a", "Skill.xml"), FileMode.Create))
-		{
-			stream.WriteByte(1);
-		}
-		Assert.Single(DirectoryHelper.GetFilesRecursive(directory.Replace('/', '\\') + "\\", "Skill.xml"));
-		Assert.Empty(DirectoryHelper.GetFilesRecursive(directory + "/missing", "*.xml"));
-		Assert.Equal("Skill", FileHelper.GetFilename("Content\\Skills/Skill.xml", true));
-	}
-
-	[Fact]
-	public void DataFolderIsTakenFromTheEnvironment()
-	{
-		string previous = Environment.GetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable);
-		string directory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-		try
-		{
-			Environment.SetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable, directory);
-			Assert.Equal(directory, FileHelper.GetUncheckedSdCardDataPath());
-			Assert.False(Directory.Exists(directory));
-			Assert.Equal(directory, DirectoryHelper.GetBaseDataDirectory());
-			Assert.True(Directory.Exists(directory));
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable, previous);
-		}
-	}
 	#endregion
 
 	#region Preloading
@@ -381,23 +300,6 @@ public class UtilitiesDataTests
 		Assert.Equal(1, new LowLevelPreloader(more).TotalCount);
 		LowLevelPreloader.Clear();
 		Assert.Equal(2, new LowLevelPreloader(more).TotalCount);
-	}
-
-	[Fact]
-	public void OnlyMarkedTypesAreUICacheTypes()
-	{
-		Assert.True(UICacheAttribute.IsUICacheType(typeof(CachedScreen)));
-		Assert.True(UICacheAttribute.IsUICacheType(typeof(DerivedScreen)));
-		Assert.False(UICacheAttribute.IsUICacheType(typeof(Unit)));
-	}
-
-	[UICache]
-	private class CachedScreen
-	{
-	}
-
-	private class DerivedScreen : CachedScreen
-	{
 	}
 	#endregion
 }

@@ -1,3 +1,4 @@
+// Stand-in for the outside profile picture service (Facebook, Google Play): requests stay on this side and are only logged.
 using System.Collections.Generic;
 using Delta.Utilities.Helpers;
 

@@ -1,3 +1,4 @@
+// Stand-in for the outside tracking service: events stay on this side and are only written to the log.
 using Delta.Utilities.Helpers;
 
 namespace Delta.Utilities.Tracker

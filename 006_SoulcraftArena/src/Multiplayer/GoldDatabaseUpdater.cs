@@ -1,3 +1,4 @@
+// Stand-in for the outside gold database: expenses stay on this side, written to the log and the tracker.
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Tracker;

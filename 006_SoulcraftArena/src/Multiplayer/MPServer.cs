@@ -69,7 +69,7 @@ namespace SoulcraftArena.Multiplayer {
                         return;
                     }
 
-                    Log.Info(LogCategory.Multiplayer, 3, "Client auth successful!");
+                    Log.Info(LogCategory.Multiplayer, LogLevel.Control, "Client auth successful!");
                     client.IsAuthenticated = true;
 
 

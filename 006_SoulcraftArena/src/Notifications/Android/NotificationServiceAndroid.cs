@@ -1,3 +1,4 @@
+// Stand-in for the Android notification service: notifications stay on this side and are only written to the log.
 using SoulcraftArena.Notifications;
 
 namespace Soulcraft.PushNotifications.Android
@@ -10,7 +11,6 @@ namespace Soulcraft.PushNotifications.Android
 	{
 		#region Constants
 		private const string LogTag = "SC";
-		private const string MonthlyGoldRewardText = "Your monthly Gold reward is waiting for you!";
 		#endregion
 
 		#region Static
@@ -38,7 +38,8 @@ namespace Soulcraft.PushNotifications.Android
 
 		public void ShowMonthlyGoldReward()
 		{
-			ShowNotification(MonthlyGoldRewardText);
+			// The game holds no text (nor a language key) for this notification, so it is posted without one.
+			ShowNotification(string.Empty);
 		}
 		#endregion
 	}

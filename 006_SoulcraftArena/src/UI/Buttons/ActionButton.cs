@@ -14,7 +14,7 @@ namespace SoulcraftArena.UI.Buttons
 	{
 		#region Constants
 		private const string IconMaterialPrefix = "ActionIcon";
-		private const string LayoutMaterialPrefix = "ActionButton";
+		private const string LayoutMaterialSuffix = "ActionButton";
 		#endregion
 
 		#region Fields
@@ -52,7 +52,8 @@ namespace SoulcraftArena.UI.Buttons
 		/// <summary>Changes only the look; whether the button reacts is Enable.</summary>
 		public void SetLayout(ActionButtonLayoutType layout)
 		{
-			string name = LayoutMaterialPrefix + layout;
+			// The name starts with the layout (e.g. "Yellow"), which the pages read back.
+			string name = layout + LayoutMaterialSuffix;
 			DefaultMaterial = new Material(name);
 			HoveredMaterial = new Material(name + "Hovered");
 			PressedMaterial = new Material(name + "Pressed");

@@ -352,11 +352,11 @@ namespace SoulcraftArena.UI.Buttons
             // The upgrade hint appears only while a skill panel is open, points are left, and the
             // level is below Two. The info hint appears only when the upgrade hint does not, so
             // the two never show together.
-            this.skillUpgradeButton.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skill.SkillLevel < 2);
+            this.skillUpgradeButton.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skill.SkillLevel < (int)SkillLevel.Two);
             this.skillInfoButton.Visible = !this.skillUpgradeButton.Visible && this.isAnySkillPanelVisible;
 
             // Enabled show of upgrade panel only when current skill is upgradeable and skill book is visible
-            this.nextLevelPanel.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skillUpgradePanel.Skill == this.skill && this.skill.SkillLevel < 2);
+            this.nextLevelPanel.Visible = (this.isAnySkillPanelVisible && caster.SkillPoints > 0 && this.skillUpgradePanel.Skill == this.skill && this.skill.SkillLevel < (int)SkillLevel.Two);
 
             // While only the info hint shows, the whole button is half dimmed.
             this.Transparency = this.skillInfoButton.Visible ? OtherSkillActiveTransparency : 0.0f;
@@ -432,7 +432,7 @@ namespace SoulcraftArena.UI.Buttons
 
             switch (skillLevel)
             {
-                case 0:
+                case (int)SkillLevel.Zero:
                     {
                         if (this.skill.Type == SkillSlotType.Common || this.IsInstantReviceMode)
                         {
@@ -466,21 +466,21 @@ namespace SoulcraftArena.UI.Buttons
 
                     break;
 
-                case 1:
+                case (int)SkillLevel.One:
                     this.nextLevelPanel.DefaultMaterial.Name = "IngamebuttonThreeMouseoverIndividual";
                     this.button.DefaultMaterial.Name = "IngamebuttonTwoNormal";
                     this.button.PressedMaterial.Name = "IngamebuttonTwoPressed";
                     this.button.HoveredMaterial.Name = "IngamebuttonTwoMouseover";
                     break;
 
-                case 2:
+                case (int)SkillLevel.Two:
                     this.nextLevelPanel.DefaultMaterial.Name = "IngamebuttonThreeMouseoverIndividual";
                     this.button.DefaultMaterial.Name = "IngamebuttonThreeNormal";
                     this.button.PressedMaterial.Name = "IngamebuttonThreePressed";
                     this.button.HoveredMaterial.Name = "IngamebuttonThreeMouseover";
                     break;
 
-                case 3:
+                case (int)SkillLevel.Three:
                     this.nextLevelPanel.DefaultMaterial.Name = "IngamebuttonThreeMouseoverIndividual";
                     this.button.DefaultMaterial.Name = "IngamebuttonFourNormal";
                     this.button.PressedMaterial.Name = "IngamebuttonFourPressed";

@@ -315,7 +315,7 @@ namespace SoulcraftArena.UI.Scenes
             if (HeroChoiceMenu != null)
             {
                 HeroChoiceMenu.BackButton.Visible = false;
-                HeroChoiceMenu.AddButtonAction(3, OnConfirmHeroSelection);
+                HeroChoiceMenu.AddButtonAction(ButtonPosition.Confirm, OnConfirmHeroSelection);
                 HeroChoiceMenu.LeftButton.Visible = false;
                 HeroChoiceMenu.CentreButton.Visible = false;
                 HeroChoiceMenu.ConfirmButton.ButtonLabel.Text = Localization.Get("button_choose");

@@ -32,20 +32,20 @@ namespace SoulcraftArena.Skills.ActiveSkills.EnemySkills
             MainSkillActionContainer.SkillActionList[0].AnimationName = "Attack";
             // All four levels get their own properties. Only First is tuned below, so the other
             // levels keep constructor defaults such as DamageFlat 10.
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[1] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[2] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[3] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.Second] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.Third] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.Fourth] = new SkillProperties(MainSkillActionContainer.SkillActionList[0]);
             // Takes effect 0.5 into a 1.0 duration, with animation speed 1.
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.ActivationDelay, 0.5f);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.AnimationSpeed, 1.0f);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.AnimationDuration, 1.0f);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.Duration, 1.0f);
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.DamageFlat, 1);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.ActivationDelay, 0.5f);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.AnimationSpeed, 1.0f);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.AnimationDuration, 1.0f);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.Duration, 1.0f);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.DamageFlat, 1);
             // A scaling of 0.5 is multiplied by the caster's Damage stat in GetValue.
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.DamageScaling, 0.5f);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.DamageScaling, 0.5f);
             // While casting, the caster turns at a quarter of normal speed.
-            MainSkillActionContainer.SkillActionList[0].SkillProperties[0].SetValue(SkillValueType.CastingTurnSpeedFactor, 0.25f);
+            MainSkillActionContainer.SkillActionList[0].SkillProperties[(int)Skills.SkillLevel.First].SetValue(SkillValueType.CastingTurnSpeedFactor, 0.25f);
 
             #region Components
 

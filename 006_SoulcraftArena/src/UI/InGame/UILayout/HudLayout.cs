@@ -8,11 +8,11 @@ namespace SoulcraftArena.UI.InGame.UILayout
     using Delta.UserInterface.LayoutProperties;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
-    using SoulcraftArena.Engine;
     using SoulcraftArena.Entities.Units;
     using SoulcraftArena.Entities.Units.Player;
     using SoulcraftArena.GameTracking;
     using SoulcraftArena.Level.GameModes;
+    using SoulcraftArena.UI.InGame.UILayout.InfoPanelLayout;
     using SoulcraftArena.UI.Scenes;
 
     /// <summary>
@@ -154,11 +154,14 @@ namespace SoulcraftArena.UI.InGame.UILayout
             this.skillInfoPanel.Margin = chatLabelMargin;
             this.skillUpgradeChoosePanel.Margin = chatLabelMargin;
 
-            Input.AttachToButton((int)GameInputAction.ItemShop, this.shopButton);
-            Input.AttachToButton((int)GameInputAction.GameStats, this.statsButton);
-            Input.AttachToButton((int)GameInputAction.HeroInfo, this.playerButton);
-            Input.AttachToButton((int)GameInputAction.EmoticonsPanel, this.chatButton);
-            Input.AttachToButton((int)GameInputAction.Menu, this.menuButton);
+            Input.AttachToButton(InputButtons.Shop, this.shopButton);
+            Input.AttachToButton(InputButtons.Scoreboard, this.statsButton);
+            Input.AttachToButton(InputButtons.Player, this.playerButton);
+            Input.AttachToButton(InputButtons.Chat, this.chatButton);
+            // The menu button is bound to two input buttons, MuteEnemyTeam and Menu, so both
+            // inputs route to the same control.
+            Input.AttachToButton(InputButtons.MuteEnemyTeam, this.menuButton);
+            Input.AttachToButton(InputButtons.Menu, this.menuButton);
         }
 
         public void ResetPlayerStats()

@@ -120,7 +120,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 			}
 			// Selecting a bundle puts the neutral button into the dollar state, so it is cleared
 			// here before another page reuses the button bar.
-			ParentPage.ButtonBar[0].ActionState = ActionButtonState.None;
+			ParentPage.ButtonBar[(int)ActionButtonType.Neutral].ActionState = ActionButtonState.None;
 		}
 
 		protected override void OnSelectedTileChanged(BaseControl sender)
@@ -128,8 +128,8 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 			base.OnSelectedTileChanged(sender);
 			// Both buttons and cards are hidden first, so switching between a bundle and the
 			// donation tile leaves only the matching card and button visible.
-			ParentPage.ButtonBar[0].Visible = false;
-			ParentPage.ButtonBar[2].Visible = false;
+			ParentPage.ButtonBar[(int)ActionButtonType.Neutral].Visible = false;
+			ParentPage.ButtonBar[(int)ActionButtonType.Special].Visible = false;
 			detailsCard.Visible = false;
 			donationCard.Visible = false;
 			var selectedTile = sender as BundleTile;
@@ -141,7 +141,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 				detailsCard.SetStatus();
 				// The fourth argument is false for early supporters, so their buy button differs
 				// from everyone else's.
-				SetupButton(ParentPage.ButtonBar[0],
+				SetupButton(ParentPage.ButtonBar[(int)ActionButtonType.Neutral],
 					Localization.Get("button_buy") + " " + product.LocalizedPrice, true, !Program.RootScene.UserInfo.IsEarlySupporter, ActionButtonState.Dollar);
 				detailsCard.Price = product.LocalizedPrice;
 			}
@@ -152,7 +152,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 					donationCard.State = DonationPage.DonationPageState.Default;
 					donationCard.UpdateDonationData();
 					donationCard.Visible = true;
-					SetupButton(ParentPage.ButtonBar[2], Localization.Get("button_continue"), true);
+					SetupButton(ParentPage.ButtonBar[(int)ActionButtonType.Special], Localization.Get("button_continue"), true);
 				}
 			}
 		}

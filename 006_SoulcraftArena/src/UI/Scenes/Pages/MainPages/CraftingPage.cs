@@ -71,7 +71,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
 			// Show equip button
 
-			SetupButton(ParentPage.ButtonBar[2], Localization.Get("button_equip"), true, true);
+			SetupButton(ParentPage.ButtonBar[(int)ActionButtonType.NeutralNoBack2], Localization.Get("button_equip"), true, true);
 		}
 
 		public override void InitializeCustomElements()

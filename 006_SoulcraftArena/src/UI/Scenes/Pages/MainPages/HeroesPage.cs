@@ -116,7 +116,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 ParentPage.ButtonBar[0].SetLayout(ActionButtonLayoutType.Standard);
             }
-			selectedTile = null;
+			ex = null;
             SoulcraftArenaSettings.Instance.Save();
 
             if (Program.RootScene.UserInfo != null)
@@ -488,9 +488,9 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         private void HandleButtonClick(BaseControl sender)
         {
             HeroTile heroTile = gridCard.SelectedElement as HeroTile;
-            // Setting tiles are found through selectedTile, while hero tiles are read from the grid's
+            // Setting tiles are found through pPanel, while hero tiles are read from the grid's
             // selected element.
-            SettingTile settingTile = selectedTile as SettingTile;
+            SettingTile settingTile = ex as SettingTile;
 
             if (settingTile != null)
             {
