@@ -6,6 +6,7 @@ using Delta.Engine;
 using Delta.Utilities.Helpers;
 using SoulcraftArena;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
+using SoulcraftVersionInfo;
 using Xunit;
 
 /// <summary>The program's starts share Program's and the engine's static state, so they run alone.</summary>
@@ -17,8 +18,8 @@ public class ProgramCollection
 [Collection("Program")]
 public class GameStartTests
 {
-	[Fact]
-	public void GameStartReachesRootSceneWithItsFirstPageOpen()
+	/// <summary>Runs Program.Main on its own thread until the root scene shows its first page, then checks, then quits.</summary>
+	private static void RunGame(Action<string, BaseMainPage> check)
 	{
 		string data = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 		string previous = Environment.GetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable);
@@ -45,6 +46,7 @@ public class GameStartTests
 			{
 				Thread.Sleep(20);
 			}
+			check(data, page);
 		}
 		finally
 		{
@@ -56,9 +58,31 @@ public class GameStartTests
 		}
 		Assert.Null(failure);
 		Assert.False(game.IsAlive);
-		// No account is stored in a new data folder, so the start asks the user to sign in.
-		Assert.IsType<AuthenticationSelectionPage>(page);
-		Assert.True(page.Visible);
-		Assert.True(File.Exists(Path.Combine(data, ".nomedia")));
+	}
+
+	[Fact]
+	public void GameStartReachesRootSceneWithItsFirstPageOpen()
+	{
+		RunGame((data, page) =>
+		{
+			// No account is stored in a new data folder, so the start asks the user to sign in.
+			Assert.IsType<AuthenticationSelectionPage>(page);
+			Assert.True(page.Visible);
+			Assert.True(File.Exists(Path.Combine(data, ".nomedia")));
+		});
+	}
+
+	// The lobby sends the user's votes with the account details; more than five make the game ad-free.
+	[Fact]
+	public void AdsStopForUsersWithMoreThanFiveVotes()
+	{
+		RunGame((data, page) =>
+		{
+			Assert.NotNull(page);
+			Program.RootScene.UserInfo.Votes = 5;
+			Assert.False(SoulcraftVersion.IsAdFree);
+			Program.RootScene.UserInfo.Votes = 6;
+			Assert.True(SoulcraftVersion.IsAdFree);
+		});
 	}
 }
