@@ -25,11 +25,12 @@ namespace Delta.InputSystem.Buttons
 		/// <summary>Axes of the d-pad: right/up positive, for Input.AddButton with a direction.</summary>
 		DPadHorizontal,
 		DPadVertical,
+		/// <summary>The button of the menus' second bar slot: apart from Y, which the menus map to the settings button.</summary>
+		ButtonY,
 
 		ButtonA = A,
 		ButtonB = B,
 		ButtonX = X,
-		ButtonY = Y,
 		GPA = A,
 		GPB = B,
 		GPX = X,
