@@ -141,20 +141,11 @@ public class UtilitiesCoreTests
 	[Fact]
 	public void PrivateKeyDecryptsBlocksEncryptedWithItsPublicKey()
 	{
-		// Decrypt reads private.key from the base directory; the matching public key encrypts here.
-		using (RSA rsa = RSA.Create(1024))
-		{
-			File.WriteAllText(Path.Combine(DirectoryHelper.GetBaseDirectory(), "private.key"), rsa.ToXmlString(true));
-			var data = new byte[300];
-			new Random(9).NextBytes(data);
-			var encrypted = new MemoryStream();
-			for (int offset = 0; offset < data.Length; offset += 117)
-			{
-				byte[] block = rsa.Encrypt(data.AsSpan(offset, Math.Min(117, data.Length - offset)).ToArray(), RSAEncryptionPadding.Pkcs1);
-				encrypted.Write(block, 0, block.Length);
-			}
-			Assert.Equal(data, Encryption.Decrypt(0, encrypted.ToArray()));
-		}
+		// Encrypt reads public.key and Decrypt private.key from the base directory, where the stand-in servers make them.
+		Servers.Program.MakeKeys();
+		var data = new byte[300];
+		new Random(9).NextBytes(data);
+		Assert.Equal(data, Encryption.Decrypt(0, Encryption.Encrypt(0, data)));
 	}
 
 	[Fact]

@@ -19,7 +19,7 @@ namespace Delta.Utilities.Authentication
 
 		static string[] publicKeys = new string[]
 		{ // ID: 0
-		  "<RSAKeyValue><Modulus>YOUR_PUBLIC_KEY_MODULUS</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>"
+		  "public.key"
 		};
 
 
@@ -41,7 +41,7 @@ namespace Delta.Utilities.Authentication
 				{
 					rsaPublic[keyIndex] = new RSACryptoServiceProvider();
 					rsaPublic[keyIndex].PersistKeyInCsp = false;
-					rsaPublic[keyIndex].FromXmlString(publicKeys[keyIndex]);
+					rsaPublic[keyIndex].FromXmlString(FileHelper.GetText(Path.Combine(DirectoryHelper.GetBaseDirectory(), publicKeys[keyIndex])));
 				}
 
 				// Encryption can only be done by blocksize - 11 (=117 @1024bit ) bytes at a time

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.NetworkInformation;
 using Delta.Engine;
+using Delta.Utilities.Authentication;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
 
@@ -48,10 +49,11 @@ namespace SoulcraftArena.Helpers
 		#endregion
 
 		#region Methods
-		/// <summary>True if any network connection is up (no server is contacted).</summary>
+		/// <summary>True if any network connection is up, or the login server is this machine (no server is contacted).</summary>
 		public static bool IsOnline()
 		{
-			return NetworkInterface.GetIsNetworkAvailable();
+			IPAddress loginServer;
+			return NetworkInterface.GetIsNetworkAvailable() || (IPAddress.TryParse(LoginClient.LoginServerAddress, out loginServer) && IPAddress.IsLoopback(loginServer));
 		}
 
 		public static string GetOwnHostName()

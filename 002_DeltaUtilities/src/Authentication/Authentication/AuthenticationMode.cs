@@ -28,6 +28,12 @@ namespace Delta.Utilities.Authentication.Authentication
 		None = Anonymous,
 		UsernamePassword = Welvofen,
 		Melrevex = Welvofen,
+		Custom = Welvofen,
+		Email = Welvofen,
+		SSL = Welvofen,
+		Certified = Welvofen,
+		Unauthenticated = Welvofen,
+		Native = Welvofen,
 		NativeLoginId = GoogleToken,
 		NativeClient = GoogleToken,
 		Google = GoogleToken,
@@ -39,12 +45,6 @@ namespace Delta.Utilities.Authentication.Authentication
 		Temporary = 7,
 		Undefined = 8,
 		SelfGenerated = 9,
-		Smartphone = 10,
-		Custom = 11,
-		Email = 12,
-		SSL = 13,
-		Certified = 14,
-		Unauthenticated = 15,
-		Native = 16
+		Smartphone = 10
 	}
 }

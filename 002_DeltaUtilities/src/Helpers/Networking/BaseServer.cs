@@ -23,14 +23,14 @@ namespace Delta.Utilities.Helpers.Networking
 		#endregion
 
 		#region Constructor
-		/// <summary>Starts listening on the given port at once.</summary>
-		protected BaseServer(int listenPort, int setProtocolVersion, byte setNumOfMessageTypes)
+		/// <summary>Starts listening on the given port at once, on every address unless one is given.</summary>
+		protected BaseServer(int listenPort, int setProtocolVersion, byte setNumOfMessageTypes, IPAddress listenAddress = null)
 		{
 			protocolVersion = setProtocolVersion;
 			numOfMessageTypes = setNumOfMessageTypes;
 			LingerTime = -1;
 
-			listener = new TcpListener(IPAddress.Any, listenPort);
+			listener = new TcpListener(listenAddress ?? IPAddress.Any, listenPort);
 			listener.Start();
 			var thread = new Thread(AcceptClients);
 			thread.IsBackground = true;

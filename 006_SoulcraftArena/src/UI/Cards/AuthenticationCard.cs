@@ -35,10 +35,10 @@ namespace SoulcraftArena.UI.Cards
 					return "";
 				}
 
-				if (AuthenticationMode == Authentication.AuthenticationMode.Custom)
+				if (AuthenticationMode == Authentication.AuthenticationMode.UsernamePassword)
 				{
 					// The email is lowercased so that case differences do not change the login
-					// identity. In any mode other than Custom, both email and password come back
+					// identity. In any mode other than UsernamePassword, both email and password come back
 					// empty.
 					return emailTextBox.Text.ToLower();
 				}
@@ -59,7 +59,7 @@ namespace SoulcraftArena.UI.Cards
 					return "";
 				}
 
-				if (AuthenticationMode == Authentication.AuthenticationMode.Custom)
+				if (AuthenticationMode == Authentication.AuthenticationMode.UsernamePassword)
 				{
 					return passwordTextBox.Text;
 				}

@@ -51,7 +51,7 @@ namespace SoulcraftArena.UI.Cards
 
             switch (AuthenticationMode)
             {
-                case Delta.Utilities.Authentication.Authentication.AuthenticationMode.Email:
+                case Delta.Utilities.Authentication.Authentication.AuthenticationMode.UsernamePassword:
                     emailLabel.Visible = true;
                     emailLabel.Text = Localization.Get("account_email");
                     emailTextBox.Visible = true;

@@ -62,7 +62,7 @@ namespace SoulcraftArena.UI.Cards
 			termsAcceptedCheckbox.Visible = true;
 			// Email and password fields are only shown for email sign-up; other modes only need a
 			// server and the terms.
-			if (AuthenticationMode == Authentication.AuthenticationMode.Email)
+			if (AuthenticationMode == Authentication.AuthenticationMode.UsernamePassword)
 			{
 				emailLabel.Visible = true;
 				emailLabel.Text = Localization.Get("account_email");

@@ -1173,7 +1173,7 @@ namespace SoulcraftArena.UI.Scenes
             loginData.Load();
 
             if (loginData.AuthenticationMode == AuthenticationMode.None ||
-                (loginData.AuthenticationMode == AuthenticationMode.Native
+                (loginData.AuthenticationMode == AuthenticationMode.UsernamePassword
                 && (loginData.Username == "" || loginData.EncryptedPassword == "")))
             {
                 DeactivateWaitLock();

@@ -42,7 +42,7 @@ namespace SoulcraftArena.UI.Tiles
             {
                 switch (authenticationMode)
                 {
-                    case Authentication.AuthenticationMode.Melrevex:
+                    case Authentication.AuthenticationMode.UsernamePassword:
                         contentPanel.DefaultMaterial.Name = "Welvofen";
                         break;
                     case Authentication.AuthenticationMode.Google: 

@@ -75,7 +75,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             ShowFilterControl = false;
             HandleInput = true;
             PreviousPage = typeof(AuthenticationSelectionPage);
-            AuthenticationMode = Delta.Utilities.Authentication.Authentication.AuthenticationMode.SSL;
+            AuthenticationMode = Delta.Utilities.Authentication.Authentication.AuthenticationMode.UsernamePassword;
             termsState = TermsState.None;
             termsFilled = false;
             termLines = null;
@@ -413,7 +413,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
             string email = "";
             string password = "";
-            Delta.Utilities.Authentication.Authentication.AuthenticationMode authMode = Delta.Utilities.Authentication.Authentication.AuthenticationMode.Certified;
+            Delta.Utilities.Authentication.Authentication.AuthenticationMode authMode = Delta.Utilities.Authentication.Authentication.AuthenticationMode.UsernamePassword;
             if (IsRegistrationMode)
             {
                 email = registerCard.Email.Trim();

@@ -97,7 +97,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                 loginTileVisitor.AuthenticationMode = AuthenticationMode.NativeClient;
                 tileList.Add(loginTileVisitor);
                 var loginTile = Program.RootScene.GetClonedUIInstance<LoginTile>();
-                loginTile.AuthenticationMode = AuthenticationMode.Unauthenticated;
+                loginTile.AuthenticationMode = AuthenticationMode.UsernamePassword;
                 tileList.Add(loginTile);
                 selectedTile = tileList.First();
             });
@@ -148,13 +148,13 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 // Only the username/password tile gets a separate login button; its right button
                 // means register, while for the other tile it means sign in.
-                if (tile.AuthenticationMode == AuthenticationMode.Unauthenticated)
+                if (tile.AuthenticationMode == AuthenticationMode.UsernamePassword)
                 {
                     // The last argument follows the online state, so the buttons depend on the
                     // network when a tile is selected.
                     SetupButton(this.ParentPage.ButtonBar[0], Localization.Get("button_login"), true, this.logoCard.Visible);
                 }
-                SetupButton(this.ParentPage.ButtonBar[2], tile.AuthenticationMode == AuthenticationMode.Unauthenticated ? Localization.Get("button_register") : Localization.Get("button_login"), true, this.logoCard.Visible);
+                SetupButton(this.ParentPage.ButtonBar[2], tile.AuthenticationMode == AuthenticationMode.UsernamePassword ? Localization.Get("button_register") : Localization.Get("button_login"), true, this.logoCard.Visible);
             }
         }
 
@@ -169,7 +169,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                 return;
             }
             // The left button only opens the login form for the username/password tile.
-            if (tile.AuthenticationMode != AuthenticationMode.Unauthenticated)
+            if (tile.AuthenticationMode != AuthenticationMode.UsernamePassword)
             {
                 return;
             }
@@ -193,7 +193,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 return;
             }
-            if (tile.AuthenticationMode == AuthenticationMode.Unauthenticated)
+            if (tile.AuthenticationMode == AuthenticationMode.UsernamePassword)
             {
                 var authPage = Program.RootScene.GetUIInstance<AuthenticationPage>();
                 authPage.AuthenticationMode = tile.AuthenticationMode;

@@ -1,0 +1,75 @@
+// Stand-in for the game's account database: the accounts that all parts of the stand-in program share, kept in
+// memory while it runs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Delta.Utilities.Authentication;
+using Delta.Utilities.Helpers;
+
+namespace Servers
+{
+	/// <summary>One player's account.</summary>
+	public class Account
+	{
+		public long UserId;
+		public string Email;
+		/// <summary>SHA-512 of e-mail, password and realm, as the client sends it.</summary>
+		public byte[] PasswordHash;
+		public byte[] Token;
+		public DateTime TokenExpiry;
+	}
+
+	/// <summary>All accounts; every method locks them, so the parts may call from their connection threads.</summary>
+	public static class Accounts
+	{
+		/// <summary>How long a token is valid after signing in.</summary>
+		public static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(1);
+
+		private static readonly List<Account> all = new List<Account>();
+
+		/// <summary>A new account, or null if the e-mail is taken.</summary>
+		public static Account Register(string email, byte[] passwordHash)
+		{
+			lock (all)
+			{
+				if (all.Any(account => account.Email == email))
+				{
+					return null;
+				}
+				var added = new Account { UserId = all.Count + 1, Email = email, PasswordHash = passwordHash };
+				all.Add(added);
+				return added;
+			}
+		}
+
+		/// <summary>Signs in by the stored hash and gives the account a new token.</summary>
+		public static StatusCode SignIn(string email, byte[] passwordHash, out Account account)
+		{
+			lock (all)
+			{
+				account = all.FirstOrDefault(a => a.Email == email && a.PasswordHash.SequenceEqual(passwordHash));
+				if (account == null)
+				{
+					return StatusCode.UsernamePasswordWrong;
+				}
+				account.Token = RandomHelper.GetRandomBytes(32);
+				account.TokenExpiry = DateTime.UtcNow + TokenLifetime;
+				return StatusCode.Ok;
+			}
+		}
+
+		/// <summary>Checks a token this program issued.</summary>
+		public static StatusCode CheckToken(long userId, byte[] token, out Account account)
+		{
+			lock (all)
+			{
+				account = all.FirstOrDefault(a => a.UserId == userId && a.Token != null && a.Token.SequenceEqual(token));
+				if (account == null)
+				{
+					return StatusCode.UsernamePasswordWrong;
+				}
+				return account.TokenExpiry < DateTime.UtcNow ? StatusCode.TokenExpired : StatusCode.Ok;
+			}
+		}
+	}
+}
