@@ -46,6 +46,7 @@ namespace Servers
 			{
 				status = Accounts.CheckToken(token.UserId, token.Token, out account);
 			}
+			Log.Info("Login part: mode " + authenticationMode + " for " + client.RemoteAuthenticationData + ": " + status);
 
 			Reply(client, LoginMessages.ServerAuthenticationResult, writer =>
 			{
@@ -85,6 +86,7 @@ namespace Servers
 				login.Load(data);
 				status = Accounts.Register(login.Username, login.HashedPassword) == null ? StatusCode.UsernameAlreadyExists : StatusCode.Ok;
 			}
+			Log.Info("Login part: register " + login + ": " + status);
 			Reply(client, LoginMessages.ServerRegisterResult, writer =>
 			{
 				writer.Write(status == StatusCode.Ok);
