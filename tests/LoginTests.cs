@@ -103,7 +103,7 @@ public class LoginTests
 			using (var server = new MPServer(port))
 			{
 				using (var forged = new Client("127.0.0.1", port, SoulcraftVersion.ProtocolVersion, (byte)AuthenticationMode.WelvofenToken,
-					new EncryptedUserIdTokenData(issued.UserId, RandomHelper.GetRandomBytes(32)), 3, 5000))
+					new EncryptedMPUserIdTokenData(issued.UserId, RandomHelper.GetRandomBytes(32), -1, 0), 3, 5000))
 				{
 					forged.Connect();
 					// Refused: the server closes the connection.
@@ -116,7 +116,7 @@ public class LoginTests
 				Assert.Equal(-1, admitted);
 
 				using (var player = new Client("127.0.0.1", port, SoulcraftVersion.ProtocolVersion, (byte)AuthenticationMode.WelvofenToken,
-					new EncryptedUserIdTokenData(issued.UserId, issued.Token), 3, 5000))
+					new EncryptedMPUserIdTokenData(issued.UserId, issued.Token, -1, 0), 3, 5000))
 				{
 					player.Connect();
 					for (int wait = 0; wait < 400 && admitted == -1; wait++)

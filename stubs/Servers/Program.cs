@@ -33,7 +33,7 @@ namespace Servers
 		/// <summary>Starts every part; disposing a part stops it.</summary>
 		public static BaseServer[] Start()
 		{
-			return new BaseServer[] { new LoginPart() };
+			return new BaseServer[] { new LoginPart(), new GimPart() };
 		}
 
 		/// <summary>Makes the RSA key pair (private.key, public.key) in this program's folder unless it is there, and copies it

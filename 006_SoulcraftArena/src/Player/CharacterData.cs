@@ -188,12 +188,16 @@ namespace SoulcraftArena.Player
 		#endregion
 
 		#region Create
-		/// <summary>A character for a match from the matchmaking server's data (no equipment).</summary>
+		/// <summary>A character for a match from the character store's data.</summary>
 		public static CharacterData CreateFromGrainData(GrainCharacterData grainData)
 		{
 			return new CharacterData
 			{
 				CharacterId = grainData.CharacterId,
+				HeroEquipmentId = grainData.HeroEquipmentId,
+				SkinUserEquipmentData = grainData.SkinUserEquipmentData,
+				TitanUserEquipmentData = grainData.TitanUserEquipmentData,
+				ItemIdList = grainData.ItemIdList,
 				CharacterName = grainData.DisplayName,
 				DisplayName = grainData.DisplayName,
 				IsOwned = true

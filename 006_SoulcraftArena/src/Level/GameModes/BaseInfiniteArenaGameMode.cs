@@ -4,6 +4,7 @@ namespace SoulcraftArena.Level.GameModes {
     using System.Globalization;
     using System.IO;
     using System.Linq;
+    using CharacterStore;
     using Delta.Engine;
     using Delta.Utilities;
     using Delta.Utilities.Authentication.Authentication;
@@ -1105,10 +1106,10 @@ namespace SoulcraftArena.Level.GameModes {
             }
             // We only add the player if duplicate reconnect, or if we dont have too many players in the game!
             else {
-                GrainCharacterData characterData = null;
+                GrainCharacterData characterData = Characters.Get(ownerId, -1);
 
-                // characterData is assigned null just above, so as written this branch never runs,
-                // hasBeenAdded stays false and every request takes the rejection path below.
+                // Without a character in the store, hasBeenAdded stays false and the request takes
+                // the rejection path below.
                 if (characterData != null) {
                     lock (this.playerDataToProcess) {
                         if (duplicatePlayer != null) {

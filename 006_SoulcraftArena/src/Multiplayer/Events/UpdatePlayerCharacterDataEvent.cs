@@ -1,5 +1,6 @@
 #region Using Directives
 
+using CharacterStore;
 using Delta.Utilities.Tracker;
 
 using SoulcraftArena.Player;
@@ -58,7 +59,7 @@ namespace SoulcraftArena.Multiplayer.Events
                 return;
             }
 
-            CharacterData clientCharacterData = null;
+            CharacterData clientCharacterData = CharacterData.CreateFromGrainData(Characters.Get(player.NetworkOwnerId, characterId));
             if (player == null || player.CharacterData == null || player.ParentLevel == null || player.ParentLevel.GameMode == null || !player.ParentLevel.GameMode.CharacterChangeAllowed(clientCharacterData, player))
             {
                 MultiplayerSystem.Instance.EventManager.AddSendEvent(new DenyChangePlayerEvent(), MultiplayerSystem.Instance.GetClient(player.NetworkOwnerId));
