@@ -2,7 +2,8 @@
 // (group) it puts the player into a game server on this machine that still waits for players, or starts the game's own
 // server (SoulcraftArena.dll Server <port> <instanceId> <gameMode>) on a free port, and answers 9 with its port. Before
 // answering it keeps the account's characters in the character store (stubs/CharacterStore) that the game server
-// reads a joining player's character from.
+// reads a joining player's character from. The game's server runs from this program's folder, where the build puts the
+// game beside it and the keys are.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -121,7 +122,7 @@ namespace Servers
 			var game = new GameInstance { Id = ++lastInstanceId, Port = ((IPEndPoint)probe.LocalEndpoint).Port };
 			probe.Stop();
 			var start = new ProcessStartInfo("dotnet") { UseShellExecute = false };
-			foreach (string argument in new[] { Path.Combine(Program.GameDirectory, "SoulcraftArena.dll"), "Server", game.Port.ToString(), game.Id.ToString(), GameMode.ToString() })
+			foreach (string argument in new[] { Path.Combine(DirectoryHelper.GetBaseDirectory(), "SoulcraftArena.dll"), "Server", game.Port.ToString(), game.Id.ToString(), GameMode.ToString() })
 			{
 				start.ArgumentList.Add(argument);
 			}
