@@ -253,6 +253,7 @@ namespace SoulcraftArena
 							// Due to Theme being a private ResourceSet inside RootScene, load the RootScene first
 							RootScene = new RootScene();
 							RootScene.Open();
+							StartLoadingScene.PreloadAll();
 
 							// Scene mode requires args[1] to be the scene file path; without it
 							// this throws.

@@ -1,5 +1,7 @@
 // Stand-in for the Delta engine's input system: devices whose state a driver (or test) sets, turned into
-// per-frame states before each tick, and the map from game actions to buttons and sticks.
+// per-frame states before each tick, and the map from game actions to buttons and sticks. In a terminal, its keys
+// drive the devices (see ReadConsole).
+using System;
 using System.Collections.Generic;
 using Delta.InputSystem.Buttons;
 using Delta.InputSystem.Data;
@@ -30,6 +32,7 @@ namespace Delta.InputSystem
 		private static readonly Dictionary<int, List<Binding>> buttonMap = new Dictionary<int, List<Binding>>();
 		private static readonly Dictionary<int, GamePadStick> stickMap = new Dictionary<int, GamePadStick>();
 		private static readonly Dictionary<int, IStick> attachedSticks = new Dictionary<int, IStick>();
+		private static GamePadButton[] consoleButtons = new GamePadButton[0];
 		#endregion
 
 		#region Properties
@@ -132,6 +135,7 @@ namespace Delta.InputSystem
 		/// <summary>Starts a frame for every device; the one with new input becomes the active device.</summary>
 		internal static void Update()
 		{
+			ReadConsole();
 			if (Keyboard.Update())
 			{
 				ActiveDevice = DeviceType.Keyboard;
@@ -148,6 +152,40 @@ namespace Delta.InputSystem
 			{
 				ActiveDevice = DeviceType.GamePad;
 			}
+		}
+
+		/// <summary>
+		/// A key typed in the terminal the program runs in is held for one frame, one key at a time: the arrows
+		/// are the pad (a remote's d-pad), Enter is A, Escape is Back, Tab (Shift+Tab) is Y with the stick down
+		/// (up); any other character is typed text.
+		/// </summary>
+		private static void ReadConsole()
+		{
+			if (consoleButtons.Length > 0)
+			{
+				Array.ForEach(consoleButtons, button => GamePad.SetButton(button, false));
+				GamePad.SetStick(GamePadStick.Left, new Point(0, 0));
+				consoleButtons = new GamePadButton[0];
+				return;
+			}
+			if (Console.IsInputRedirected || !Console.KeyAvailable)
+			{
+				return;
+			}
+			ConsoleKeyInfo key = Console.ReadKey(true);
+			consoleButtons = key.Key == ConsoleKey.UpArrow ? new[] { GamePadButton.DPadUp }
+				: key.Key == ConsoleKey.DownArrow ? new[] { GamePadButton.DPadDown }
+				: key.Key == ConsoleKey.LeftArrow ? new[] { GamePadButton.DPadLeft }
+				: key.Key == ConsoleKey.RightArrow ? new[] { GamePadButton.DPadRight }
+				: key.Key == ConsoleKey.Enter ? new[] { GamePadButton.A, GamePadButton.ButtonA }
+				: key.Key == ConsoleKey.Escape ? new[] { GamePadButton.Back }
+				: key.Key == ConsoleKey.Tab ? new[] { GamePadButton.Y } : new GamePadButton[0];
+			if (key.Key == ConsoleKey.Tab)
+			{
+				GamePad.SetStick(GamePadStick.Left, new Point(0, (key.Modifiers & ConsoleModifiers.Shift) != 0 ? 1 : -1));
+			}
+			Array.ForEach(consoleButtons, button => GamePad.SetButton(button, true));
+			Keyboard.InputText += consoleButtons.Length > 0 || char.IsControl(key.KeyChar) ? "" : key.KeyChar.ToString();
 		}
 
 		private static void Bind(int action, Binding binding)

@@ -1,5 +1,6 @@
 // Stand-in for the Delta engine's gamepad buttons. Ids start at 2000 so that one action map holds the buttons of
-// every device (see Input.AddButton).
+// every device (see Input.AddButton). ButtonA to GPY are buttons of their own, as the game maps ButtonY and Y to
+// different controls.
 namespace Delta.InputSystem.Buttons
 {
 	public enum GamePadButton
@@ -26,14 +27,14 @@ namespace Delta.InputSystem.Buttons
 		DPadHorizontal,
 		DPadVertical,
 
-		ButtonA = A,
-		ButtonB = B,
-		ButtonX = X,
-		ButtonY = Y,
-		GPA = A,
-		GPB = B,
-		GPX = X,
-		GPY = Y,
+		ButtonA,
+		ButtonB,
+		ButtonX,
+		ButtonY,
+		GPA,
+		GPB,
+		GPX,
+		GPY,
 		BumperLeft = LeftShoulder,
 		BumperRight = RightShoulder,
 		TriggerLeft = LeftTrigger,

@@ -10,6 +10,7 @@ using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Datatypes;
+using Delta.Utilities.Helpers;
 
 namespace Delta.UserInterface.Base
 {
@@ -17,7 +18,8 @@ namespace Delta.UserInterface.Base
 	/// A touch (else the left mouse button) going down presses the topmost control under it that
 	/// takes input; moving drags it; lifting over it releases it (twice in a short time is also a
 	/// double click), lifting elsewhere only ends the press. A gamepad button going down becomes an
-	/// input command for the scene; Enter releases the focused (highlighted) control.
+	/// input command for the scene; A or Enter selects the highlighted (active) control, and Enter
+	/// releases the focused one.
 	/// </summary>
 	internal static class UIInput
 	{
@@ -27,6 +29,8 @@ namespace Delta.UserInterface.Base
 		private static long lastReleaseTime;
 		private static readonly HashSet<GamePadButton> buttonsDown = new HashSet<GamePadButton>();
 		private static bool enterWasDown;
+		private static bool selectWasDown;
+		private static BaseControl lastActive;
 
 		/// <summary>
 		/// Only a scene's tree takes input: an element updated on its own (an effect's label, a
@@ -60,6 +64,15 @@ namespace Delta.UserInterface.Base
 			}
 			wasDown = down;
 
+			// A or Enter going down selects the highlighted control, as a touch released on it does.
+			bool selectDown = IsDown(Input.Keyboard.GetState(KeyboardButton.Enter)) ||
+				IsDown(Input.GamePad.GetState(GamePadButton.A)) || IsDown(Input.GamePad.GetState(GamePadButton.ButtonA));
+			if (selectDown && !selectWasDown)
+			{
+				Select(scene.GetActiveElement());
+			}
+			selectWasDown = selectDown;
+
 			foreach (GamePadButton button in Enum.GetValues(typeof(GamePadButton)))
 			{
 				bool buttonDown = IsDown(Input.GamePad.GetState(button));
@@ -81,6 +94,16 @@ namespace Delta.UserInterface.Base
 				focused.OnReleased(position);
 			}
 			enterWasDown = enterDown;
+
+			// There is no screen: the control that input made active is logged (a password as stars).
+			BaseControl active = buttonsDown.Count > 0 || selectDown ? scene.GetActiveElement() : lastActive;
+			TextBox textBox = active as TextBox;
+			if (active != lastActive && active != null)
+			{
+				Log.Info("Active control: " + active.GetType().Name + " " + active.Identifier + (textBox == null ? ""
+					: " \"" + (textBox.UsePassword ? new string('*', textBox.Text.Length) : textBox.Text) + "\""));
+			}
+			lastActive = active;
 		}
 
 		private static bool GetPointer(out Point position)
@@ -101,14 +124,15 @@ namespace Delta.UserInterface.Base
 		}
 
 		/// <summary>
-		/// The pad directions point their way; any other button carries the left stick's position.
+		/// The pad directions point their way (up is positive Y, as on the stick); any other button
+		/// carries the left stick's position.
 		/// </summary>
 		private static Point GetDirection(GamePadButton button)
 		{
 			return button == GamePadButton.DPadLeft ? new Point(-1, 0)
 				: button == GamePadButton.DPadRight ? new Point(1, 0)
-				: button == GamePadButton.DPadUp ? new Point(0, -1)
-				: button == GamePadButton.DPadDown ? new Point(0, 1)
+				: button == GamePadButton.DPadUp ? new Point(0, 1)
+				: button == GamePadButton.DPadDown ? new Point(0, -1)
 				: Input.GamePad.GetStickPosition(GamePadStick.Left);
 		}
 
@@ -120,14 +144,7 @@ namespace Delta.UserInterface.Base
 				return;
 			}
 			control.OnReleased(position);
-			for (BaseElement parent = control.Parent; parent != null; parent = parent.Parent)
-			{
-				StackPanel stackPanel = parent as StackPanel;
-				if (stackPanel != null)
-				{
-					stackPanel.SelectedControl = control;
-				}
-			}
+			Select(control);
 			if (control == lastReleased && Time.Milliseconds - lastReleaseTime <= BaseControl.DoubleClickMilliseconds)
 			{
 				lastReleased = null;
@@ -136,6 +153,21 @@ namespace Delta.UserInterface.Base
 			}
 			lastReleased = control;
 			lastReleaseTime = Time.Milliseconds;
+		}
+
+		/// <summary>
+		/// The control becomes the selected control of the stack panels it is in.
+		/// </summary>
+		private static void Select(BaseControl control)
+		{
+			for (BaseElement parent = control == null ? null : control.Parent; parent != null; parent = parent.Parent)
+			{
+				StackPanel stackPanel = parent as StackPanel;
+				if (stackPanel != null)
+				{
+					stackPanel.SelectedControl = control;
+				}
+			}
 		}
 
 		/// <summary>

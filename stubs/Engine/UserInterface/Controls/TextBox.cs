@@ -9,9 +9,13 @@ namespace Delta.UserInterface.Controls
 		{
 			HandleInput = true;
 			AllowWhitespace = true;
+			LimitedCharacterCount = -1;
 		}
 
 		public bool UsePassword { get; set; }
+		/// <summary>
+		/// The most characters the text may take; -1 for no limit.
+		/// </summary>
 		public int LimitedCharacterCount { get; set; }
 		public bool AllowWhitespace { get; set; }
 	}

@@ -141,6 +141,9 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
 
         void OnOpen()
         {
+            // => Set the text
+            Delta.InputSystem.Input.Keyboard.InputText = label.Text;
+            currentInputText = label.Text;
             // => Place the on screen keyboard at the bottom
             if (keyboardPanel.DrawArea.Bottom < this.DrawArea.Bottom)
             {
@@ -160,9 +163,6 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
                 topBorderPanel.DynamicOffset = new Point(keyboardPanel.DynamicOffset.X, keyboardPanel.DynamicOffset.Y - transitionSpeed);
                 leftBorderPanel.DynamicOffset = new Point(keyboardPanel.DynamicOffset.X, keyboardPanel.DynamicOffset.Y - transitionSpeed);
                 rightBorderPanel.DynamicOffset = new Point(keyboardPanel.DynamicOffset.X, keyboardPanel.DynamicOffset.Y - transitionSpeed);
-                // => Set the text
-                Delta.InputSystem.Input.Keyboard.InputText = label.Text;
-                currentInputText = label.Text;
             }
         }
 
@@ -800,9 +800,11 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
             }
 
             // Keep the last seen input text so next frame only the newly added letters are
-            // applied, then mirror the edit into the textbox every frame.
+            // applied, then mirror the edit into the textbox every frame while open (Enter has
+            // already written the text back and cleared the buffer).
             currentInputText = newText;
-            textbox.Text = textbox.UsePassword == true ? passwordText : label.Text;
+            if (currentKeyboardState == KeyboardState.Opened)
+                textbox.Text = textbox.UsePassword == true ? passwordText : label.Text;
         }
     }
 }
