@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Delta.Utilities.Authentication;
+using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers;
 
 namespace Servers
@@ -17,6 +18,13 @@ namespace Servers
 		public byte[] PasswordHash;
 		public byte[] Token;
 		public DateTime TokenExpiry;
+
+		// Friend part: the nickname (empty until the first sign-in sets it), the profile picture and the ids of the
+		// accounts this one added (added both ways: friends; one way: a request).
+		public string DisplayName = "";
+		public PictureType PictureType;
+		public string PictureData = "";
+		public readonly HashSet<long> FriendIds = new HashSet<long>();
 	}
 
 	/// <summary>All accounts; every method locks them, so the parts may call from their connection threads.</summary>
@@ -39,6 +47,15 @@ namespace Servers
 				var added = new Account { UserId = all.Count + 1, Email = email, PasswordHash = passwordHash };
 				all.Add(added);
 				return added;
+			}
+		}
+
+		/// <summary>The first account that matches, or null.</summary>
+		public static Account Find(Func<Account, bool> match)
+		{
+			lock (all)
+			{
+				return all.FirstOrDefault(match);
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace Delta.Utilities.Friends
 	public class FriendClient : Client
 	{
 		#region Fields
-		public static string FriendServerAddress = "127.0.0.1";
+		public static string FriendServerAddress = Environment.GetEnvironmentVariable("DELTA_FRIEND_SERVER") ?? "127.0.0.1";
 		public static int FriendServerPort = 5044;
 
 		private readonly List<Friend> friends = new List<Friend>();
