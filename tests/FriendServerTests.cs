@@ -159,6 +159,8 @@ public class FriendServerTests : IClassFixture<RunningGame>
 			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
 			game.Run(() => Program.RootScene.OpenPage(typeof(FriendPage)));
 			FriendPage page = game.WaitForPage<FriendPage>();
+			// Opening the page fetches the list again.
+			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
 
 			game.Run(() => page.StartSearchFriendByName(friendName));
 			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready && Program.RootScene.FriendManager.GetFriend(friend.UserId) != null);
