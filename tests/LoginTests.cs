@@ -34,6 +34,14 @@ public class StandInServers : IDisposable
 		parts = Servers.Program.Start();
 	}
 
+	/// <summary>Starts the lobby part again with another equipment file.</summary>
+	public void RestartLobby(string equipmentFile)
+	{
+		int lobby = Array.FindIndex(parts, part => part is Servers.LobbyPart);
+		parts[lobby].Dispose();
+		parts[lobby] = new Servers.LobbyPart(equipmentFile);
+	}
+
 	public void Dispose()
 	{
 		foreach (BaseServer part in parts)

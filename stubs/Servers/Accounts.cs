@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Delta.Utilities.Authentication;
 using Delta.Utilities.Helpers;
+using SoulcraftArena;
+using SoulcraftArena.Rewards;
 
 namespace Servers
 {
@@ -17,6 +19,12 @@ namespace Servers
 		public byte[] PasswordHash;
 		public byte[] Token;
 		public DateTime TokenExpiry;
+
+		// The lobby's part (LobbyPart.cs), in the game's own type: gold, level, rating, the owned characters with
+		// their hero, titan, skin and items, the owned items, skins and titans, and the unclaimed rewards.
+		public UserInfo UserInfo;
+		/// <summary>The last id given to one of the account's characters, owned equipment or rewards.</summary>
+		public int LastOwnedId;
 	}
 
 	/// <summary>All accounts; every method locks them, so the parts may call from their connection threads.</summary>
@@ -37,6 +45,10 @@ namespace Servers
 					return null;
 				}
 				var added = new Account { UserId = all.Count + 1, Email = email, PasswordHash = passwordHash };
+				// A new account as the game's reward rules give it: its gold and the reward of its first level.
+				added.UserInfo = new UserInfo { UserId = added.UserId, Gold = RewardGenerator.NewAccountGold, AccountLevel = 1 };
+				added.UserInfo.UnclaimedRewards.Add(new BaseReward { RewardId = ++added.LastOwnedId, RewardLevel = 1,
+					RewardType = RewardGenerator.GetRewardTypeFor(1), RewardValue = RewardGenerator.GoldRewardStartValue });
 				all.Add(added);
 				return added;
 			}
@@ -55,6 +67,15 @@ namespace Servers
 				account.Token = RandomHelper.GetRandomBytes(32);
 				account.TokenExpiry = DateTime.UtcNow + TokenLifetime;
 				return StatusCode.Ok;
+			}
+		}
+
+		/// <summary>The account with the id, or null.</summary>
+		public static Account Find(long userId)
+		{
+			lock (all)
+			{
+				return all.FirstOrDefault(account => account.UserId == userId);
 			}
 		}
 

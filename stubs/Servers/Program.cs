@@ -1,6 +1,6 @@
 // Stand-in for the game's outside servers, which are not here: one program whose parts listen on this machine
-// (127.0.0.1) on the ports the game's clients use, one file per part: LoginPart.cs (login server, 5045). The parts
-// share the accounts of Accounts.cs while the program runs.
+// (127.0.0.1) on the ports the game's clients use, one file per part: LoginPart.cs (login server, 5045), LobbyPart.cs
+// (lobby server, 5042). The parts share the accounts of Accounts.cs while the program runs.
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -26,14 +26,14 @@ namespace Servers
 		{
 			MakeKeys(GameDirectory);
 			Start();
-			Console.WriteLine("Stand-in servers listen on 127.0.0.1: login " + LoginPart.Port + ". Keys written to " + GameDirectory + ". Stop with Ctrl+C.");
+			Console.WriteLine("Stand-in servers listen on 127.0.0.1: login " + LoginPart.Port + ", lobby " + LobbyPart.Port + ". Keys written to " + GameDirectory + ". Stop with Ctrl+C.");
 			Thread.Sleep(Timeout.Infinite);
 		}
 
 		/// <summary>Starts every part; disposing a part stops it.</summary>
 		public static BaseServer[] Start()
 		{
-			return new BaseServer[] { new LoginPart() };
+			return new BaseServer[] { new LoginPart(), new LobbyPart() };
 		}
 
 		/// <summary>Makes the RSA key pair (private.key, public.key) in this program's folder unless it is there, and copies it
