@@ -25,7 +25,7 @@ using Xunit;
 [Collection("StandInServers")]
 public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 {
-	private const int Hero = 9001, DearHero = 9002, Titan = 9003, Skin = 9004, Item = 9005;
+	private const int Hero = 9001, DearHero = 9002, Titan = 9003, Skin = 9004, Item = 9005, DefaultTitan = 9006;
 	private static StandInServers restartedFor;
 	private readonly RunningGame game;
 
@@ -37,9 +37,10 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 			// The game's equipment file and the tests' entries.
 			XDocument equipment = XDocument.Load(Servers.LobbyPart.GameEquipmentFile);
 			equipment.Root.Element("EquipmentList").Add(XElement.Parse("<List>" +
-				Entry(Hero, 30, "Hero", "<Hero XmlType='SoulcraftArena.Equipment.HeroData, SoulcraftArena' Name='hero_a' IsAvailable='true' DefaultTitanId='9003' OrderId='1'><SkillList /></Hero>") +
-				Entry(DearHero, 5000, "Hero", "<Hero XmlType='SoulcraftArena.Equipment.HeroData, SoulcraftArena' Name='hero_b' IsAvailable='true' DefaultTitanId='9003' OrderId='1'><SkillList /></Hero>") +
+				Entry(Hero, 30, "Hero", "<Hero XmlType='SoulcraftArena.Equipment.HeroData, SoulcraftArena' Name='hero_a' IsAvailable='true' HeroClassTypes='Fighter' DefaultTitanId='9006' OrderId='1'><SkillList /></Hero>") +
+				Entry(DearHero, 5000, "Hero", "<Hero XmlType='SoulcraftArena.Equipment.HeroData, SoulcraftArena' Name='hero_b' IsAvailable='true' HeroClassTypes='Fighter' DefaultTitanId='9006' OrderId='1'><SkillList /></Hero>") +
 				Entry(Titan, 10, "Titan", "<Titan XmlType='SoulcraftArena.Equipment.TitanData, SoulcraftArena' Name='titan_a' IsAvailable='true' OrderId='1' />") +
+				Entry(DefaultTitan, 10, "Titan", "<Titan XmlType='SoulcraftArena.Equipment.TitanData, SoulcraftArena' Name='titan_b' IsAvailable='true' OrderId='2' />") +
 				Entry(Skin, 10, "Skin", "<Skin XmlType='SoulcraftArena.Equipment.SkinData, SoulcraftArena' Name='skin_a' IsAvailable='true' HeroEquipmentId='9001' />") +
 				Entry(Item, 0, "Item", "<Item XmlType='SoulcraftArena.Equipment.ItemData, SoulcraftArena' Name='item_a' IsAvailable='true' SoulPrice='1' />") +
 				"</List>").Elements());
@@ -129,7 +130,7 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Assert.Equal((RewardTypes.GoldReward, RewardGenerator.GoldRewardStartValue), (reward.RewardType, reward.RewardValue));
 		// The game's equipment and the tests' entries, and their products at their gold prices.
 		IEnumerable<int> ids = XDocument.Load(Servers.LobbyPart.GameEquipmentFile).Root.Element("EquipmentList").Elements()
-			.Select(entry => int.Parse(entry.Attribute("Id").Value)).Concat(new[] { Hero, DearHero, Titan, Skin, Item });
+			.Select(entry => int.Parse(entry.Attribute("Id").Value)).Concat(new[] { Hero, DearHero, Titan, Skin, Item, DefaultTitan });
 		Assert.Equal(ids.OrderBy(id => id), game.Get(() => Program.RootScene.EquipmentManager.EquipmentMap.Keys.OrderBy(id => id).ToList()));
 		Assert.Equal(5000, game.Get(() => Program.RootScene.ProductManager.GetProduct(Servers.LobbyPart.EquipmentProductIds + DearHero).GoldPrice));
 		Assert.Equal(SCClient.ItemCrateCostInGold, game.Get(() => Program.RootScene.ProductManager.GetProduct(SCClient.ItemCrateBoughtProductId).GoldPrice));
@@ -142,7 +143,7 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Buy(Servers.LobbyPart.EquipmentProductIds + Hero);
 		Assert.Equal(RewardGenerator.NewAccountGold - 30, game.Get(() => (long)User.Gold));
 		CharacterData character = game.Get(() => User.OwnedCharacters.Single());
-		Assert.Equal((Hero, true), (character.HeroEquipmentId, character.IsOwned));
+		Assert.Equal((Hero, true, DefaultTitan), (character.HeroEquipmentId, character.IsOwned, character.TitanUserEquipmentData.EquipmentId));
 
 		// Owned already: refused, nothing taken.
 		game.Run(() => Program.RootScene.NetworkClient.SendPurchaseProduct(Servers.LobbyPart.EquipmentProductIds + Hero, Program.RootScene.TrackingInfo));
@@ -176,7 +177,7 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		int crate = game.Get(() => User.UnclaimedRewards.Single(reward => reward.RewardType == RewardTypes.ItemReward).RewardId);
 		Send(client => client.SendClaimReward(new BaseReward { RewardId = crate }, Program.RootScene.TrackingInfo));
 		int characterId = game.Get(() => User.OwnedCharacters.Single().CharacterId);
-		int titan = game.Get(() => User.OwnedTitans.Single().EquipmentOwnerId);
+		int titan = game.Get(() => User.OwnedTitans.Single(owned => owned.EquipmentId == Titan).EquipmentOwnerId);
 		int skin = game.Get(() => User.OwnedSkins.Single().EquipmentOwnerId);
 		int item = game.Get(() => User.OwnedItems.Single().EquipmentOwnerId);
 		Assert.Equal(Servers.LobbyPart.ItemCrateStacks, game.Get(() => User.OwnedItems.Single().Stacks));
@@ -186,14 +187,14 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Send(client => client.SendChangeEquippedItem(characterId, 2, item, Program.RootScene.TrackingInfo));
 		CharacterData character = game.Get(() => User.OwnedCharacters.Single());
 		Assert.Equal((titan, skin), (character.TitanUserEquipmentData.EquipmentOwnerId, character.SkinUserEquipmentData.EquipmentOwnerId));
-		Assert.Equal(new[] { -1, -1, item }, character.ItemIdList.Select(slot => slot.EquipmentOwnerId));
+		Assert.Equal((EquipmentManager.MaxEquipableItems, item), (character.ItemIdList.Count, character.ItemIdList[2].EquipmentOwnerId));
 
 		List<int> order = Enumerable.Repeat(-1, EquipmentManager.MaxEquipableItems).ToList();
 		order[0] = Item;
 		Send(client => client.SendReorderEquipment(characterId, order));
 		Send(client => client.SendRemoveEquippedSkin(characterId));
 		character = game.Get(() => User.OwnedCharacters.Single());
-		Assert.Null(character.SkinUserEquipmentData);
+		Assert.Equal(-1, character.SkinUserEquipmentData.EquipmentId);
 		Assert.Equal(item, character.ItemIdList[0].EquipmentOwnerId);
 		Assert.Equal(EquipmentManager.MaxEquipableItems, character.ItemIdList.Count);
 	}

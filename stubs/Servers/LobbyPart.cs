@@ -231,13 +231,9 @@ namespace Servers
 					int slot = data.ReadInt32();
 					int ownedId = data.ReadInt32();
 					UserEquipmentData item = user.OwnedItems.FirstOrDefault(owned => owned.EquipmentOwnerId == ownedId);
-					bool equipped = character != null && item != null && slot >= 0 && slot < EquipmentManager.MaxEquipableItems;
+					bool equipped = character != null && item != null && slot >= 0 && slot < character.ItemIdList.Count;
 					if (equipped)
 					{
-						while (character.ItemIdList.Count <= slot)
-						{
-							character.ItemIdList.Add(new UserEquipmentData());
-						}
 						character.ItemIdList[slot] = Wear(character.ItemIdList[slot], item, character);
 					}
 					Reply(client, Messages.ServerChangeEquippedItemResult, equipped);
@@ -492,13 +488,25 @@ namespace Servers
 			return false;
 		}
 
-		/// <summary>A hero becomes a new character; a titan or skin a new owned entry; an item one more stack.</summary>
-		private static void GrantEquipment(Account account, EquipmentType type, int equipmentId)
+		/// <summary>A hero becomes a new character wearing the hero's default titan; a titan or skin a new owned entry; an item
+		/// one more stack.</summary>
+		private void GrantEquipment(Account account, EquipmentType type, int equipmentId)
 		{
 			UserInfo user = account.UserInfo;
 			if (type == EquipmentType.Hero)
 			{
-				user.OwnedCharacters.Add(new CharacterData { CharacterId = ++account.LastOwnedId, HeroEquipmentId = equipmentId, IsOwned = true });
+				// No skin and empty item slots, as many as the game's deck holds.
+				var character = new CharacterData { CharacterId = ++account.LastOwnedId, HeroEquipmentId = equipmentId, IsOwned = true,
+					SkinUserEquipmentData = new UserEquipmentData() };
+				character.ItemIdList = Enumerable.Range(0, EquipmentManager.MaxEquipableItems).Select(slot => new UserEquipmentData()).ToList();
+				user.OwnedCharacters.Add(character);
+				XAttribute titan = XElement.Parse(catalogue.First(entry => entry.Id == equipmentId).XmlData).Attribute("DefaultTitanId");
+				if (titan != null && catalogue.Any(entry => entry.Type == EquipmentType.Titan && entry.Id == (int)titan))
+				{
+					var worn = new UserEquipmentData { EquipmentOwnerId = ++account.LastOwnedId, EquipmentId = (int)titan, CharacterId = character.CharacterId, Stacks = 1 };
+					user.OwnedTitans.Add(worn);
+					character.TitanUserEquipmentData = worn;
+				}
 				return;
 			}
 			IList<UserEquipmentData> owned = type == EquipmentType.Titan ? user.OwnedTitans : type == EquipmentType.Skin ? user.OwnedSkins : user.OwnedItems;
@@ -510,7 +518,8 @@ namespace Servers
 			stack.Stacks++;
 		}
 
-		/// <summary>Puts owned equipment (null: none) on the character in place of what it wore; returns what it wears.</summary>
+		/// <summary>Puts owned equipment (null: none) on the character in place of what it wore; returns what it wears, an empty
+		/// entry for none (the pages read the skin's entry of every character).</summary>
 		private static UserEquipmentData Wear(UserEquipmentData worn, UserEquipmentData equipment, CharacterData character)
 		{
 			if (worn != null)
@@ -521,7 +530,7 @@ namespace Servers
 			{
 				equipment.CharacterId = character.CharacterId;
 			}
-			return equipment;
+			return equipment ?? new UserEquipmentData();
 		}
 
 		/// <summary>Ends the user's group: both members learn it is gone. Called with the online lock held.</summary>
