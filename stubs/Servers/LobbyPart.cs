@@ -75,8 +75,8 @@ namespace Servers
 				});
 			}
 
-			// Real-money prices: heroes and bundles, titans and skins, the five gold packs, the donation.
-			double[] dollars = { 2.99, 1.99, 1.99, 4.99, 9.99, 19.99, 99.99, 4.99 };
+			// Real-money prices: heroes and bundles, titans and skins, the five gold packs, the three donations.
+			double[] dollars = { 2.99, 1.99, 1.99, 4.99, 9.99, 19.99, 99.99, 0.99, 4.99, 9.99 };
 			for (int package = 1; package <= dollars.Length; package++)
 			{
 				shop.AddNativePrice(new NativePricePackage(package, dollars[package - 1], 0));
@@ -95,7 +95,8 @@ namespace Servers
 			{
 				shop.AddProduct(new Product(SCClient.Hero100XPFor50GoldProductId + index, 0, goldPrices[index], PurchaseType.HeroXPForGold + index, 0, null, 0));
 			}
-			// Gold packs (the gold grows by the bonus their tiles show: 0, 30, 60, 90, 150 %), a bundle and a donation.
+			// Gold packs (the gold grows by the bonus their tiles show: 0, 30, 60, 90, 150 %), a bundle and the donation page's
+			// three donations with the votes it names.
 			int[] goldPacks = { 43, 44, 45, 46, GoldPackTile.GoldPackFive100DollarsProductId };
 			int[] gold = { 200, 650, 1600, 3800, 25000 };
 			for (int index = 0; index < goldPacks.Length; index++)
@@ -103,7 +104,11 @@ namespace Servers
 				shop.AddProduct(new Product(goldPacks[index], 3 + index, 0, PurchaseType.GoldPack, gold[index], null, 0));
 			}
 			shop.AddProduct(new Product(70, 1, 0, PurchaseType.Bundle, 0, new PurchaseBundle(1, 1, 1, 0, true, false, new List<int>()), 0));
-			shop.AddProduct(new Product(71, 8, 0, PurchaseType.Donation, 0, null, 0));
+			int[] votes = { 1, 10, 30 };
+			for (int index = 0; index < votes.Length; index++)
+			{
+				shop.AddProduct(new Product(28 + index, 8 + index, 0, PurchaseType.Donation, 0, null, votes[index]));
+			}
 		}
 
 		protected override ClientData CreateClientData(Socket clientSocket)
