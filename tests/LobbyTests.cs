@@ -123,8 +123,13 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 	[Fact]
 	public void SignInRunsTheChainToTheHomePageWithTheNewAccount()
 	{
+		// The page that shows the account when it arrives (the friend part may open another page after it).
+		Type shown = null;
+		Action userInfoChanged = () => shown = shown ?? Program.RootScene.GetActivePage().GetType();
+		game.Run(() => User.UserInfoChangedEvent += userInfoChanged);
 		SignIn();
-		game.WaitForPage<MainHomePage>();
+		game.Run(() => User.UserInfoChangedEvent -= userInfoChanged);
+		Assert.Equal(typeof(MainHomePage), shown);
 		Assert.Equal((RewardGenerator.NewAccountGold, 1), game.Get(() => ((long)User.Gold, User.AccountLevel)));
 		BaseReward reward = game.Get(() => User.UnclaimedRewards.Single());
 		Assert.Equal((RewardTypes.GoldReward, RewardGenerator.GoldRewardStartValue), (reward.RewardType, reward.RewardValue));
