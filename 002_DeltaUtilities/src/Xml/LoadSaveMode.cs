@@ -10,21 +10,27 @@ namespace Delta.Utilities.Xml
 		Default = 0,
 		Normal = Default,
 		Write = Default,
+		/// <summary>
+		/// A save to a file and its load (levels, unit, skill and settings files). The callers name it in
+		/// several ways; a level saved as Save is read by entities as Editor, a unit file saved as Save has
+		/// its scaling stats read as LoadSave, a skill file saved as LocalSave has its values read as Load.
+		/// </summary>
 		Save = 1,
 		SAVE = Save,
 		Saving = Save,
-		Load = 2,
-		LocalSave = 3,
-		Static = 4,
-		PersistentStorage = 5,
-		NewInstance = 6,
-		Editor = 7,
-		Compiled = 8,
-		Asset = 9,
-		Copy = 10,
-		LoadSave = 11,
-		SaveToFile = 12,
-		Content = 13,
-		XmlFile = 14,
+		Load = Save,
+		LocalSave = Save,
+		Static = Save,
+		PersistentStorage = Save,
+		NewInstance = Save,
+		Editor = Save,
+		Compiled = Save,
+		Asset = Save,
+		LoadSave = Save,
+		SaveToFile = Save,
+		Content = Save,
+		XmlFile = Save,
+		/// <summary>A copy of one object (a unit's team), kept apart from Save, which the same classes also read.</summary>
+		Copy = 2,
 	}
 }

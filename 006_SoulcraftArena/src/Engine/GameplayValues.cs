@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Delta.ContentSystem;
+using Delta.ContentSystem.Xml;
 using static Delta.Engine.Settings;
 using Delta.Multimedia;
 using Delta.Utilities.Datatypes;
@@ -41,6 +42,19 @@ namespace SoulcraftArena.Engine {
 
 		public static void SetDefaultValueObject(string name, object defaultValueObject) {
 			instance.defaultObjects[name] = defaultValueObject;
+		}
+
+		/// <summary>
+		/// Fills the store from the content GameplayValues: each child of its root is one default
+		/// object (of the class its XmlType names), stored under the child's name.
+		/// </summary>
+		public static void Load() {
+			XmlNode rootNode = new XmlContent("GameplayValues").XmlData;
+			XmlInfo info = new XmlInfo(rootNode);
+			foreach (XmlNode node in rootNode.Children) {
+				SetDefaultValueObject(node.Name, info.LoadFromXml<object>(node));
+			}
+			info.LoadSaveFinished();
 		}
 	}
 }

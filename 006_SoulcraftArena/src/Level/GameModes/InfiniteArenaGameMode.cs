@@ -51,12 +51,11 @@ namespace SoulcraftArena.Level.GameModes
                 {
                     Tower newFrontTower = null;
                     // Looks for the remaining live tower of the same team and lane that is next in
-                    // line: for Team1 the lowest SpawnPointOrderId, otherwise the highest. The
-                    // Team0 filter means a Team0 tower never finds a successor.
+                    // line: for Team1 the lowest SpawnPointOrderId, otherwise the highest.
                     Program.RootScene.Level.ForEachEntity(entity =>
                     {
                         var zTower = entity as Tower;
-                        if (zTower != null && zTower.Team != UnitTeam.Team0 && !zTower.IsDead &&
+                        if (zTower != null && zTower.Team != UnitTeam.Neutral && !zTower.IsDead &&
                             zTower.CurrentSpawnPointEntity.LaneId == tower.CurrentSpawnPointEntity.LaneId &&
                             zTower.Team == tower.Team)
                             if (newFrontTower == null || (tower.Team == UnitTeam.Team1 &&

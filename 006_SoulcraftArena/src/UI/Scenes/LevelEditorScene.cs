@@ -7,9 +7,11 @@ using Delta.UserInterface.Scenes;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
+using SoulcraftArena.Equipment;
 using SoulcraftArena.Level.GameModes;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
+using SoulcraftArena.Player;
 using SoulcraftArena.UI.Buttons;
 
 using Point = Delta.Utilities.Datatypes.Point;
@@ -163,9 +165,11 @@ namespace SoulcraftArena.UI.Scenes
             // A fresh list replaces any players left over from an earlier run.
             Program.RootScene.Players = new List<BasePlayer>();
             
-            BasePlayer sp = null;
+            // One player of the chosen character on Team0, as a training start builds it; with no
+            // character chosen, one of the first hero.
+            BasePlayer sp = BasePlayer.CreatePlayerAndTitan(Program.RootScene.CharacterData ??
+                new CharacterData { HeroData = Program.RootScene.EquipmentManager.GetAll<HeroData>()[0] }, UnitTeam.Team0);
 
-            // No case assigns sp, so with the shown code sp is still null after this switch.
             switch (selectedTier)
             {
                 case 1:
@@ -197,8 +201,8 @@ namespace SoulcraftArena.UI.Scenes
             MultiplayerSystem.Instance.SetOwnCharacter(sp);
             Program.RootScene.Players.Add(sp);
 
-            // Every run starts the endless arena mode with the current player list.
-            var scene = new LoadingScene(new InfiniteArenaGameMode(), Program.RootScene.Players);
+            // Every run starts the endless arena mode of the named level with the current player list.
+            var scene = new LoadingScene(new InfiniteArenaGameMode(4, levelName), Program.RootScene.Players);
             // Load must come before AssignReferences and Open so that the children looked up there
             // already exist.
             scene.Load(); //must load first, so preloading works correctly

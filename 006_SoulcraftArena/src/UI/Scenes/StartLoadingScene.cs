@@ -171,6 +171,9 @@ namespace SoulcraftArena.UI.Scenes
 
 		        private static HighLevelPreloadData GetPreloadData(LowLevelPreloadData lowLevelPreloadData)
 		        {
+		            // The game's start, the level start and the game server's all preload here, so the
+		            // defaults of units and skills are filled before any is made.
+		            GameplayValues.Load();
 		            HighLevelPreloadData preloadData = new HighLevelPreloadData();
 		            Type baseEnemyType = typeof(BaseEnemy);
 		            Type uiElementType = typeof(BaseElement);

@@ -71,6 +71,7 @@ namespace Delta.UserInterface.Base
 		private Point dynamicOffset;
 		private bool isDirty;
 		private bool referencesAssigned;
+		private bool referencesPending;
 
 		public string Identifier { get; set; }
 		public string contentName { get; set; }
@@ -382,15 +383,33 @@ namespace Delta.UserInterface.Base
 		/// <summary>
 		/// The content named contentName isn't shipped, so nothing is built; the references are
 		/// assigned as after a real load, fetching (and so creating) the children by identifier.
+		/// An element whose references are looked up through its parent, loaded before it is added,
+		/// gets them (as every element not yet assigned) when an element above it assigns its own.
 		/// </summary>
 		public void Load()
 		{
-			AssignReferences();
+			try
+			{
+				AssignReferences();
+			}
+			catch (NullReferenceException) when (Parent == null)
+			{
+				referencesPending = true;
+			}
 		}
 
 		public virtual void AssignReferences()
 		{
 			referencesAssigned = true;
+			ForEachElement(element =>
+			{
+				if (!element.referencesAssigned || element.referencesPending)
+				{
+					element.referencesPending = false;
+					element.AssignReferences();
+				}
+				return true;
+			}, true);
 		}
 
 		public virtual void InitializeCustomElements()

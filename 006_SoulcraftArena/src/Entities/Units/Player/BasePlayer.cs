@@ -2563,7 +2563,7 @@ namespace SoulcraftArena.Entities.Units.Player
 			RootScene rootScene = Program.RootScene;
 			if (!IsAlternativePlayer)
 			{
-				TitanData titanData = rootScene.EquipmentManager.Get<TitanData>(CharacterData.TitanUserEquipmentData.EquipmentId); //Player Titan
+				TitanData titanData = CharacterData.TitanData; //Player Titan
 
 				ActiveSkill skill = new ActiveSkill(titanData.ActivationSkill, this, SkillSlotType.Titan);
 
