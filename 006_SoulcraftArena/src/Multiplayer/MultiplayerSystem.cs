@@ -194,6 +194,11 @@ namespace SoulcraftArena.Multiplayer
         /// </summary>
         public ClientData GetClient(long userId)
         {
+            // Single player has no server, so no client carries the id.
+            if (server == null)
+            {
+                return null;
+            }
             lock (server.ClientList)
             {
                 foreach (var key in server.ClientList.Keys)

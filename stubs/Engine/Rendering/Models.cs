@@ -1,11 +1,14 @@
 // Stand-in for the Delta engine's models, meshes and levels: no renderer, the animation state is kept and advanced.
 using System.Collections.Generic;
+using System.Globalization;
+using Delta.ContentSystem;
 using Delta.ContentSystem.Graphics;
 using Delta.ContentSystem.Graphics.Vertices;
 using Delta.Engine;
 using Delta.Graphics;
 using Delta.Rendering.Basics.Materials;
 using Delta.Utilities.Datatypes;
+using Delta.Utilities.Xml;
 
 namespace Delta.Rendering.Models
 {
@@ -170,12 +173,37 @@ namespace Delta.Rendering.Models
 
 		public Mesh(string name) : this(name, true) { }
 
+		/// <summary>
+		/// Art isn't shipped, so a mesh is blank. Only a collision mesh a level walks on is content
+		/// (Content/name.xml: Vertex nodes with a Position, Triangle nodes with three Indices).
+		/// </summary>
 		public Mesh(string name, bool loadMaterial)
 		{
 			Name = name;
 			Material = new Material(null);
-			Geometry = Geometry.Create(new GeometryData(name, 0,
-				new VertexFormat(new[] { new VertexElement(VertexElementType.Position3D, false) }), 0, false, false));
+			string path = ContentRegistry.FindFile(name ?? "", ".xml");
+			XmlNode node = path != null ? XmlNode.LoadFile(path) : null;
+			XmlNode[] vertices = node != null ? node.GetAllChildren("Vertex") : new XmlNode[0];
+			XmlNode[] triangles = node != null ? node.GetAllChildren("Triangle") : new XmlNode[0];
+			GeometryData data = new GeometryData(name, vertices.Length,
+				new VertexFormat(new[] { new VertexElement(VertexElementType.Position3D, false) }), triangles.Length * 3, false, false);
+			foreach (XmlNode vertex in vertices)
+			{
+				Vector position = Vector.FromString(vertex.GetAttribute("Position"));
+				data.writer.Write(position.X);
+				data.writer.Write(position.Y);
+				data.writer.Write(position.Z);
+			}
+			data.AddNumberOfUsedVertices(vertices.Length);
+			for (int i = 0; i < triangles.Length; i++)
+			{
+				string[] indices = triangles[i].GetAttribute("Indices").Split(',');
+				for (int corner = 0; corner < 3; corner++)
+				{
+					data.Indices[i * 3 + corner] = ushort.Parse(indices[corner].Trim(), CultureInfo.InvariantCulture);
+				}
+			}
+			Geometry = Geometry.Create(data);
 		}
 
 		public string Name { get; private set; }

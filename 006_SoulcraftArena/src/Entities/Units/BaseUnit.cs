@@ -2211,7 +2211,7 @@ namespace SoulcraftArena.Entities.Units{
         {
 
             /* Load static data */
-            if (!(this is BasePlayer) || MultiplayerSystem.Instance.Mode == MultiplayerMode.Server)
+            if (!(this is BasePlayer) || MultiplayerSystem.Instance.Mode != MultiplayerMode.Client)
             { GetDefaultValues(GetType().Name); }
             base.LoadResources();
 			if(HealthBar == null)

@@ -13,6 +13,7 @@ using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.Player;
 using SoulcraftArena.UI.Buttons;
+using SoulcraftArenaServerDatatypes.Equipment;
 
 using Point = Delta.Utilities.Datatypes.Point;
 using Color = Delta.Utilities.Datatypes.Color;
@@ -118,6 +119,9 @@ namespace SoulcraftArena.UI.Scenes
             // Preloading runs while this scene is being built, so content is ready before a level
             // is opened.
             StartLoadingScene.PreloadAll();
+            // The root scene takes its first frame (its first page opens), as it does before a
+            // match is started from the menus; then this scene covers it.
+            Program.RootScene.Update();
         }
 
         public override void Open()
@@ -166,9 +170,18 @@ namespace SoulcraftArena.UI.Scenes
             Program.RootScene.Players = new List<BasePlayer>();
             
             // One player of the chosen character on Team0, as a training start builds it; with no
-            // character chosen, one of the first hero.
-            BasePlayer sp = BasePlayer.CreatePlayerAndTitan(Program.RootScene.CharacterData ??
-                new CharacterData { HeroData = Program.RootScene.EquipmentManager.GetAll<HeroData>()[0] }, UnitTeam.Team0);
+            // character chosen, an owned one of the first hero is chosen, which the hero choice offers.
+            if (Program.RootScene.CharacterData == null)
+            {
+                Program.RootScene.CharacterData = new CharacterData { HeroData = Program.RootScene.EquipmentManager.GetAll<HeroData>()[0], IsOwned = true };
+                Program.RootScene.UserInfo.OwnedCharacters.Add(Program.RootScene.CharacterData);
+                // Its item deck fills every slot with the first item.
+                for (int slot = 0; slot < EquipmentManager.MaxEquipableItems; slot++)
+                {
+                    Program.RootScene.CharacterData.ItemIdList.Add(new UserEquipmentData { EquipmentId = Program.RootScene.EquipmentManager.GetAll<ItemData>()[0].Id });
+                }
+            }
+            BasePlayer sp = BasePlayer.CreatePlayerAndTitan(Program.RootScene.CharacterData, UnitTeam.Team0);
 
             switch (selectedTier)
             {

@@ -72,14 +72,26 @@ namespace Delta.UserInterface.Base
 		private bool isDirty;
 		private bool referencesAssigned;
 		private bool referencesPending;
+		private bool assigningAtLoad;
+		private BaseElement parent;
 
 		public string Identifier { get; set; }
 		public string contentName { get; set; }
-		public BaseElement Parent { get; private set; }
+		public BaseElement Parent
+		{
+			get
+			{
+				// Asked for while its references are assigned at Load, before it is added: they are
+				// assigned again once an element above it assigns its own.
+				referencesPending |= assigningAtLoad && parent == null;
+				return parent;
+			}
+			private set { parent = value; }
+		}
 
 		public BaseElement Root
 		{
-			get { return Parent == null ? this : Parent.Root; }
+			get { return parent == null ? this : parent.Root; }
 		}
 
 		public virtual bool Visible
@@ -153,7 +165,7 @@ namespace Delta.UserInterface.Base
 		{
 			get
 			{
-				Rectangle outer = Parent != null ? Parent.GetChildArea(this) : Screen.Area;
+				Rectangle outer = parent != null ? parent.GetChildArea(this) : Screen.Area;
 				float x, y, width, height;
 				Place(outer.Left, outer.Width, margin.Left, margin.Right, size.Width, (int)horizontalAlignment,
 					out x, out width);
@@ -168,7 +180,7 @@ namespace Delta.UserInterface.Base
 		/// </summary>
 		public Rectangle ClipArea
 		{
-			get { return Parent != null ? Parent.DrawArea : Screen.Area; }
+			get { return parent != null ? parent.DrawArea : Screen.Area; }
 		}
 
 		public int ChildrenCount
@@ -384,17 +396,21 @@ namespace Delta.UserInterface.Base
 		/// The content named contentName isn't shipped, so nothing is built; the references are
 		/// assigned as after a real load, fetching (and so creating) the children by identifier.
 		/// An element whose references are looked up through its parent, loaded before it is added,
-		/// gets them (as every element not yet assigned) when an element above it assigns its own.
+		/// gets them again (as every element not yet assigned) when an element above it assigns its own.
 		/// </summary>
 		public void Load()
 		{
+			assigningAtLoad = true;
 			try
 			{
 				AssignReferences();
 			}
-			catch (NullReferenceException) when (Parent == null)
+			catch (NullReferenceException) when (referencesPending)
 			{
-				referencesPending = true;
+			}
+			finally
+			{
+				assigningAtLoad = false;
 			}
 		}
 
@@ -444,7 +460,7 @@ namespace Delta.UserInterface.Base
 			{
 				return;
 			}
-			if (Parent == null)
+			if (parent == null)
 			{
 				UIInput.Process(this);
 			}
@@ -511,9 +527,9 @@ namespace Delta.UserInterface.Base
 			{
 				child.Dispose();
 			}
-			if (Parent != null)
+			if (parent != null)
 			{
-				Parent.Remove(this);
+				parent.Remove(this);
 			}
 		}
 		#endregion
