@@ -81,9 +81,7 @@ namespace Delta.UserInterface.Base
 		{
 			get
 			{
-				// Asked for while its references are assigned at Load, before it is added: they are
-				// assigned again once an element above it assigns its own.
-				referencesPending |= assigningAtLoad && parent == null;
+				CheckAddedForReferences();
 				return parent;
 			}
 			private set { parent = value; }
@@ -91,7 +89,11 @@ namespace Delta.UserInterface.Base
 
 		public BaseElement Root
 		{
-			get { return parent == null ? this : parent.Root; }
+			get
+			{
+				CheckAddedForReferences();
+				return parent == null ? this : parent.Root;
+			}
 		}
 
 		public virtual bool Visible
@@ -396,7 +398,7 @@ namespace Delta.UserInterface.Base
 		/// The content named contentName isn't shipped, so nothing is built; the references are
 		/// assigned as after a real load, fetching (and so creating) the children by identifier.
 		/// An element whose references are looked up through its parent, loaded before it is added,
-		/// gets them again (as every element not yet assigned) when an element above it assigns its own.
+		/// gets them (as every element not yet assigned) when an element above it assigns its own.
 		/// </summary>
 		public void Load()
 		{
@@ -405,13 +407,30 @@ namespace Delta.UserInterface.Base
 			{
 				AssignReferences();
 			}
-			catch (NullReferenceException) when (referencesPending)
+			catch (NotAddedYet)
 			{
+				referencesPending = true;
 			}
 			finally
 			{
 				assigningAtLoad = false;
 			}
+		}
+
+		/// <summary>
+		/// Looking up its parent or root while its references are assigned at Load, before it is
+		/// added, stops that assignment; it runs again once an element above it assigns its own.
+		/// </summary>
+		private void CheckAddedForReferences()
+		{
+			if (assigningAtLoad && parent == null)
+			{
+				throw new NotAddedYet();
+			}
+		}
+
+		private class NotAddedYet : Exception
+		{
 		}
 
 		public virtual void AssignReferences()
