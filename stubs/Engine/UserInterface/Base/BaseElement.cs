@@ -71,14 +71,29 @@ namespace Delta.UserInterface.Base
 		private Point dynamicOffset;
 		private bool isDirty;
 		private bool referencesAssigned;
+		private bool referencesPending;
+		private bool assigningAtLoad;
+		private BaseElement parent;
 
 		public string Identifier { get; set; }
 		public string contentName { get; set; }
-		public BaseElement Parent { get; private set; }
+		public BaseElement Parent
+		{
+			get
+			{
+				CheckAddedForReferences();
+				return parent;
+			}
+			private set { parent = value; }
+		}
 
 		public BaseElement Root
 		{
-			get { return Parent == null ? this : Parent.Root; }
+			get
+			{
+				CheckAddedForReferences();
+				return parent == null ? this : parent.Root;
+			}
 		}
 
 		public virtual bool Visible
@@ -152,7 +167,7 @@ namespace Delta.UserInterface.Base
 		{
 			get
 			{
-				Rectangle outer = Parent != null ? Parent.GetChildArea(this) : Screen.Area;
+				Rectangle outer = parent != null ? parent.GetChildArea(this) : Screen.Area;
 				float x, y, width, height;
 				Place(outer.Left, outer.Width, margin.Left, margin.Right, size.Width, (int)horizontalAlignment,
 					out x, out width);
@@ -167,7 +182,7 @@ namespace Delta.UserInterface.Base
 		/// </summary>
 		public Rectangle ClipArea
 		{
-			get { return Parent != null ? Parent.DrawArea : Screen.Area; }
+			get { return parent != null ? parent.DrawArea : Screen.Area; }
 		}
 
 		public int ChildrenCount
@@ -382,15 +397,54 @@ namespace Delta.UserInterface.Base
 		/// <summary>
 		/// The content named contentName isn't shipped, so nothing is built; the references are
 		/// assigned as after a real load, fetching (and so creating) the children by identifier.
+		/// An element whose references are looked up through its parent, loaded before it is added,
+		/// gets them (as every element not yet assigned) when an element above it assigns its own.
 		/// </summary>
 		public void Load()
 		{
-			AssignReferences();
+			assigningAtLoad = true;
+			try
+			{
+				AssignReferences();
+			}
+			catch (NotAddedYet)
+			{
+				referencesPending = true;
+			}
+			finally
+			{
+				assigningAtLoad = false;
+			}
+		}
+
+		/// <summary>
+		/// Looking up its parent or root while its references are assigned at Load, before it is
+		/// added, stops that assignment; it runs again once an element above it assigns its own.
+		/// </summary>
+		private void CheckAddedForReferences()
+		{
+			if (assigningAtLoad && parent == null)
+			{
+				throw new NotAddedYet();
+			}
+		}
+
+		private class NotAddedYet : Exception
+		{
 		}
 
 		public virtual void AssignReferences()
 		{
 			referencesAssigned = true;
+			ForEachElement(element =>
+			{
+				if (!element.referencesAssigned || element.referencesPending)
+				{
+					element.referencesPending = false;
+					element.AssignReferences();
+				}
+				return true;
+			}, true);
 		}
 
 		public virtual void InitializeCustomElements()
@@ -425,7 +479,7 @@ namespace Delta.UserInterface.Base
 			{
 				return;
 			}
-			if (Parent == null)
+			if (parent == null)
 			{
 				UIInput.Process(this);
 			}
@@ -492,9 +546,9 @@ namespace Delta.UserInterface.Base
 			{
 				child.Dispose();
 			}
-			if (Parent != null)
+			if (parent != null)
 			{
-				Parent.Remove(this);
+				parent.Remove(this);
 			}
 		}
 		#endregion
