@@ -58,7 +58,7 @@ namespace Servers
 				HeroEquipmentId = character.HeroEquipmentId,
 				SkinUserEquipmentData = character.SkinUserEquipmentData,
 				TitanUserEquipmentData = character.TitanUserEquipmentData,
-				ItemIdList = character.ItemIdList.ToList(),
+				ItemIdList = character.ItemIdList.Where(item => item.EquipmentId >= 0).ToList(),
 				DisplayName = account.DisplayName ?? "",
 				Gold = (int)(long)account.Gold,
 				EarlySupporter = account.IsEarlySupporter,

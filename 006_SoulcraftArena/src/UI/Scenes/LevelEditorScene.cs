@@ -7,10 +7,13 @@ using Delta.UserInterface.Scenes;
 using SoulcraftArena.Engine;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
+using SoulcraftArena.Equipment;
 using SoulcraftArena.Level.GameModes;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Events;
+using SoulcraftArena.Player;
 using SoulcraftArena.UI.Buttons;
+using SoulcraftArenaServerDatatypes.Equipment;
 
 using Point = Delta.Utilities.Datatypes.Point;
 using Color = Delta.Utilities.Datatypes.Color;
@@ -116,6 +119,9 @@ namespace SoulcraftArena.UI.Scenes
             // Preloading runs while this scene is being built, so content is ready before a level
             // is opened.
             StartLoadingScene.PreloadAll();
+            // The root scene takes its first frame (its first page opens), as it does before a
+            // match is started from the menus; then this scene covers it.
+            Program.RootScene.Update();
         }
 
         public override void Open()
@@ -163,9 +169,20 @@ namespace SoulcraftArena.UI.Scenes
             // A fresh list replaces any players left over from an earlier run.
             Program.RootScene.Players = new List<BasePlayer>();
             
-            BasePlayer sp = null;
+            // One player of the chosen character on Team0, as a training start builds it; with no
+            // character chosen, an owned one of the first hero is chosen, which the hero choice offers.
+            if (Program.RootScene.CharacterData == null)
+            {
+                Program.RootScene.CharacterData = new CharacterData { HeroData = Program.RootScene.EquipmentManager.GetAll<HeroData>()[0], IsOwned = true };
+                Program.RootScene.UserInfo.OwnedCharacters.Add(Program.RootScene.CharacterData);
+                // Its item deck fills every slot with the first item.
+                for (int slot = 0; slot < EquipmentManager.MaxEquipableItems; slot++)
+                {
+                    Program.RootScene.CharacterData.ItemIdList.Add(new UserEquipmentData { EquipmentId = Program.RootScene.EquipmentManager.GetAll<ItemData>()[0].Id });
+                }
+            }
+            BasePlayer sp = BasePlayer.CreatePlayerAndTitan(Program.RootScene.CharacterData, UnitTeam.Team0);
 
-            // No case assigns sp, so with the shown code sp is still null after this switch.
             switch (selectedTier)
             {
                 case 1:
@@ -197,8 +214,8 @@ namespace SoulcraftArena.UI.Scenes
             MultiplayerSystem.Instance.SetOwnCharacter(sp);
             Program.RootScene.Players.Add(sp);
 
-            // Every run starts the endless arena mode with the current player list.
-            var scene = new LoadingScene(new InfiniteArenaGameMode(), Program.RootScene.Players);
+            // Every run starts the endless arena mode of the named level with the current player list.
+            var scene = new LoadingScene(new InfiniteArenaGameMode(4, levelName), Program.RootScene.Players);
             // Load must come before AssignReferences and Open so that the children looked up there
             // already exist.
             scene.Load(); //must load first, so preloading works correctly

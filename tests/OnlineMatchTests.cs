@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Xml.Linq;
+using CharacterStore;
+using Delta.Engine;
+using Delta.InputSystem;
+using Delta.InputSystem.Buttons;
+using Delta.UserInterface.Controls;
+using Delta.Utilities.Authentication.Authentication;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Networking;
+using Delta.Utilities.Tracker;
+using SoulcraftArena;
+using SoulcraftArena.Authentication;
+using SoulcraftArena.Engine;
+using SoulcraftArena.Entities;
+using SoulcraftArena.Entities.Units;
+using SoulcraftArena.Entities.Units.Player;
+using SoulcraftArena.Equipment;
+using SoulcraftArena.Multiplayer;
+using SoulcraftArena.UI.Scenes;
+using SoulcraftArena.UI.Scenes.Pages.MainPages;
+using SoulcraftArenaServerDatatypes;
+using SoulcraftArenaServerDatatypes.Equipment;
+using SoulcraftVersionInfo;
+using Xunit;
+
+/// <summary>The game's server started in this process beside the stand-in servers; players sign in at the login part.</summary>
+[Collection("StandInServers")]
+public class OnlineMatchTests
+{
+	/// <summary>Runs the game's server (2v2) on a free port until the check ends, then quits it.</summary>
+	private static void RunServer(Action<int> check)
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Exception failure = null;
+		var server = new Thread(() =>
+		{
+			try
+			{
+				Program.Main(new[] { "Server", port.ToString(), "1", "INFINITEArena2v2" });
+			}
+			catch (Exception ex)
+			{
+				failure = ex;
+			}
+		});
+		try
+		{
+			server.Start();
+			Until(() => Program.RootScene != null && Program.RootScene.Level != null && Program.RootScene.Level.GameMode != null);
+			check(port);
+		}
+		finally
+		{
+			Application.Quit();
+			server.Join(5000);
+			MultiplayerSystem.Instance.Dispose();
+			Program.OverrideScene = null;
+			Program.RootScene = null;
+		}
+		Assert.Null(failure);
+	}
+
+	private static void Until(Func<bool> condition)
+	{
+		for (DateTime end = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < end; Thread.Sleep(50))
+		{
+			try
+			{
+				if (condition())
+				{
+					return;
+				}
+			}
+			catch (InvalidOperationException)
+			{
+				// A list the server's thread changed meanwhile: look again.
+			}
+		}
+	}
+
+	/// <summary>A new signed-in account whose character (the game's first hero) is in the character store, connected as
+	/// the game connects to its server.</summary>
+	private static Client Join(int port)
+	{
+		string email = Guid.NewGuid().ToString("N") + "@example.com";
+		Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
+		Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+		EncryptedUserIdTokenData issued = Authenticator.Instance.AuthenticationData;
+		int hero = Program.RootScene.EquipmentManager.GetAll<HeroData>()[0].Id;
+		Characters.Save(issued.UserId, new List<GrainCharacterData>
+		{
+			new GrainCharacterData { CharacterId = 1, HeroEquipmentId = hero, ItemIdList = new List<UserEquipmentData>(), DisplayName = "" }
+		});
+		var client = new Client("127.0.0.1", port, SoulcraftVersion.ProtocolVersion, (byte)AuthenticationMode.WelvofenToken,
+			new EncryptedMPUserIdTokenData(issued.UserId, issued.Token, -1, 0), 3, 5000);
+		client.Connect();
+		return client;
+	}
+
+	private static BasePlayer GetPlayer(Client client)
+	{
+		long userId = ((EncryptedUserIdTokenData)client.Connection.AuthenticationData).UserId;
+		return Program.RootScene.Players.ToArray().FirstOrDefault(player => player.NetworkOwnerId == userId);
+	}
+
+	[Fact]
+	public void ServerPlacesAdmittedPlayersAtTheirTeamsSpawnPointsAndRefusesAFullGame()
+	{
+		RunServer(port =>
+		{
+			var clients = new List<Client>();
+			try
+			{
+				// Two teams of two: the teams take turns, the first three players take their team's first spawn point.
+				for (int count = 1; count <= 4; count++)
+				{
+					Client client = Join(port);
+					clients.Add(client);
+					Until(() => GetPlayer(client) != null);
+					BasePlayer player = GetPlayer(client);
+					Assert.NotNull(player);
+					Assert.Equal(count % 2 == 1 ? UnitTeam.Team0 : UnitTeam.Team1, player.Team);
+					Assert.Equal((count - 2) / 2, player.SpawnPointId);
+				}
+
+				// A fifth player is refused: the server closes its connection and adds no player.
+				Client fifth = Join(port);
+				clients.Add(fifth);
+				Until(() => fifth.ErrorData.IsError);
+				Assert.True(fifth.ErrorData.IsError);
+				Assert.Null(GetPlayer(fifth));
+				Assert.Equal(4, Program.RootScene.Players.Count);
+			}
+			finally
+			{
+				clients.ForEach(client => client.Dispose());
+			}
+		});
+	}
+
+	private static GameScene WaitForGameState(GameStateType state)
+	{
+		Until(() => Program.OverrideScene is GameScene && ((GameScene)Program.OverrideScene).CurrentGameStateType == state);
+		var scene = Program.OverrideScene as GameScene;
+		Assert.Equal(state, scene == null ? GameStateType.Undefinied : scene.CurrentGameStateType);
+		return scene;
+	}
+
+	[Fact]
+	public void QuickPlayFromTheMenuPlaysTheMatchAndSurrenderReturnsToTheHomePage()
+	{
+		using (var game = new RunningGame())
+		{
+			// A new account, signed in as the sign-in page does it, buys the game's hero and picks it as the heroes page does.
+			string email = Guid.NewGuid().ToString("N") + "@example.com";
+			Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
+			Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+			long userId = Authenticator.Instance.AuthenticationData.UserId;
+			game.Run(() =>
+			{
+				Program.RootScene.OpenPage(typeof(MainHomePage));
+				Program.RootScene.TryAutoLogin();
+			});
+			Until(() => game.Get(() => Program.RootScene.UserInfo.UserId == userId && !Program.RootScene.IsWaitLockActive));
+			int hero = XDocument.Load(Servers.LobbyPart.GameEquipmentFile).Descendants("Equipment")
+				.Where(entry => entry.Attribute("Type").Value == "Hero").Select(entry => int.Parse(entry.Attribute("Id").Value)).First();
+			game.Run(() =>
+			{
+				Program.RootScene.ActivateWaitLock();
+				Program.RootScene.NetworkClient.SendPurchaseProduct(Servers.LobbyPart.EquipmentProductIds + hero, new UserData(0, 1, 2, 1));
+			});
+			Until(() => game.Get(() => Program.RootScene.UserInfo.OwnedCharacters.Count == 1 && !Program.RootScene.IsWaitLockActive));
+			game.Run(() => Program.RootScene.CharacterData = Program.RootScene.UserInfo.OwnedCharacters[0]);
+
+			// Quick play: the lobby starts a game server, the game connects, loads the arena and shows the hero choice.
+			game.Run(() => Program.RootScene.OpenPage(typeof(FriendPage)));
+			FriendPage page = game.WaitForPage<FriendPage>();
+			game.Run(() => typeof(FriendPage).GetMethod("SearchForGame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
+			GameScene scene = WaitForGameState(GameStateType.HeroSelection);
+			// The pad's confirm chooses the highlighted hero, the account's own: the game server changes to it.
+			for (DateTime end = DateTime.UtcNow.AddSeconds(10); scene.CurrentGameStateType == GameStateType.HeroSelection && DateTime.UtcNow < end; Thread.Sleep(300))
+			{
+				Input.GamePad.SetButton(GamePadButton.GPA, true);
+				Thread.Sleep(100);
+				Input.GamePad.SetButton(GamePadButton.GPA, false);
+			}
+			WaitForGameState(GameStateType.Run);
+			Assert.Equal(hero, MultiplayerSystem.Instance.OwnCharacter.CharacterData.HeroEquipmentId);
+
+			// Surrender (its confirm button, which its action is attached to, pressed) ends the match; after its result the
+			// game is back on the home page.
+			var confirm = (BaseControl)Input.Generic.Buttons[(int)GameInputAction.SurrenderConfirm];
+			confirm.ControlState = ControlState.Pressed;
+			WaitForGameState(GameStateType.End);
+			confirm.ControlState = ControlState.Default;
+			WaitForGameState(GameStateType.Result);
+			Until(() => Program.OverrideScene == null || Program.OverrideScene == Program.RootScene);
+			game.WaitForPage<MainHomePage>();
+		}
+	}
+}
