@@ -36,6 +36,8 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		{
 			// The game's equipment file and the tests' entries.
 			XDocument equipment = XDocument.Load(Servers.LobbyPart.GameEquipmentFile);
+			// The crate draws among the items: only the tests' item stays, so the draw is known.
+			equipment.Root.Element("EquipmentList").Elements().Where(entry => (string)entry.Attribute("Type") == "Item").Remove();
 			equipment.Root.Element("EquipmentList").Add(XElement.Parse("<List>" +
 				Entry(Hero, 30, "Hero", "<Hero XmlType='SoulcraftArena.Equipment.HeroData, SoulcraftArena' Name='hero_a' IsAvailable='true' HeroClassTypes='Fighter' DefaultTitanId='9006' OrderId='1'><SkillList /></Hero>") +
 				Entry(DearHero, 5000, "Hero", "<Hero XmlType='SoulcraftArena.Equipment.HeroData, SoulcraftArena' Name='hero_b' IsAvailable='true' HeroClassTypes='Fighter' DefaultTitanId='9006' OrderId='1'><SkillList /></Hero>") +
@@ -133,8 +135,9 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Assert.Equal((RewardGenerator.NewAccountGold, 1), game.Get(() => ((long)User.Gold, User.AccountLevel)));
 		BaseReward reward = game.Get(() => User.UnclaimedRewards.Single());
 		Assert.Equal((RewardTypes.GoldReward, RewardGenerator.GoldRewardStartValue), (reward.RewardType, reward.RewardValue));
-		// The game's equipment and the tests' entries, and their products at their gold prices.
+		// The game's equipment but its items, and the tests' entries, and their products at their gold prices.
 		IEnumerable<int> ids = XDocument.Load(Servers.LobbyPart.GameEquipmentFile).Root.Element("EquipmentList").Elements()
+			.Where(entry => (string)entry.Attribute("Type") != "Item")
 			.Select(entry => int.Parse(entry.Attribute("Id").Value)).Concat(new[] { Hero, DearHero, Titan, Skin, Item, DefaultTitan });
 		Assert.Equal(ids.OrderBy(id => id), game.Get(() => Program.RootScene.EquipmentManager.EquipmentMap.Keys.OrderBy(id => id).ToList()));
 		Assert.Equal(5000, game.Get(() => Program.RootScene.ProductManager.GetProduct(Servers.LobbyPart.EquipmentProductIds + DearHero).GoldPrice));
