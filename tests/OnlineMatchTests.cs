@@ -9,16 +9,13 @@ using System.Threading;
 using System.Xml.Linq;
 using CharacterStore;
 using Delta.Engine;
-using Delta.InputSystem;
-using Delta.InputSystem.Buttons;
-using Delta.UserInterface.Controls;
 using Delta.Utilities.Authentication.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Tracker;
 using SoulcraftArena;
 using SoulcraftArena.Authentication;
-using SoulcraftArena.Engine;
+using SoulcraftArena.Multiplayer.Events;
 using SoulcraftArena.Entities;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
@@ -69,6 +66,7 @@ public class OnlineMatchTests
 			Program.RootScene = null;
 		}
 		Assert.Null(failure);
+		Assert.False(server.IsAlive);
 	}
 
 	private static void Until(Func<bool> condition)
@@ -149,6 +147,22 @@ public class OnlineMatchTests
 		});
 	}
 
+	/// <summary>Runs an action of the match's scene on the game's thread, as the events the game receives run.</summary>
+	private class OnGameThread : BaseNetworkEvent
+	{
+		private readonly Action action;
+
+		public OnGameThread(Action setAction)
+		{
+			action = setAction;
+		}
+
+		public override void Execute()
+		{
+			action();
+		}
+	}
+
 	private static GameScene WaitForGameState(GameStateType state)
 	{
 		Until(() => Program.OverrideScene is GameScene && ((GameScene)Program.OverrideScene).CurrentGameStateType == state);
@@ -162,6 +176,7 @@ public class OnlineMatchTests
 	{
 		using (var game = new RunningGame())
 		{
+			game.WaitForPage<AuthenticationSelectionPage>();
 			// A new account, signed in as the sign-in page does it, buys the game's hero and picks it as the heroes page does.
 			string email = Guid.NewGuid().ToString("N") + "@example.com";
 			Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
@@ -188,25 +203,17 @@ public class OnlineMatchTests
 			FriendPage page = game.WaitForPage<FriendPage>();
 			game.Run(() => typeof(FriendPage).GetMethod("SearchForGame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
 			GameScene scene = WaitForGameState(GameStateType.HeroSelection);
-			// The pad's confirm chooses the highlighted hero, the account's own: the game server changes to it.
-			for (DateTime end = DateTime.UtcNow.AddSeconds(10); scene.CurrentGameStateType == GameStateType.HeroSelection && DateTime.UtcNow < end; Thread.Sleep(300))
-			{
-				Input.GamePad.SetButton(GamePadButton.GPA, true);
-				Thread.Sleep(100);
-				Input.GamePad.SetButton(GamePadButton.GPA, false);
-			}
+			// The hero choice's confirm button: the game server changes the player to the account's hero.
+			MultiplayerSystem.Instance.EventManager.InjectEvent(new OnGameThread(() => scene.OnConfirmHeroSelection(null)));
 			WaitForGameState(GameStateType.Run);
 			Assert.Equal(hero, MultiplayerSystem.Instance.OwnCharacter.CharacterData.HeroEquipmentId);
 
-			// Surrender (its confirm button, which its action is attached to, pressed) ends the match; after its result the
-			// game is back on the home page.
-			var confirm = (BaseControl)Input.Generic.Buttons[(int)GameInputAction.SurrenderConfirm];
-			confirm.ControlState = ControlState.Pressed;
-			WaitForGameState(GameStateType.End);
-			confirm.ControlState = ControlState.Default;
+			// Surrender's confirm ends the match; after its result the game is back on the home page.
+			MultiplayerSystem.Instance.EventManager.InjectEvent(new OnGameThread(() => scene.Surrender()));
 			WaitForGameState(GameStateType.Result);
 			Until(() => Program.OverrideScene == null || Program.OverrideScene == Program.RootScene);
 			game.WaitForPage<MainHomePage>();
+			game.Run(() => Program.RootScene.Logout());
 		}
 	}
 }
