@@ -130,6 +130,7 @@ public class OnlineMatchTests
 					Assert.NotNull(player);
 					Assert.Equal(count % 2 == 1 ? UnitTeam.Team0 : UnitTeam.Team1, player.Team);
 					Assert.Equal((count - 2) / 2, player.SpawnPointId);
+					Assert.Equal(Program.RootScene.Level.GetPlayerSpawnPoint(player.SpawnPointId, (int)player.Team).Position, player.Position);
 				}
 
 				// A fifth player is refused: the server closes its connection and adds no player.
