@@ -32,7 +32,7 @@ namespace Delta.InputSystem
 		private static readonly Dictionary<int, List<Binding>> buttonMap = new Dictionary<int, List<Binding>>();
 		private static readonly Dictionary<int, GamePadStick> stickMap = new Dictionary<int, GamePadStick>();
 		private static readonly Dictionary<int, IStick> attachedSticks = new Dictionary<int, IStick>();
-		private static GamePadButton[] consoleButtons = new GamePadButton[0];
+		private static GamePadButton[] consoleButtons;
 		#endregion
 
 		#region Properties
@@ -156,16 +156,18 @@ namespace Delta.InputSystem
 
 		/// <summary>
 		/// A key typed in the terminal the program runs in is held for one frame, one key at a time: the arrows
-		/// are the pad (a remote's d-pad), Enter is A, Escape is Back, Tab (Shift+Tab) is Y with the stick down
-		/// (up); any other character is typed text.
+		/// are the pad (a remote's d-pad), Enter is A, F1 is X, Escape is Back, Tab (Shift+Tab) is Y with the stick
+		/// down (up) and the keyboard's Tab, Backspace the keyboard's Back; any other character is typed text.
 		/// </summary>
 		private static void ReadConsole()
 		{
-			if (consoleButtons.Length > 0)
+			if (consoleButtons != null)
 			{
 				Array.ForEach(consoleButtons, button => GamePad.SetButton(button, false));
 				GamePad.SetStick(GamePadStick.Left, new Point(0, 0));
-				consoleButtons = new GamePadButton[0];
+				Keyboard.SetButton(KeyboardButton.Tab, false);
+				Keyboard.SetButton(KeyboardButton.Back, false);
+				consoleButtons = null;
 				return;
 			}
 			if (Console.IsInputRedirected || !Console.KeyAvailable)
@@ -179,13 +181,17 @@ namespace Delta.InputSystem
 				: key.Key == ConsoleKey.RightArrow ? new[] { GamePadButton.DPadRight }
 				: key.Key == ConsoleKey.Enter ? new[] { GamePadButton.A, GamePadButton.ButtonA }
 				: key.Key == ConsoleKey.Escape ? new[] { GamePadButton.Back }
+				: key.Key == ConsoleKey.F1 ? new[] { GamePadButton.X, GamePadButton.ButtonX }
 				: key.Key == ConsoleKey.Tab ? new[] { GamePadButton.Y } : new GamePadButton[0];
+			// Tab and Backspace are the keyboard's keys too, which the on-screen keyboard reads (Tab ends its text).
+			Keyboard.SetButton(KeyboardButton.Tab, key.Key == ConsoleKey.Tab);
+			Keyboard.SetButton(KeyboardButton.Back, key.Key == ConsoleKey.Backspace);
 			if (key.Key == ConsoleKey.Tab)
 			{
 				GamePad.SetStick(GamePadStick.Left, new Point(0, (key.Modifiers & ConsoleModifiers.Shift) != 0 ? 1 : -1));
 			}
 			Array.ForEach(consoleButtons, button => GamePad.SetButton(button, true));
-			Keyboard.InputText += consoleButtons.Length > 0 || char.IsControl(key.KeyChar) ? "" : key.KeyChar.ToString();
+			Keyboard.InputText += char.IsControl(key.KeyChar) ? "" : key.KeyChar.ToString();
 		}
 
 		private static void Bind(int action, Binding binding)

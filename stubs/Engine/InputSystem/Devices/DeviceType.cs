@@ -9,9 +9,9 @@ namespace Delta.InputSystem.Devices
 		Touch,
 		GamePad,
 		Gamepad2,
-		Gamepad3,
 
 		Gamepad = GamePad,
 		Gamepad1 = GamePad,
+		Gamepad3 = GamePad,
 	}
 }

@@ -1,7 +1,8 @@
-// Stand-in for the Delta engine's UI label: keeps its text, font and colours; writing draws nothing.
+// Stand-in for the Delta engine's UI label: keeps its text, font and colours; writing draws nothing, a new text is logged.
 using Delta.Rendering.Basics.Fonts;
 using Delta.UserInterface.LayoutProperties;
 using Delta.Utilities.Datatypes;
+using Delta.Utilities.Helpers;
 
 namespace Delta.UserInterface.Controls
 {
@@ -30,7 +31,23 @@ namespace Delta.UserInterface.Controls
 		protected Font font;
 		private int fontSize;
 
-		public string Text { get; set; }
+		private string text;
+
+		/// <summary>There is no screen: a new text is logged as a screen would show it (a password as stars).</summary>
+		public string Text
+		{
+			get { return text; }
+			set
+			{
+				TextBox box = this as TextBox;
+				if (value != text && !string.IsNullOrEmpty(value))
+				{
+					Log.Info("Text " + GetType().Name + " " + Identifier + ": " + (box != null && box.UsePassword ? new string('*', value.Length) : value));
+				}
+				text = value;
+			}
+		}
+
 		public Color FontColor { get; set; }
 
 		public int FontSize

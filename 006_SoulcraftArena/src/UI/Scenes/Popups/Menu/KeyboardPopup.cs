@@ -393,7 +393,8 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
 
         public BaseControl GetActiveButton()
         {
-            return keyboardButtons[currentRow][currenButtonIndex];
+            // A row without keys (no layout gives them here) has no active key.
+            return currenButtonIndex < keyboardButtons[currentRow].Length ? keyboardButtons[currentRow][currenButtonIndex] : null;
         }
 
         private void ButtonReleased(BaseControl sender)
