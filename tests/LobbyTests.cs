@@ -135,6 +135,10 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Assert.Equal((RewardGenerator.NewAccountGold, 1), game.Get(() => ((long)User.Gold, User.AccountLevel)));
 		BaseReward reward = game.Get(() => User.UnclaimedRewards.Single());
 		Assert.Equal((RewardTypes.GoldReward, RewardGenerator.GoldRewardStartValue), (reward.RewardType, reward.RewardValue));
+		// Its one character, with an item in every slot, is the current one (the heroes pages read it).
+		CharacterData character = game.Get(() => User.OwnedCharacters.Single());
+		Assert.Same(character, game.Get(() => Program.RootScene.CharacterData));
+		Assert.DoesNotContain(null, game.Get(() => character.CharacterItemDeck));
 		// The game's equipment but its items, and the tests' entries, and their products at their gold prices.
 		IEnumerable<int> ids = XDocument.Load(Servers.LobbyPart.GameEquipmentFile).Root.Element("EquipmentList").Elements()
 			.Where(entry => (string)entry.Attribute("Type") != "Item")
@@ -150,8 +154,8 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		SignIn();
 		Buy(Servers.LobbyPart.EquipmentProductIds + Hero);
 		Assert.Equal(RewardGenerator.NewAccountGold - 30, game.Get(() => (long)User.Gold));
-		CharacterData character = game.Get(() => User.OwnedCharacters.Single());
-		Assert.Equal((Hero, true, DefaultTitan), (character.HeroEquipmentId, character.IsOwned, character.TitanUserEquipmentData.EquipmentId));
+		CharacterData character = game.Get(() => User.OwnedCharacters.Single(owned => owned.HeroEquipmentId == Hero));
+		Assert.Equal((true, DefaultTitan), (character.IsOwned, character.TitanUserEquipmentData.EquipmentId));
 
 		// Owned already: refused, nothing taken.
 		game.Run(() => Program.RootScene.NetworkClient.SendPurchaseProduct(Servers.LobbyPart.EquipmentProductIds + Hero, Program.RootScene.TrackingInfo));
@@ -171,7 +175,8 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		// The message box takes the wait lock away.
 		WaitUntil(() => Program.RootScene.IsAnyMessageBoxOpen() && !Program.RootScene.IsWaitLockActive);
 		Send(client => client.SendUserInfoQuery(Program.RootScene.TrackingInfo));
-		Assert.Equal((RewardGenerator.NewAccountGold, 0), game.Get(() => ((long)User.Gold, User.OwnedCharacters.Count)));
+		// The new account's own character only.
+		Assert.Equal((RewardGenerator.NewAccountGold, 1), game.Get(() => ((long)User.Gold, User.OwnedCharacters.Count)));
 	}
 
 	[Fact]
@@ -183,18 +188,19 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Buy(Servers.LobbyPart.EquipmentProductIds + Titan);
 		Buy(Servers.LobbyPart.EquipmentProductIds + Skin);
 		Buy(SCClient.ItemCrateBoughtProductId);
+		int stacks = game.Get(() => User.OwnedItems.Single().Stacks);
 		int crate = game.Get(() => User.UnclaimedRewards.Single(reward => reward.RewardType == RewardTypes.ItemReward).RewardId);
 		Send(client => client.SendClaimReward(new BaseReward { RewardId = crate }, Program.RootScene.TrackingInfo));
-		int characterId = game.Get(() => User.OwnedCharacters.Single().CharacterId);
+		int characterId = game.Get(() => User.OwnedCharacters.Single(owned => owned.HeroEquipmentId == Hero).CharacterId);
 		int titan = game.Get(() => User.OwnedTitans.Single(owned => owned.EquipmentId == Titan).EquipmentOwnerId);
 		int skin = game.Get(() => User.OwnedSkins.Single().EquipmentOwnerId);
 		int item = game.Get(() => User.OwnedItems.Single().EquipmentOwnerId);
-		Assert.Equal(Servers.LobbyPart.ItemCrateStacks, game.Get(() => User.OwnedItems.Single().Stacks));
+		Assert.Equal(stacks + Servers.LobbyPart.ItemCrateStacks, game.Get(() => User.OwnedItems.Single().Stacks));
 
 		Send(client => client.SendChangeEquippedTitan(characterId, titan));
 		Send(client => client.SendChangeEquippedSkin(characterId, skin));
 		Send(client => client.SendChangeEquippedItem(characterId, 2, item, Program.RootScene.TrackingInfo));
-		CharacterData character = game.Get(() => User.OwnedCharacters.Single());
+		CharacterData character = game.Get(() => User.GetOwnedCharacter(characterId));
 		Assert.Equal((titan, skin), (character.TitanUserEquipmentData.EquipmentOwnerId, character.SkinUserEquipmentData.EquipmentOwnerId));
 		Assert.Equal((EquipmentManager.MaxEquipableItems, item), (character.ItemIdList.Count, character.ItemIdList[2].EquipmentOwnerId));
 
@@ -202,7 +208,7 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		order[0] = Item;
 		Send(client => client.SendReorderEquipment(characterId, order));
 		Send(client => client.SendRemoveEquippedSkin(characterId));
-		character = game.Get(() => User.OwnedCharacters.Single());
+		character = game.Get(() => User.GetOwnedCharacter(characterId));
 		Assert.Equal(-1, character.SkinUserEquipmentData.EquipmentId);
 		Assert.Equal(item, character.ItemIdList[0].EquipmentOwnerId);
 		Assert.Equal(EquipmentManager.MaxEquipableItems, character.ItemIdList.Count);

@@ -129,6 +129,11 @@ namespace Servers
 				lock (online)
 				{
 					online[client] = account;
+					// A new account starts with a character of the first hero: the game needs one owned character (HeroesPage.OnBack).
+					if (account.UserInfo.OwnedCharacters.Count == 0)
+					{
+						GrantEquipment(account, EquipmentType.Hero, catalogue.First(entry => entry.Type == EquipmentType.Hero).Id);
+					}
 				}
 			}
 			Reply(client, Messages.ServerAuthenticationStatus, writer =>
@@ -500,10 +505,17 @@ namespace Servers
 			UserInfo user = account.UserInfo;
 			if (type == EquipmentType.Hero)
 			{
-				// No skin and empty item slots, as many as the game's deck holds.
+				// No skin, and an item in every slot of the game's deck (its pages and the match read each slot's item): the
+				// catalogue's items in turn, owned by the account.
 				var character = new CharacterData { CharacterId = ++account.LastOwnedId, HeroEquipmentId = equipmentId, IsOwned = true,
-					SkinUserEquipmentData = new UserEquipmentData() };
-				character.ItemIdList = Enumerable.Range(0, EquipmentManager.MaxEquipableItems).Select(slot => new UserEquipmentData()).ToList();
+					SkinUserEquipmentData = new UserEquipmentData(), ItemIdList = new List<UserEquipmentData>() };
+				List<EquipmentData> items = catalogue.Where(entry => entry.Type == EquipmentType.Item).ToList();
+				for (int slot = 0; slot < EquipmentManager.MaxEquipableItems; slot++)
+				{
+					int item = items[slot % items.Count].Id;
+					GrantEquipment(account, EquipmentType.Item, item);
+					character.ItemIdList.Add(Wear(null, user.OwnedItems.First(owned => owned.EquipmentId == item), character));
+				}
 				user.OwnedCharacters.Add(character);
 				XAttribute titan = XElement.Parse(catalogue.First(entry => entry.Id == equipmentId).XmlData).Attribute("DefaultTitanId");
 				if (titan != null && catalogue.Any(entry => entry.Type == EquipmentType.Titan && entry.Id == (int)titan))

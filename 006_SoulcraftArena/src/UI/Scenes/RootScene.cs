@@ -627,6 +627,8 @@ namespace SoulcraftArena.UI.Scenes
                 {
                     if (NetworkClient.ErrorData.StatusCode == 0)
                     {
+                        // The played character, else the first owned one, as HeroesPage.OnBack restores it.
+                        CharacterData = UserInfo.GetCharacterData(SoulcraftArenaSettings.Instance.LastPlayedCharacterId);
                         TryGetFriendsInfo();
                     }
                     else
