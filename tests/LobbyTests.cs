@@ -252,6 +252,21 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 		Assert.Equal(RewardGenerator.NewAccountGold, game.Get(() => (long)User.Gold));
 	}
 
+	// The steps PurchaseManagerAndroid takes once a store purchase is consumed: send it, wait for the lobby's answer, read
+	// it. The lobby refuses it (nothing is bought here): read as refused, once, and nothing granted.
+	[Fact]
+	public void StorePurchaseTheLobbyRefusesGrantsNothing()
+	{
+		SignIn();
+		SCClient client = game.Get(() => Program.RootScene.NetworkClient);
+		game.Run(() => client.SendPurchaseAndroid("signature", "{\"purchaseToken\":\"t\"}", Program.RootScene.TrackingInfo));
+		Assert.True(client.BlockUntilPurchaseResponse(10));
+		Assert.False(client.GetProcessPurchaseResult());
+		Assert.False(client.PurchaseResponseAvailable);
+		Send(sender => sender.SendUserInfoQuery(Program.RootScene.TrackingInfo));
+		Assert.Equal(RewardGenerator.NewAccountGold, game.Get(() => (long)User.Gold));
+	}
+
 	[Fact]
 	public void LogoutFromTheAccountPageReturnsToSignIn()
 	{

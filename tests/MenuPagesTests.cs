@@ -2,18 +2,19 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using Delta.Engine;
 using Delta.UserInterface.Base;
 using Delta.Utilities.Authentication.Authentication;
+using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers;
 using SoulcraftArena;
+using SoulcraftArena.Authentication;
 using SoulcraftArena.Equipment;
+using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Network;
 using SoulcraftArena.Player;
+using SoulcraftArena.Rewards;
 using SoulcraftArena.UI.Scenes.Pages;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
 using SoulcraftArena.UI.Tiles;
@@ -123,13 +124,16 @@ public sealed class RunningGame : IDisposable
 	{
 		Application.Quit();
 		game.Join(5000);
+		// The purchase service's thread, which reads the root scene, polls every third of a second.
+		Thread.Sleep(500);
 		Program.OverrideScene = null;
 		Program.RootScene = null;
 		Environment.SetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable, previousData);
 	}
 }
 
-[Collection("Program")]
+/// <summary>The home, items and item-packs pages of the started game, signed in at the stand-in servers.</summary>
+[Collection("StandInServers")]
 public class MenuPagesTests : IClassFixture<RunningGame>
 {
 	private readonly RunningGame game;
@@ -137,125 +141,101 @@ public class MenuPagesTests : IClassFixture<RunningGame>
 	public MenuPagesTests(RunningGame game)
 	{
 		this.game = game;
+		// The friend part (FriendsTests point the client at their own server).
+		FriendClient.FriendServerPort = Servers.FriendPart.Port;
 	}
 
-	/// <summary>The login token; written plainly, as the loopback lobby end does not decrypt it.</summary>
-	private class PlainToken : EncryptedUserIdTokenData
+	private void WaitUntil(Func<bool> condition)
 	{
-		public PlainToken()
-			: base(7, new byte[32])
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!game.Get(condition) && clock.Elapsed.TotalSeconds < 10)
 		{
+			Thread.Sleep(20);
 		}
-
-		public override void Save(BinaryWriter writer)
-		{
-			writer.Write(UserId);
-		}
+		Assert.True(game.Get(condition), game.Get(() => Program.RootScene.LoginState + " " + Program.RootScene.GetActivePage()));
 	}
 
-	/// <summary>The account as the lobby server's user info gives it, then the home page.</summary>
-	private BasePage SignedIn(long gold, bool hasRated)
+	/// <summary>A new account with a nickname, the gold and rating given, signed in as the sign-in page does it; its lobby
+	/// account is returned once the chain is done and the home page open.</summary>
+	private Servers.Account SignedIn(long gold, bool hasRated)
 	{
+		string email = Guid.NewGuid().ToString("N") + "@example.com";
+		Assert.False(Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+		Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+		Servers.Account account = Servers.Accounts.Find(found => found.Email == email);
+		account.DisplayName = "Ann" + account.UserId;
+		account.UserInfo.Gold = gold;
+		account.UserInfo.HasRated = hasRated;
 		game.Run(() =>
 		{
-			UserInfo userInfo = Program.RootScene.UserInfo;
-			userInfo.DisplayName = "Ann";
-			userInfo.Gold = gold;
-			userInfo.HasRated = hasRated;
-			userInfo.OwnedItems.Clear();
-			Program.RootScene.CharacterData = new CharacterData { CharacterId = 3, IsOwned = true };
 			Program.RootScene.OpenPage(typeof(MainHomePage));
+			Program.RootScene.TryAutoLogin();
 		});
-		return game.WaitForPage<MainHomePage>().ParentPage;
+		WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready && !Program.RootScene.IsWaitLockActive);
+		game.WaitForPage<MainHomePage>();
+		return account;
 	}
 
-	/// <summary>
-	/// A signed-in lobby connection whose server end is returned: the client connects to a
-	/// loopback listener, and the login token is set as the login server's answer sets it.
-	/// </summary>
-	private BinaryReader Online()
-	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		var token = new PlainToken();
-		Type authenticatorType = typeof(Program).Assembly.GetType("SoulcraftArena.Authentication.Authenticator");
-		object authenticator = authenticatorType.GetProperty("Instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-		game.Run(() =>
-		{
-			authenticatorType.GetProperty("AuthenticationData").SetValue(authenticator, token);
-			authenticatorType.GetField("tokenExpirationTime", BindingFlags.Instance | BindingFlags.NonPublic)
-				.SetValue(authenticator, DateTime.UtcNow.AddHours(1));
-			Program.RootScene.NetworkClient = new SCClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, token);
-		});
-		Socket server = listener.AcceptSocket();
-		listener.Stop();
-		server.ReceiveTimeout = 10000;
-		return new BinaryReader(new NetworkStream(server, true));
-	}
-
-	/// <summary>Reads the client's messages up to the first of the type, and returns its data.</summary>
-	private static BinaryReader Receive(BinaryReader server, Messages messageType)
-	{
-		while (true)
-		{
-			byte type = server.ReadByte();
-			byte[] data = server.ReadBytes(server.ReadInt32());
-			if (type == (byte)messageType)
-			{
-				return new BinaryReader(new MemoryStream(data));
-			}
-		}
-	}
-
-	private void SignOut(BinaryReader server)
+	private void SignOut()
 	{
 		game.Run(() =>
 		{
 			Program.RootScene.DeactivateWaitLock();
 			Program.RootScene.Logout();
 		});
-		server.Dispose();
 	}
 
 	[Fact]
 	public void HomePageLeadsToHeroesShopAndPlayThroughRatingUntilRated()
 	{
-		BasePage menu = SignedIn(0, false);
-		Assert.True(game.Get(() => Program.RootScene.IsMainPageOpen));
+		SignedIn(0, false);
+		BasePage menu = game.Get(() => Program.RootScene.GetActivePage().ParentPage);
+		try
+		{
+			Assert.True(game.Get(() => Program.RootScene.IsMainPageOpen));
 
-		game.Run(() => menu.GetPage<MainHomePage>().Button3Clicked(menu.ButtonBar[2]));
-		RatingPage rating = game.WaitForPage<RatingPage>();
-		game.Run(() => rating.Button1Clicked(menu.ButtonBar[0]));
-		game.WaitForPage<FriendPage>();
-		Assert.True(game.Get(() => Program.RootScene.UserInfo.HasRated));
+			game.Run(() => menu.GetPage<MainHomePage>().Button3Clicked(menu.ButtonBar[2]));
+			RatingPage rating = game.WaitForPage<RatingPage>();
+			game.Run(() => rating.Button1Clicked(menu.ButtonBar[0]));
+			game.WaitForPage<FriendPage>();
+			Assert.True(game.Get(() => Program.RootScene.UserInfo.HasRated));
 
-		game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
-		MainHomePage home = game.WaitForPage<MainHomePage>();
-		game.Run(() => home.Button3Clicked(menu.ButtonBar[2]));
-		game.WaitForPage<FriendPage>();
+			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			MainHomePage home = game.WaitForPage<MainHomePage>();
+			game.Run(() => home.Button3Clicked(menu.ButtonBar[2]));
+			game.WaitForPage<FriendPage>();
 
-		game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
-		game.WaitForPage<MainHomePage>();
-		game.Run(() => home.Button1Clicked(menu.ButtonBar[0]));
-		game.WaitForPage<HeroesPage>();
+			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			game.WaitForPage<MainHomePage>();
+			game.Run(() => home.Button1Clicked(menu.ButtonBar[0]));
+			game.WaitForPage<HeroesPage>();
 
-		game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
-		game.WaitForPage<MainHomePage>();
-		game.Run(() => home.Button2Clicked(menu.ButtonBar[1]));
-		game.WaitForPage<NotificationsPage>();
+			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			game.WaitForPage<MainHomePage>();
+			game.Run(() => home.Button2Clicked(menu.ButtonBar[1]));
+			game.WaitForPage<NotificationsPage>();
+		}
+		finally
+		{
+			SignOut();
+		}
 	}
 
 	[Fact]
 	public void ItemChosenForASlotOpensCraftingPageWhoseEquipSendsIt()
 	{
-		BasePage menu = SignedIn(0, true);
-		BinaryReader server = Online();
+		// The fifth slot of the account's character emptied, so that equipping shows.
+		Servers.Account account = SignedIn(0, true);
+		CharacterData owned = account.UserInfo.OwnedCharacters[0];
+		owned.ItemIdList[4] = new UserEquipmentData();
+		BasePage menu = game.Get(() => Program.RootScene.GetActivePage().ParentPage);
 		try
 		{
+			game.Run(() => Program.RootScene.NetworkClient.SendUserInfoQuery(Program.RootScene.TrackingInfo));
+			WaitUntil(() => Program.RootScene.UserInfo.GetOwnedCharacter(owned.CharacterId).ItemIdList[4].EquipmentId == -1);
+			int item = account.UserInfo.OwnedItems[0].EquipmentOwnerId;
 			game.Run(() =>
 			{
-				Program.RootScene.EquipmentManager.EquipmentMap[12] = new ItemData { Id = 12, NameLocaIdentifier = "item_12", MaterialName = "ItemIconDmg1" };
-				Program.RootScene.UserInfo.OwnedItems.Add(new UserEquipmentData { EquipmentOwnerId = 102, EquipmentId = 12, Stacks = 1 });
 				// The customizing page's change button on the empty fifth slot of the character.
 				ItemTile slot = Program.RootScene.GetClonedUIInstance<ItemTile>();
 				slot.SetItem(null, 4);
@@ -267,25 +247,24 @@ public class MenuPagesTests : IClassFixture<RunningGame>
 
 			game.Run(() => items.Button3Clicked(menu.ButtonBar[2]));
 			CraftingPage crafting = game.WaitForPage<CraftingPage>();
-			Assert.Equal(new[] { 3, 4, 102 }, new[] { crafting.CharacterId, crafting.SlotNumber, crafting.NewEquipmentId });
+			Assert.Equal(new[] { owned.CharacterId, 4, item }, new[] { crafting.CharacterId, crafting.SlotNumber, crafting.NewEquipmentId });
 
 			game.Run(() => crafting.Button3Clicked(menu.ButtonBar[2]));
-			BinaryReader change = Receive(server, Messages.ClientChangeEquippedItem);
-			Assert.Equal(new[] { 3, 4, 102 }, new[] { change.ReadInt32(), change.ReadInt32(), change.ReadInt32() });
+			WaitUntil(() => Program.RootScene.UserInfo.GetOwnedCharacter(owned.CharacterId).ItemIdList[4].EquipmentOwnerId == item);
 		}
 		finally
 		{
 			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
 			game.WaitForPage<MainHomePage>();
-			SignOut(server);
+			SignOut();
 		}
 	}
 
 	[Fact]
 	public void ItemPacksPageBuysTheCrateOnlyWithEnoughGold()
 	{
-		BasePage menu = SignedIn(150, true);
-		BinaryReader server = Online();
+		Servers.Account account = SignedIn(150, true);
+		BasePage menu = game.Get(() => Program.RootScene.GetActivePage().ParentPage);
 		try
 		{
 			game.Run(() => Program.RootScene.OpenPage(typeof(ItemPacksPage)));
@@ -294,19 +273,16 @@ public class MenuPagesTests : IClassFixture<RunningGame>
 			game.Run(() => packs.Button1Clicked(menu.ButtonBar[0]));
 			Assert.False(game.Get(() => Program.RootScene.IsWaitLockActive));
 
-			game.Run(() =>
-			{
-				Program.RootScene.UserInfo.Gold = 250;
-				Program.RootScene.UserInfo.TriggerUserInfoChanged();
-			});
+			account.UserInfo.Gold = 250;
+			game.Run(() => Program.RootScene.NetworkClient.SendUserInfoQuery(Program.RootScene.TrackingInfo));
+			WaitUntil(() => menu.ButtonBar[0].DefaultMaterial.Name.Contains("Standard"));
 			game.Run(() => packs.Button1Clicked(menu.ButtonBar[0]));
-			Assert.Contains("Standard", game.Get(() => menu.ButtonBar[0].DefaultMaterial.Name));
-			Assert.True(game.Get(() => Program.RootScene.IsWaitLockActive));
-			Assert.Equal(SCClient.ItemCrateBoughtProductId, Receive(server, Messages.ClientPurchaseProduct).ReadInt32());
+			WaitUntil(() => Program.RootScene.UserInfo.Gold == 250 - SCClient.ItemCrateCostInGold && !Program.RootScene.IsWaitLockActive);
+			Assert.Contains(game.Get(() => Program.RootScene.UserInfo.UnclaimedRewards), reward => reward.RewardType == RewardTypes.ItemReward);
 		}
 		finally
 		{
-			SignOut(server);
+			SignOut();
 		}
 	}
 }
