@@ -71,9 +71,10 @@ namespace Delta.UserInterface.Scenes
 			return true;
 		}
 
+		/// <summary>The command comes from the highlighted control, else from the active one (a page's bar button).</summary>
 		internal bool HandleInputCommand(InputCommand command)
 		{
-			return OnHandleInputCommand(BaseElement.HighlightedElement, command);
+			return OnHandleInputCommand(BaseElement.HighlightedElement ?? GetActiveElement(), command);
 		}
 	}
 }
