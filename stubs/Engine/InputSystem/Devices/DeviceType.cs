@@ -12,6 +12,8 @@ namespace Delta.InputSystem.Devices
 
 		Gamepad = GamePad,
 		Gamepad1 = GamePad,
+		// The game's pad menus (UIGamepadHandler: mappings after each command, popups, the on-screen keyboard) serve
+		// Gamepad3: the stand-in's one pad is that pad.
 		Gamepad3 = GamePad,
 	}
 }
