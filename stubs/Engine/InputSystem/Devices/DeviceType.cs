@@ -9,9 +9,11 @@ namespace Delta.InputSystem.Devices
 		Touch,
 		GamePad,
 		Gamepad2,
-		Gamepad3,
 
 		Gamepad = GamePad,
 		Gamepad1 = GamePad,
+		// The game's pad menus (UIGamepadHandler: mappings after each command, popups, the on-screen keyboard) serve
+		// Gamepad3: the stand-in's one pad is that pad.
+		Gamepad3 = GamePad,
 	}
 }
