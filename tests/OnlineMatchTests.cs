@@ -6,13 +6,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
-using System.Xml.Linq;
 using CharacterStore;
 using Delta.Engine;
 using Delta.Utilities.Authentication.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
-using Delta.Utilities.Tracker;
 using SoulcraftArena;
 using SoulcraftArena.Authentication;
 using SoulcraftArena.Multiplayer.Events;
@@ -178,7 +176,7 @@ public class OnlineMatchTests
 		using (var game = new RunningGame())
 		{
 			game.WaitForPage<AuthenticationSelectionPage>();
-			// A new account, signed in as the sign-in page does it, buys the game's hero and picks it as the heroes page does.
+			// A new account (a character of the first hero), signed in as the sign-in page does it.
 			string email = Guid.NewGuid().ToString("N") + "@example.com";
 			Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
 			Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
@@ -188,16 +186,8 @@ public class OnlineMatchTests
 				Program.RootScene.OpenPage(typeof(MainHomePage));
 				Program.RootScene.TryAutoLogin();
 			});
-			Until(() => game.Get(() => Program.RootScene.UserInfo.UserId == userId && !Program.RootScene.IsWaitLockActive));
-			int hero = XDocument.Load(Servers.LobbyPart.GameEquipmentFile).Descendants("Equipment")
-				.Where(entry => entry.Attribute("Type").Value == "Hero").Select(entry => int.Parse(entry.Attribute("Id").Value)).First();
-			game.Run(() =>
-			{
-				Program.RootScene.ActivateWaitLock();
-				Program.RootScene.NetworkClient.SendPurchaseProduct(Servers.LobbyPart.EquipmentProductIds + hero, new UserData(0, 1, 2, 1));
-			});
-			Until(() => game.Get(() => Program.RootScene.UserInfo.OwnedCharacters.Count == 1 && !Program.RootScene.IsWaitLockActive));
-			game.Run(() => Program.RootScene.CharacterData = Program.RootScene.UserInfo.OwnedCharacters[0]);
+			Until(() => game.Get(() => Program.RootScene.UserInfo.UserId == userId && Program.RootScene.CharacterData != null));
+			int hero = game.Get(() => Program.RootScene.CharacterData.HeroEquipmentId);
 
 			// Quick play: the lobby starts a game server, the game connects, loads the arena and shows the hero choice.
 			game.Run(() => Program.RootScene.OpenPage(typeof(FriendPage)));
