@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using CharacterStore;
 using Delta.Engine;
+using Delta.UserInterface.Commands;
 using Delta.Utilities.Authentication.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
@@ -206,5 +207,7 @@ public class OnlineMatchTests
 			game.WaitForPage<MainHomePage>();
 			game.Run(() => Program.RootScene.Logout());
 		}
+		// The engine's pad mappings outlive this game in the process; the next game's pages map the same buttons.
+		CommandManager.Instance.GamePadControlMapping.Clear();
 	}
 }
