@@ -96,6 +96,46 @@ public class FriendServerTests : IClassFixture<RunningGame>
 		return !page.ForEachElement(element => !(element is Label && ((Label)element).Text == text), true);
 	}
 
+	/// <summary>The signed-in account (own) adds the other by name on the friend page, and that one adds it back; returns the page.</summary>
+	private FriendPage Befriend(string friendName, EncryptedUserIdTokenData friend, EncryptedUserIdTokenData own)
+	{
+		long friendId = friend.UserId;
+		WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
+		game.Run(() => Program.RootScene.OpenPage(typeof(FriendPage)));
+		FriendPage page = game.WaitForPage<FriendPage>();
+		// Opening the page fetches the list again.
+		WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
+
+		game.Run(() => page.StartSearchFriendByName(friendName));
+		WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready && Program.RootScene.FriendManager.GetFriend(friendId) != null);
+		Assert.Equal(FriendState.FriendRequestSent, game.Get(() => Program.RootScene.FriendManager.GetFriend(friendId).State));
+
+		// The other account accepts by adding back, by id.
+		using (var client = new FriendClient(friend, 5000))
+		{
+			Assert.True(client.BlockUntilAuthenticated(5) && client.GetAuthenticationResult());
+			client.SendAddFriend(own.UserId);
+			Assert.True(SpinWait.SpinUntil(() => client.FriendAddedResultAvailable, 5000) && client.GetAddFriendResult());
+		}
+		game.Run(() => Program.RootScene.TryGetFriendsInfo());
+		WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready &&
+			Program.RootScene.FriendManager.GetFriend(friendId)?.State == FriendState.Friend);
+		return page;
+	}
+
+	/// <summary>Fills the page's grid again (new tiles) and selects the friend's tile.</summary>
+	private static void SelectFriendTile(FriendPage page, long friendId)
+	{
+		page.UpdatePageContent();
+		GridCard grid = null;
+		page.ForEachElement(element => (grid = element as GridCard) == null, true);
+		// Friends come after the game modes, on the last page of the grid.
+		grid.SetGridPage(grid.PageCount);
+		FriendTile tile = null;
+		page.ForEachElement(element => (tile = element as FriendTile) == null || tile.UserId != friendId, true);
+		grid.SelectElement(tile);
+	}
+
 	[Fact]
 	public void FirstSignInAsksForTheNicknameThenShowsTheTutorialAndLaterSignInsSkipIt()
 	{
@@ -156,39 +196,13 @@ public class FriendServerTests : IClassFixture<RunningGame>
 		Socket lobby = FriendSteps();
 		try
 		{
-			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
-			game.Run(() => Program.RootScene.OpenPage(typeof(FriendPage)));
-			FriendPage page = game.WaitForPage<FriendPage>();
-			// Opening the page fetches the list again.
-			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
-
-			game.Run(() => page.StartSearchFriendByName(friendName));
-			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready && Program.RootScene.FriendManager.GetFriend(friend.UserId) != null);
-			Assert.Equal(FriendState.FriendRequestSent, game.Get(() => Program.RootScene.FriendManager.GetFriend(friend.UserId).State));
-
-			// The other account accepts by adding back, by id.
-			using (var client = new FriendClient(friend, 5000))
-			{
-				Assert.True(client.BlockUntilAuthenticated(5) && client.GetAuthenticationResult());
-				client.SendAddFriend(own.UserId);
-				Assert.True(SpinWait.SpinUntil(() => client.FriendAddedResultAvailable, 5000) && client.GetAddFriendResult());
-			}
-			game.Run(() => Program.RootScene.TryGetFriendsInfo());
-			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready &&
-				Program.RootScene.FriendManager.GetFriend(friend.UserId)?.State == FriendState.Friend);
+			FriendPage page = Befriend(friendName, friend, own);
 
 			// Remove: the tile's details, remove, yes.
 			BasePage menu = page.ParentPage;
 			game.Run(() =>
 			{
-				page.UpdatePageContent();
-				GridCard grid = null;
-				page.ForEachElement(element => (grid = element as GridCard) == null, true);
-				// Friends come after the game modes, on the last page of the grid.
-				grid.SetGridPage(grid.PageCount);
-				FriendTile tile = null;
-				page.ForEachElement(element => (tile = element as FriendTile) == null || tile.UserId != friend.UserId, true);
-				grid.SelectElement(tile);
+				SelectFriendTile(page, friend.UserId);
 				page.Button2Clicked(menu.ButtonBar[1]);
 				page.Button2Clicked(menu.ButtonBar[1]);
 				page.Button3Clicked(menu.ButtonBar[2]);
@@ -198,6 +212,33 @@ public class FriendServerTests : IClassFixture<RunningGame>
 			game.Run(() => page.StartSearchFriendByName(NewName()));
 			string notFound = Localization.Get("friends_player_not_found");
 			WaitUntil(() => Shows(page, notFound));
+		}
+		finally
+		{
+			SignOut(lobby);
+		}
+	}
+
+	/// <summary>An invitation puts the friend's tile in the invited state: the bar shows that state (start, usable once
+	/// accepted), so the details button, which now stands for the chat, is gone.</summary>
+	[Fact]
+	public void InvitingAFriendShowsTheInvitedTilesButtons()
+	{
+		string friendName = NewName();
+		EncryptedUserIdTokenData friend = NewAccount(friendName);
+		EncryptedUserIdTokenData own = NewAccount(NewName());
+		Socket lobby = FriendSteps();
+		try
+		{
+			FriendPage page = Befriend(friendName, friend, own);
+			BasePage menu = page.ParentPage;
+			game.Run(() =>
+			{
+				SelectFriendTile(page, friend.UserId);
+				page.Button3Clicked(menu.ButtonBar[2]);
+			});
+			Assert.Equal(Localization.Get("button_start"), game.Get(() => menu.ButtonBar[2].ButtonLabel.Text));
+			Assert.False(game.Get(() => menu.ButtonBar[1].Visible || menu.ButtonBar[2].Enable));
 		}
 		finally
 		{

@@ -4,6 +4,7 @@ using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Materials;
+using Delta.Utilities.Helpers;
 
 namespace Delta.UserInterface.Scenes
 {
@@ -22,14 +23,23 @@ namespace Delta.UserInterface.Scenes
 		public Material Background { get; set; }
 		public bool IsOpen { get; private set; }
 
+		/// <summary>There is no screen: a scene (a popup, the on-screen keyboard) that opens or closes is logged.</summary>
 		public virtual void Open()
 		{
+			if (!IsOpen)
+			{
+				Log.Info("Opened " + GetType().Name);
+			}
 			IsOpen = true;
 			Visible = true;
 		}
 
 		public virtual void Close()
 		{
+			if (IsOpen)
+			{
+				Log.Info("Closed " + GetType().Name);
+			}
 			IsOpen = false;
 			Visible = false;
 		}

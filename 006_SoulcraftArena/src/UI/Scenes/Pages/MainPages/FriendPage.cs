@@ -1163,9 +1163,10 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 long userID = friendTile.UserId;
                 // The tile is marked as invited before the send, so its UI shows the invitation
-                // without waiting for the server.
+                // without waiting for the server; selecting it again sets the button bar up for that state.
                 friendTile.JoinGameState = JoinGameState.Invited;
                 UpdateFriendTiles();
+                gridCard.SelectElement(friendTile);
                 Program.RootScene.NetworkClient.SendInviteFriendToGroup(userID);
             }
         }
