@@ -8,6 +8,9 @@ using System.Reflection;
 using System.Threading;
 using CharacterStore;
 using Delta.Engine;
+using Delta.Rendering.Basics.Materials;
+using Delta.Rendering.Cameras;
+using Delta.Rendering.Effects;
 using Delta.UserInterface.Commands;
 using Delta.Utilities.Authentication.Authentication;
 using Delta.Utilities.Helpers;
@@ -39,6 +42,7 @@ public class OnlineMatchTests
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		Exception failure = null;
+		int tickMilliseconds = Settings.Debug.MinimumTickMillisecondsNumber, renderMilliseconds = Settings.Debug.MinimumRenderMillisecondsNumber;
 		var server = new Thread(() =>
 		{
 			try
@@ -63,6 +67,10 @@ public class OnlineMatchTests
 			MultiplayerSystem.Instance.Dispose();
 			Program.OverrideScene = null;
 			Program.RootScene = null;
+			// The headless server's engine settings are this process's: the next game in it draws and takes pad commands.
+			Settings.Debug.MinimumTickMillisecondsNumber = tickMilliseconds;
+			Settings.Debug.MinimumRenderMillisecondsNumber = renderMilliseconds;
+			MaterialManager.Instance.IsEnabled = CameraManager.Instance.IsEnabled = EffectManager.Instance.IsEnabled = CommandManager.Instance.IsEnabled = true;
 		}
 		Assert.Null(failure);
 		Assert.False(server.IsAlive);
@@ -206,6 +214,7 @@ public class OnlineMatchTests
 			Until(() => Program.OverrideScene == null || Program.OverrideScene == Program.RootScene);
 			game.WaitForPage<MainHomePage>();
 			game.Run(() => Program.RootScene.Logout());
+			game.WaitForPage<AuthenticationSelectionPage>();
 		}
 		// The engine's pad mappings outlive this game in the process; the next game's pages map the same buttons.
 		CommandManager.Instance.GamePadControlMapping.Clear();
