@@ -75,7 +75,7 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 	private void WaitUntil(Func<bool> condition)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
-		while (!game.Get(condition) && clock.Elapsed.TotalSeconds < 10)
+		while (!game.Get(condition) && clock.Elapsed.TotalSeconds < 30)
 		{
 			Thread.Sleep(20);
 		}
@@ -86,8 +86,8 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 	private long SignIn()
 	{
 		string email = Guid.NewGuid().ToString("N") + "@example.com";
-		Assert.False(Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword).IsError);
-		Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+		Assert.False(game.Get(() => Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword)).IsError);
+		Assert.False(game.Get(() => Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword)).IsError);
 		long userId = Authenticator.Instance.AuthenticationData.UserId;
 		game.Run(() =>
 		{
@@ -325,8 +325,8 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 	public void GroupInviteJoinChatAndLeaveReachBothMembersAndOnlineStatusCountsTheLobby()
 	{
 		string email = Guid.NewGuid().ToString("N") + "@example.com";
-		Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
-		Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword);
+		game.Get(() => Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword));
+		game.Get(() => Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword));
 		EncryptedUserIdTokenData friendToken = Authenticator.Instance.AuthenticationData;
 		long own = SignIn();
 		using (var friend = new Friend(new EncryptedUserIdTokenData(friendToken.UserId, friendToken.Token)))

@@ -160,8 +160,8 @@ public class MenuPagesTests : IClassFixture<RunningGame>
 	private Servers.Account SignedIn(long gold, bool hasRated)
 	{
 		string email = Guid.NewGuid().ToString("N") + "@example.com";
-		Assert.False(Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword).IsError);
-		Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+		Assert.False(game.Get(() => Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword)).IsError);
+		Assert.False(game.Get(() => Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword)).IsError);
 		Servers.Account account = Servers.Accounts.Find(found => found.Email == email);
 		account.DisplayName = "Ann" + account.UserId;
 		account.UserInfo.Gold = gold;

@@ -23,6 +23,7 @@ using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Equipment;
 using SoulcraftArena.Multiplayer;
+using SoulcraftArena.Multiplayer.Messages;
 using SoulcraftArena.UI.Scenes;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
 using SoulcraftArenaServerDatatypes;
@@ -171,6 +172,17 @@ public class OnlineMatchTests
 		}
 	}
 
+	/// <summary>Queues the action as an event the game runs on its thread; the queue's check for a first list is made under
+	/// the lock that the game takes when it takes that list away.</summary>
+	private static void OnGame(Action action)
+	{
+		EventManager events = MultiplayerSystem.Instance.EventManager;
+		lock (typeof(EventManager).GetField("storedEventList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(events))
+		{
+			events.InjectEvent(new OnGameThread(action));
+		}
+	}
+
 	private static GameScene WaitForGameState(GameStateType state)
 	{
 		Until(() => Program.OverrideScene is GameScene && ((GameScene)Program.OverrideScene).CurrentGameStateType == state);
@@ -187,8 +199,8 @@ public class OnlineMatchTests
 			game.WaitForPage<AuthenticationSelectionPage>();
 			// A new account (a character of the first hero), signed in as the sign-in page does it.
 			string email = Guid.NewGuid().ToString("N") + "@example.com";
-			Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
-			Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+			game.Get(() => Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword));
+			Assert.False(game.Get(() => Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword)).IsError);
 			long userId = Authenticator.Instance.AuthenticationData.UserId;
 			game.Run(() =>
 			{
@@ -204,12 +216,12 @@ public class OnlineMatchTests
 			game.Run(() => typeof(FriendPage).GetMethod("SearchForGame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
 			GameScene scene = WaitForGameState(GameStateType.HeroSelection);
 			// The hero choice's confirm button: the game server changes the player to the account's hero.
-			MultiplayerSystem.Instance.EventManager.InjectEvent(new OnGameThread(() => scene.OnConfirmHeroSelection(null)));
+			OnGame(() => scene.OnConfirmHeroSelection(null));
 			WaitForGameState(GameStateType.Run);
 			Assert.Equal(hero, MultiplayerSystem.Instance.OwnCharacter.CharacterData.HeroEquipmentId);
 
 			// Surrender's confirm ends the match; after its result the game is back on the home page.
-			MultiplayerSystem.Instance.EventManager.InjectEvent(new OnGameThread(() => scene.Surrender()));
+			OnGame(() => scene.Surrender());
 			WaitForGameState(GameStateType.Result);
 			Until(() => Program.OverrideScene == null || Program.OverrideScene == Program.RootScene);
 			game.WaitForPage<MainHomePage>();

@@ -62,6 +62,8 @@ namespace Delta.UserInterface.Base
 		#endregion
 
 		#region Properties
+		/// <summary>Replaced, not changed, when a child is added or removed: a walk over the children goes on over the list it
+		/// began with, even when another thread (a test's hook) adds an element meanwhile.</summary>
 		private List<BaseElement> children = new List<BaseElement>();
 		private bool visible;
 		private Margin margin;
@@ -211,16 +213,24 @@ namespace Delta.UserInterface.Base
 			{
 				element.Identifier = element.GetType().Name + children.Count;
 			}
-			children.Add(element);
+			lock (this)
+			{
+				children = new List<BaseElement>(children) { element };
+			}
 			element.Parent = this;
 			element.isDirty = true;
 		}
 
 		public virtual bool Remove(BaseElement element)
 		{
-			if (element == null || !children.Remove(element))
+			lock (this)
 			{
-				return false;
+				var rest = new List<BaseElement>(children);
+				if (element == null || !rest.Remove(element))
+				{
+					return false;
+				}
+				children = rest;
 			}
 			if (element.Parent == this)
 			{
