@@ -27,6 +27,9 @@ public class StandInServers : IDisposable
 
 	public StandInServers()
 	{
+		// The clients connect by waiting on ConnectAsync while the game, its servers and the tests block threads of the
+		// pool: enough threads from the start, so a connect is not left waiting for the pool to grow.
+		ThreadPool.SetMinThreads(64, 64);
 		Environment.SetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
 		// The game's start makes the tracker that a sign-in reports to.
 		Tracker.Create(new Config { UserId = -1 });
