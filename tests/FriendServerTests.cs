@@ -34,11 +34,11 @@ public class FriendServerTests : IClassFixture<RunningGame>
 	}
 
 	/// <summary>A new account signed in on the stand-in; its token, and with a name also its nickname set as the nickname page sets it.</summary>
-	private static EncryptedUserIdTokenData NewAccount(string nickname)
+	private EncryptedUserIdTokenData NewAccount(string nickname)
 	{
 		string email = Guid.NewGuid().ToString("N") + "@example.com";
-		Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword);
-		Assert.False(Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword).IsError);
+		game.Get(() => Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword));
+		Assert.False(game.Get(() => Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword)).IsError);
 		if (nickname != null)
 		{
 			using (var client = new FriendClient(Authenticator.Instance.AuthenticationData, 5000))
@@ -156,7 +156,7 @@ public class FriendServerTests : IClassFixture<RunningGame>
 			Assert.Equal(name, game.Get(() => Program.RootScene.DisplayName));
 
 			// Signed in again, the chain reaches the end without the nickname page.
-			Assert.False(Authenticator.Instance.SignIn().IsError);
+			Assert.False(game.Get(() => Authenticator.Instance.SignIn()).IsError);
 			game.Run(() => Program.RootScene.TryGetFriendsInfo());
 			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
 			Assert.IsType<VideoPage>(game.Get(() => Program.RootScene.GetActivePage()));
