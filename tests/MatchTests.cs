@@ -8,11 +8,14 @@ using System.Threading;
 using Delta.Engine;
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
+using Delta.Platforms.MonoDroid.PlayServices;
 using Delta.UserInterface.Base;
+using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers;
 using SoulcraftArena;
 using SoulcraftArena.Engine;
+using SoulcraftArena.Engine.Achievements;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.LaneCreeps;
 using SoulcraftArena.Entities.Units.Enemies.Towers;
@@ -50,13 +53,16 @@ public class MatchTests
 	{
 		RunMatch(game =>
 		{
-			Kill(Find<AngelTower>());
+			Kill(Find<DaemonTower>());
 			Thread.Sleep(1000);
 			// The front tower falls first; its team still holds the nexus, so the match goes on.
 			Assert.Equal(GameStateType.Run, game.CurrentGameStateType);
-			Kill(Find<AngelNexusTower>());
+			Kill(Find<DaemonNexusTower>());
 			Assert.True(WaitFor(() => game.CurrentGameStateType == GameStateType.End, 10));
-			Assert.Equal(UnitTeam.Team1, Program.RootScene.Level.WinTeam);
+			Assert.Equal(UnitTeam.Team0, Program.RootScene.Level.WinTeam);
+			// The player's team won: its result counts a win on the Play games service.
+			Assert.True(WaitFor(() => game.CurrentGameStateType == GameStateType.Result, 30));
+			Assert.Equal(1, ((GooglePlayService)AchievementManager.achievementAPI).Steps[SoulcraftAchievements.Wins_FirstWin.ToString()]);
 		});
 	}
 
@@ -96,6 +102,8 @@ public class MatchTests
 			Program.OverrideScene = null;
 			Program.RootScene = null;
 			Environment.SetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable, previous);
+			// The engine's pad mappings outlive this game in the process; the next game's pages map the same buttons.
+			CommandManager.Instance.GamePadControlMapping.Clear();
 		}
 		Assert.Null(failure);
 	}
@@ -110,12 +118,12 @@ public class MatchTests
 		Thread.Sleep(150);
 	}
 
-	/// <summary>The level is paused while the other team's nexus deals the killing blow, so no tick runs meanwhile.</summary>
+	/// <summary>The level is paused while the player deals the killing blow, so no tick runs meanwhile.</summary>
 	private static void Kill(BaseUnit unit)
 	{
 		Program.RootScene.Level.IsPaused = true;
 		Thread.Sleep(100);
-		unit.TakeDamage(Find<DaemonNexusTower>(), new Damage(1000000, new ArmorModifiers(), DamageType.Direct), false);
+		unit.TakeDamage(MultiplayerSystem.Instance.OwnCharacter, new Damage(1000000, new ArmorModifiers(), DamageType.Direct), false);
 		Program.RootScene.Level.IsPaused = false;
 	}
 

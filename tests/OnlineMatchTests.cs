@@ -8,6 +8,8 @@ using System.Reflection;
 using System.Threading;
 using CharacterStore;
 using Delta.Engine;
+using Delta.InputSystem;
+using Delta.InputSystem.Buttons;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Cameras;
 using Delta.Rendering.Effects;
@@ -215,8 +217,10 @@ public class OnlineMatchTests
 			FriendPage page = game.WaitForPage<FriendPage>();
 			game.Run(() => typeof(FriendPage).GetMethod("SearchForGame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
 			GameScene scene = WaitForGameState(GameStateType.HeroSelection);
-			// The hero choice's confirm button: the game server changes the player to the account's hero.
-			OnGame(() => scene.OnConfirmHeroSelection(null));
+			// A on the pad (Enter in a terminal) presses the hero choice's confirm button: the game server changes the player to the account's hero.
+			OnGame(() => Input.GamePad.SetButton(GamePadButton.GPA, true));
+			Thread.Sleep(300);
+			OnGame(() => Input.GamePad.SetButton(GamePadButton.GPA, false));
 			WaitForGameState(GameStateType.Run);
 			Assert.Equal(hero, MultiplayerSystem.Instance.OwnCharacter.CharacterData.HeroEquipmentId);
 

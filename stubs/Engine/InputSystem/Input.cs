@@ -179,7 +179,7 @@ namespace Delta.InputSystem
 				: key.Key == ConsoleKey.DownArrow ? new[] { GamePadButton.DPadDown }
 				: key.Key == ConsoleKey.LeftArrow ? new[] { GamePadButton.DPadLeft }
 				: key.Key == ConsoleKey.RightArrow ? new[] { GamePadButton.DPadRight }
-				: key.Key == ConsoleKey.Enter ? new[] { GamePadButton.A, GamePadButton.ButtonA }
+				: key.Key == ConsoleKey.Enter ? new[] { GamePadButton.A, GamePadButton.ButtonA, GamePadButton.GPA }
 				: key.Key == ConsoleKey.Escape ? new[] { GamePadButton.Back }
 				: key.Key == ConsoleKey.F1 ? new[] { GamePadButton.X, GamePadButton.ButtonX }
 				: key.Key == ConsoleKey.Tab ? new[] { GamePadButton.Y } : new GamePadButton[0];
