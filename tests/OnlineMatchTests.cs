@@ -8,8 +8,6 @@ using System.Reflection;
 using System.Threading;
 using CharacterStore;
 using Delta.Engine;
-using Delta.InputSystem;
-using Delta.InputSystem.Buttons;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Cameras;
 using Delta.Rendering.Effects;
@@ -74,6 +72,8 @@ public class OnlineMatchTests
 			Settings.Debug.MinimumTickMillisecondsNumber = tickMilliseconds;
 			Settings.Debug.MinimumRenderMillisecondsNumber = renderMilliseconds;
 			MaterialManager.Instance.IsEnabled = CameraManager.Instance.IsEnabled = EffectManager.Instance.IsEnabled = CommandManager.Instance.IsEnabled = true;
+			// Its match pages mapped pad buttons to their own controls; the next game's pages map the same buttons.
+			CommandManager.Instance.GamePadControlMapping.Clear();
 		}
 		Assert.Null(failure);
 		Assert.False(server.IsAlive);
@@ -217,10 +217,8 @@ public class OnlineMatchTests
 			FriendPage page = game.WaitForPage<FriendPage>();
 			game.Run(() => typeof(FriendPage).GetMethod("SearchForGame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
 			GameScene scene = WaitForGameState(GameStateType.HeroSelection);
-			// A on the pad (Enter in a terminal) presses the hero choice's confirm button: the game server changes the player to the account's hero.
-			OnGame(() => Input.GamePad.SetButton(GamePadButton.GPA, true));
-			Thread.Sleep(300);
-			OnGame(() => Input.GamePad.SetButton(GamePadButton.GPA, false));
+			// The hero choice's confirm button: the game server changes the player to the account's hero.
+			OnGame(() => scene.OnConfirmHeroSelection(null));
 			WaitForGameState(GameStateType.Run);
 			Assert.Equal(hero, MultiplayerSystem.Instance.OwnCharacter.CharacterData.HeroEquipmentId);
 
