@@ -221,6 +221,8 @@ public class UtilitiesCoreTests
 			{
 				Events.Add("connect " + client.RemoteProtocolVersion + " " + authenticationMode + " " + client.IsAuthenticated);
 			}
+			// Answers the connect message at once, as the login server does.
+			SendBytes(client, 3, new byte[0]);
 		}
 
 		protected override void OnMessageReceived(ClientData client, byte messageType, BinaryReader data)
@@ -237,8 +239,7 @@ public class UtilitiesCoreTests
 
 	private class TestClient : Client
 	{
-		public byte[] Answer;
-		public readonly AutoResetEvent Received = new AutoResetEvent(false);
+		public readonly List<byte[]> Answers = new List<byte[]>();
 
 		public TestClient(int port, int protocolVersion)
 			: base("127.0.0.1", port, protocolVersion, 0, new BaseAuthenticationData(), 4, 5000)
@@ -249,11 +250,9 @@ public class UtilitiesCoreTests
 		public override void Connect()
 		{
 			base.Connect();
-			Connection.MessageReceived = (client, messageType, data) =>
-			{
-				Answer = data.ReadBytes((int)data.BaseStream.Length);
-				Received.Set();
-			};
+			// The game's clients set their handler after Connect, which the server's first answer may have overtaken.
+			Thread.Sleep(200);
+			Connection.MessageReceived = (client, messageType, data) => Answers.Add(data.ReadBytes((int)data.BaseStream.Length));
 		}
 	}
 
@@ -279,8 +278,8 @@ public class UtilitiesCoreTests
 			new Random(3).NextBytes(payload);
 			client.SendBytes(2, payload);
 
-			Assert.True(client.Received.WaitOne(5000));
-			Assert.Equal(payload, client.Answer);
+			Assert.True(SpinWait.SpinUntil(() => client.Answers.Count == 2, 5000));
+			Assert.Equal(new[] { new byte[0], payload }, client.Answers);
 			Assert.False(client.ErrorData.IsError);
 			SpinWait.SpinUntil(() => { lock (server.Events) { return server.Events.FindAll(e => e.StartsWith("connect")).Count == 2; } }, 5000);
 			lock (server.Events)

@@ -157,6 +157,9 @@ namespace Delta.Utilities.Helpers.Networking
 		{
 			var socket = (Socket)socketObject;
 			var header = new byte[5];
+			// The clients set their handler just after Connect has started receiving: a first answer waits for it, up to
+			// five seconds for the connection.
+			int handlerWaits = 500;
 			try
 			{
 				while (Receive(socket, header))
@@ -169,6 +172,11 @@ namespace Delta.Utilities.Helpers.Networking
 
 					byte messageType = header[0];
 					var handler = MessageReceived;
+					for (; handler == null && handlerWaits > 0 && !disposed; handlerWaits--)
+					{
+						Thread.Sleep(10);
+						handler = MessageReceived;
+					}
 					if (messageType == HeartbeatMessage || messageType >= maxNumOfMessageTypes || handler == null)
 					{
 						continue;
