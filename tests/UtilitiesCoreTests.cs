@@ -210,7 +210,6 @@ public class UtilitiesCoreTests
 	private class TestServer : BaseServer
 	{
 		public readonly List<string> Events = new List<string>();
-		public readonly AutoResetEvent Received = new AutoResetEvent(false);
 
 		public TestServer(int port) : base(port, 3, 4) { }
 
@@ -233,7 +232,6 @@ public class UtilitiesCoreTests
 				Events.Add("message " + messageType + " " + payload.Length);
 			}
 			SendBytes(client, 3, payload);
-			Received.Set();
 		}
 	}
 
