@@ -156,7 +156,8 @@ namespace Delta.InputSystem
 
 		/// <summary>
 		/// A key typed in the terminal the program runs in is held for one frame, one key at a time: the arrows
-		/// are the pad (a remote's d-pad), Enter is A, F1 is X, Escape is Back, Tab (Shift+Tab) is Y with the stick
+		/// are the pad (a remote's d-pad), Shift+arrows push the left stick that way, Enter is A, F1 is X, F2 is
+		/// ButtonY (a bar's middle button), F3 is Start, Escape is Back, Tab (Shift+Tab) is Y with the stick
 		/// down (up) and the keyboard's Tab, Backspace the keyboard's Back; any other character is typed text.
 		/// </summary>
 		private static void ReadConsole()
@@ -175,20 +176,30 @@ namespace Delta.InputSystem
 				return;
 			}
 			ConsoleKeyInfo key = Console.ReadKey(true);
-			consoleButtons = key.Key == ConsoleKey.UpArrow ? new[] { GamePadButton.DPadUp }
+			Point arrow = key.Key == ConsoleKey.UpArrow ? new Point(0, 1) : key.Key == ConsoleKey.DownArrow ? new Point(0, -1)
+				: key.Key == ConsoleKey.LeftArrow ? new Point(-1, 0) : key.Key == ConsoleKey.RightArrow ? new Point(1, 0) : Point.Zero;
+			bool shift = (key.Modifiers & ConsoleModifiers.Shift) != 0;
+			consoleButtons = shift && arrow != Point.Zero ? new GamePadButton[0]
+				: key.Key == ConsoleKey.UpArrow ? new[] { GamePadButton.DPadUp }
 				: key.Key == ConsoleKey.DownArrow ? new[] { GamePadButton.DPadDown }
 				: key.Key == ConsoleKey.LeftArrow ? new[] { GamePadButton.DPadLeft }
 				: key.Key == ConsoleKey.RightArrow ? new[] { GamePadButton.DPadRight }
 				: key.Key == ConsoleKey.Enter ? new[] { GamePadButton.A, GamePadButton.ButtonA, GamePadButton.GPA }
 				: key.Key == ConsoleKey.Escape ? new[] { GamePadButton.Back }
 				: key.Key == ConsoleKey.F1 ? new[] { GamePadButton.X, GamePadButton.ButtonX }
+				: key.Key == ConsoleKey.F2 ? new[] { GamePadButton.ButtonY }
+				: key.Key == ConsoleKey.F3 ? new[] { GamePadButton.Start }
 				: key.Key == ConsoleKey.Tab ? new[] { GamePadButton.Y } : new GamePadButton[0];
 			// Tab and Backspace are the keyboard's keys too, which the on-screen keyboard reads (Tab ends its text).
 			Keyboard.SetButton(KeyboardButton.Tab, key.Key == ConsoleKey.Tab);
 			Keyboard.SetButton(KeyboardButton.Back, key.Key == ConsoleKey.Backspace);
 			if (key.Key == ConsoleKey.Tab)
 			{
-				GamePad.SetStick(GamePadStick.Left, new Point(0, (key.Modifiers & ConsoleModifiers.Shift) != 0 ? 1 : -1));
+				GamePad.SetStick(GamePadStick.Left, new Point(0, shift ? 1 : -1));
+			}
+			else if (shift)
+			{
+				GamePad.SetStick(GamePadStick.Left, arrow);
 			}
 			Array.ForEach(consoleButtons, button => GamePad.SetButton(button, true));
 			Keyboard.InputText += char.IsControl(key.KeyChar) ? "" : key.KeyChar.ToString();

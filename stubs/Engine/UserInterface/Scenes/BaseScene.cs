@@ -1,4 +1,8 @@
 // Stand-in for the Delta engine's UI scene: a full-screen panel that is opened and closed and takes gamepad commands; no renderer.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Delta.InputSystem.Buttons;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
@@ -81,9 +85,41 @@ namespace Delta.UserInterface.Scenes
 			return true;
 		}
 
-		/// <summary>The command comes from the highlighted control, else from the active one (a page's bar button).</summary>
+		/// <summary>
+		/// The command comes from the highlighted control, else from the active one (a page's bar button). A scene
+		/// with no command handling of its own (the level test) is driven as a remote drives a plain screen: the
+		/// d-pad moves the highlight over its shown, enabled buttons (in their order) and A presses the highlighted one.
+		/// </summary>
 		internal bool HandleInputCommand(InputCommand command)
 		{
+			if (GetType().GetMethod(nameof(OnHandleInputCommand), BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType == typeof(BaseScene))
+			{
+				List<Button> buttons = new List<Button>();
+				ForEachElement(element =>
+				{
+					Button button = element as Button;
+					if (button != null && button.Enable)
+					{
+						buttons.Add(button);
+					}
+					return true;
+				}, true, false);
+				int index = buttons.IndexOf(BaseElement.HighlightedElement as Button);
+				int step = command.button == GamePadButton.DPadDown || command.button == GamePadButton.DPadRight ? 1
+					: command.button == GamePadButton.DPadUp || command.button == GamePadButton.DPadLeft ? -1 : 0;
+				if (command.button == GamePadButton.A && index >= 0)
+				{
+					buttons[index].OnPressed(command.Position);
+					buttons[index].OnReleased(command.Position);
+					return true;
+				}
+				if (step != 0 && buttons.Count > 0)
+				{
+					BaseElement.HighlightedElement = buttons[index < 0 ? 0 : Math.Max(0, Math.Min(buttons.Count - 1, index + step))];
+					Log.Info("Active control: " + BaseElement.HighlightedElement.GetType().Name + " \"" + ((Button)BaseElement.HighlightedElement).ButtonLabel.Text + "\"");
+					return true;
+				}
+			}
 			return OnHandleInputCommand(BaseElement.HighlightedElement ?? GetActiveElement(), command);
 		}
 	}
