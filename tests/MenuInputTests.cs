@@ -41,7 +41,7 @@ public class MenuInputTests
 	}
 
 	[Fact]
-	public void KeysTypedIntoKeyboardPopupFillPasswordBoxOnEnter()
+	public void KeysTypedIntoKeyboardPopupLessTheBackspacedOneFillPasswordBoxOnEnter()
 	{
 		TextBox box = new TextBox { UsePassword = true };
 		KeyboardPopup popup = null;
@@ -50,8 +50,13 @@ public class MenuInputTests
 			popup = Program.RootScene.GetUIInstance<KeyboardPopup>();
 			Program.RootScene.ShowKeyboard(box);
 			Thread.Sleep(300);
-			Input.Keyboard.InputText += "s3cret";
+			Input.Keyboard.InputText += "s3crets";
 			Thread.Sleep(300);
+			// Backspace deletes the last character typed (the hidden text's too).
+			Input.Keyboard.SetButton(KeyboardButton.Back, true);
+			Thread.Sleep(100);
+			Input.Keyboard.SetButton(KeyboardButton.Back, false);
+			Thread.Sleep(100);
 			Input.Keyboard.SetButton(KeyboardButton.Enter, true);
 			Thread.Sleep(100);
 			Input.Keyboard.SetButton(KeyboardButton.Enter, false);

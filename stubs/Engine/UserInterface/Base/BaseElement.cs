@@ -501,6 +501,11 @@ namespace Delta.UserInterface.Base
 			Tick();
 			foreach (BaseElement child in children.ToArray())
 			{
+				// An element that its own update (or a child's) hid or closed updates no more children.
+				if (!Visible)
+				{
+					return;
+				}
 				child.Update();
 			}
 		}

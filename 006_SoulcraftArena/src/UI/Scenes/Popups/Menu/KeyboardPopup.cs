@@ -733,6 +733,7 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
                     }
                     else if(keyData.KeyboardButton == Delta.InputSystem.Buttons.KeyboardButton.Back)
                     {
+                        ButtonPressed(deleteButton);
                         KeyBoardButtonReleased(deleteButton);
                     }
                     else if(keyData.KeyboardButton == Delta.InputSystem.Buttons.KeyboardButton.Space && textbox.AllowWhitespace == true)
