@@ -122,7 +122,10 @@ namespace Delta.Utilities.Authentication
 
 				var csDecrypt = new CryptoStream(msDecrypt, icd, CryptoStreamMode.Read);
 				output = new byte[dataToDecrypt.Length];
-				csDecrypt.Read(output, 0, output.Length);
+				int total = 0, read;
+				while ((read = csDecrypt.Read(output, total, output.Length - total)) > 0)
+					total += read;
+				Array.Resize(ref output, total);
 			}
 
 			return output;
