@@ -156,8 +156,8 @@ namespace Delta.Utilities.Helpers
         public static int GetNearestMultiple(this int value, int multipleValue)
         {
             // Get low and high values, then find which one is closer.
-            int lowResult = ((int)(value / (float)multipleValue)) * multipleValue;
-            int highResult = (((int)(value / (float)multipleValue)) + 1) * multipleValue;
+            int lowResult = ((int)Math.Floor(value / (float)multipleValue)) * multipleValue;
+            int highResult = (((int)Math.Floor(value / (float)multipleValue)) + 1) * multipleValue;
             return ((highResult - value) >= (value - lowResult) ? lowResult : highResult);
         }
 
