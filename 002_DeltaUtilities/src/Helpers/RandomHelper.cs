@@ -41,7 +41,7 @@ namespace Delta.Utilities.Helpers
         /// <summary>Returns a random integer between "min" and "max". If max is smaller than min it will return just a '0' value.</summary>
         public static int RandomInt(int min, int max)
         {
-            if ((max <= 0) || (min > max))
+            if (min > max)
             {
                 return 0;
             }
