@@ -161,9 +161,9 @@ namespace Delta.Utilities.Helpers
             // Write all values into a string.
             if (a != null)
             {
-                for (int i = 0; i < a.Length; i++)
+                foreach (object value in a)
                 {
-                    arrayData += (arrayData.Length == 0 ? "" : ", ") + (a.GetValue(i) == null ? "null" : a.GetValue(i).WriteInvariantString());
+                    arrayData += (arrayData.Length == 0 ? "" : ", ") + (value == null ? "null" : value.WriteInvariantString());
                 }
             }
 
