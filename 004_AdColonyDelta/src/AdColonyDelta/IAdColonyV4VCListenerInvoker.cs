@@ -99,8 +99,7 @@ namespace AdColonyDelta
     }
 
     /// <summary>
-    /// Carries the reward into a .NET event; the reward is kept in a private field, so handlers
-    /// cannot read it from these arguments.
+    /// Carries the reward into a .NET event; handlers read it through the P0 property.
     /// </summary>
     public class AdColonyV4VCEventArgs : global::System.EventArgs
     {
@@ -110,6 +109,9 @@ namespace AdColonyDelta
         }
 
         global::AdColonyDelta.AdColonyV4VCReward p0;
+        public global::AdColonyDelta.AdColonyV4VCReward P0 {
+            get { return p0; }
+        }
     }
 
     /// <summary>
