@@ -108,6 +108,7 @@ namespace SoulcraftArena.AI.States.Towers
             if (walkPath == null && unit.TargetSpawnPointEntity != null)
             {
                 walkPath = pathfinder.Find(Unit.Position, unit.TargetSpawnPointEntity.Position);
+                currentNodeId = 0;
                 reachedLastNode = false;
                 reachedTargetSpawnPoint = false;
                 Unit.MovementData = ControllerData.Zero;
