@@ -193,8 +193,8 @@ namespace SoulcraftArena.AttributeModifiers
             // Accumulates elapsed time before checking, so one long frame can deal several hits.
             this.currentIntervalTime += Time.TickDelta;
             // Example: Interval 0.5 and an accumulated 1.2 give two hits, leaving 0.2. An Interval
-            // of 0 or below never stops this loop.
-            while (this.currentIntervalTime > this.Interval.Value)
+            // of 0 or below deals no interval damage.
+            while (this.Interval.Value > 0 && this.currentIntervalTime > this.Interval.Value)
             {
                 // Deals a flat Modifier.Value as physical damage, with no caster stats and empty
                 // armor modifiers.
