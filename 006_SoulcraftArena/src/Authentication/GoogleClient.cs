@@ -66,6 +66,10 @@ namespace SoulcraftArena.Authentication
                     activity.OpenGoogleSession();
                 }
             }
+            else
+            {
+                isConnecting = false;
+            }
 
             // Polls every 10 ms until OnConnectionResult clears the flag. If no callback ever
             // arrives, this loop never ends.
