@@ -42,10 +42,10 @@ namespace SoulcraftArena.Components
               if (!skill.CanActivate)
                 return;
               // Stun and silence are read through the caster cast to BasePlayer, so a caster that
-              // is not a player throws here.
+              // is not a player skips this check.
               BasePlayer player = ComponentProperties.GetUnit(ComponentUnitType.Caster) as BasePlayer;
               BaseUnit targetUnit = ComponentProperties.GetUnit(ComponentUnitType.Target);
-              if (player.StatProperties.HasBuff(BuffType.Stun) || player.StatProperties.HasBuff(BuffType.Silence))
+              if (player != null && (player.StatProperties.HasBuff(BuffType.Stun) || player.StatProperties.HasBuff(BuffType.Silence)))
                 return;
               // A client only activates its own character or titan and first sends the event to
               // the server. In any other mode nothing is activated here.
