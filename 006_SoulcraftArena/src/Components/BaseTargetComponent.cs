@@ -59,6 +59,7 @@ namespace SoulcraftArena.Components
 			if (useServerUnitList)
 			{
 				noTargetChecked = false;
+				filteredUnitNetworkIdList.Clear();
 				tickNoTargetComponents = false;
 				DeactivateTickingComponents();
 				Tick();
@@ -151,7 +152,7 @@ namespace SoulcraftArena.Components
 			}
 
 			// The filtered ids are stored for sending on a server, or in the two deathmatch modes.
-			// The list is cleared only in FillUnitList, so repeated ticks add to it.
+			// The list is cleared only on activation, so repeated ticks add to it.
 			if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server ||
 				MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.TeamDeathMatch ||
 				MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.EliteDeathMatch)
