@@ -24,10 +24,10 @@ namespace SoulcraftArena.Components
 
         public override void Activate()
         {
-            // Roll is 1..100 and must be strictly below chance*100: 0.25 gives 24 of 100 rolls,
-            // and 1.0 gives 99.
+            // Roll is 1..100 and must be at most chance*100: 0.25 gives 25 of 100 rolls,
+            // and 1.0 gives 100.
             Random rnd = new Random();
-            if (rnd.Next(1, 101) < (this.ComponentChance.GetValue(this.ComponentProperties, 0)) * 100)
+            if (rnd.Next(1, 101) <= (this.ComponentChance.GetValue(this.ComponentProperties, 0)) * 100)
             {
                 this.ActivateComponents(this.currentComponentList);
             }
