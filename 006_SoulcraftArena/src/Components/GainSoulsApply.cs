@@ -32,9 +32,10 @@ namespace SoulcraftArena.Components
 
         public override void Apply(BaseUnit unit)
         {
+            AddedSouls = false;
             unit.ParentLevel.ForEachEntity(delegate(BaseEntity entity)
             {
-                // AddedSouls is never reset, so this instance pays out only once over its lifetime
+                // AddedSouls is reset on each Apply, so each application pays out once
                 // and only to the first matching player found.
                 if (!AddedSouls)
                 {
