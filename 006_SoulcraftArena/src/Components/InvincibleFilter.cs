@@ -26,6 +26,7 @@ namespace SoulcraftArena.Components
                     if (statBuff != null && statBuff.Type == BuffType.DamageImmune)
                     {
                         newUnitList.Add(unit);
+                        break;
                     }
                 }
             }
