@@ -54,12 +54,12 @@ namespace SoulcraftArena.Components
 			{
 				return;
 			}
-			// The gate passes when the current level equals Level, or when the current level is 0.
-			// Example: Level 2 runs at current levels 2 and 0, not at 3.
+			// The gate passes when the current level equals Level, or when Level is 0.
+			// Example: Level 2 runs only at current level 2, not at 3; Level 0 runs at every level.
 			int currentLevel = (int)ComponentProperties.GetValue(ComponentValueType.Level);
-			// An unset Level resolves to 0, which only passes when the current level is also 0.
+			// An unset Level resolves to 0, which passes at every current level.
 			int comparisonLevel = ParameterInteger.GetValue(Level, ComponentProperties, 0);
-			if (comparisonLevel != currentLevel && currentLevel != 0)
+			if (comparisonLevel != currentLevel && comparisonLevel != 0)
 			{
 				return;
 			}
@@ -77,7 +77,7 @@ namespace SoulcraftArena.Components
 			}
 			int currentLevel = (int)ComponentProperties.GetValue(ComponentValueType.Level);
 			int comparisonLevel = ParameterInteger.GetValue(Level, ComponentProperties, 0);
-			if (comparisonLevel != currentLevel && currentLevel != 0)
+			if (comparisonLevel != currentLevel && comparisonLevel != 0)
 			{
 				return;
 			}
@@ -95,7 +95,7 @@ namespace SoulcraftArena.Components
 			}
 			int currentLevel = (int)ComponentProperties.GetValue(ComponentValueType.Level);
 			int comparisonLevel = ParameterInteger.GetValue(Level, ComponentProperties, 0);
-			if (comparisonLevel != currentLevel && currentLevel != 0)
+			if (comparisonLevel != currentLevel && comparisonLevel != 0)
 			{
 				return;
 			}
@@ -116,7 +116,7 @@ namespace SoulcraftArena.Components
 			}
 			int currentLevel = (int)ComponentProperties.GetValue(ComponentValueType.Level);
 			int comparisonLevel = ParameterInteger.GetValue(Level, ComponentProperties, 0);
-			if (comparisonLevel != currentLevel && currentLevel != 0)
+			if (comparisonLevel != currentLevel && comparisonLevel != 0)
 			{
 				return;
 			}
