@@ -16,7 +16,12 @@ namespace SoulcraftArena.Components
         /// </summary>
         public override void Activate()
         {
-            // Unlike the reset component, the caster is not checked for null before use.
+            // Like the reset component, nothing happens without a caster.
+            if (this.ComponentProperties.GetUnit(ComponentUnitType.Caster) == null)
+            {
+                return;
+            }
+
             ActiveSkill skill = this.ComponentProperties.GetSkill(ComponentSkillType.CurrentSkill);
             // Every skill is deselected first so that only one remains selected afterwards.
             this.ComponentProperties.GetUnit(ComponentUnitType.Caster).SkillSystem.ForEachSkill(delegate(ActiveSkill activeSkill)
