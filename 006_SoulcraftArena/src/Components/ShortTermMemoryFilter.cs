@@ -42,7 +42,7 @@ namespace SoulcraftArena.Components
 
                 // A player whose AlternativePlayer is the remembered unit stands in for it, and
                 // the first such player found is returned on its own.
-                if (memoryModule.ReflectFirstObject<BaseUnit>(key) != player.AlternativePlayer)
+                if (player.AlternativePlayer == null || memoryModule.ReflectFirstObject<BaseUnit>(key) != player.AlternativePlayer)
                     continue;
                     
                 resultList.Add(player);
