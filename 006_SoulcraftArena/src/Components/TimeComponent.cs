@@ -14,6 +14,8 @@ namespace SoulcraftArena.Components
         private const string TickTimeProperty = "TickTime";
         private float remainingTime;
         private float remainingTimeServer;
+        private bool activeWithoutTime;
+        private bool activeWithoutTimeServer;
 
         public ParameterValue TickTime { get; set; }
 
@@ -28,10 +30,12 @@ namespace SoulcraftArena.Components
             {
                 // Server and client timers are kept apart so each mode counts down independently.
                 remainingTimeServer = ParameterValue.GetValue(TickTime, ComponentProperties, 0);
+                activeWithoutTimeServer = remainingTimeServer <= 0;
             }
             else
             {
                 remainingTime = ParameterValue.GetValue(TickTime, ComponentProperties, 0);
+                activeWithoutTime = remainingTime <= 0;
             }
 
             // Children are activated even when TickTime is 0, but then never ticked or rendered.
@@ -76,10 +80,12 @@ namespace SoulcraftArena.Components
             if(IsInServerMode)
             {
                 Deactivate(ref remainingTimeServer);
+                activeWithoutTimeServer = false;
             }
             else
             {
                 Deactivate(ref remainingTime);
+                activeWithoutTime = false;
             }
         }
 
@@ -87,7 +93,8 @@ namespace SoulcraftArena.Components
         {
             // Skips deactivating children that Tick already deactivated on expiry, preventing a
             // second deactivation.
-            if(usedRemainingTime > 0)
+            bool activeWithoutTimer = IsInServerMode ? activeWithoutTimeServer : activeWithoutTime;
+            if(usedRemainingTime > 0 || activeWithoutTimer)
             {
                 DeactivateComponents(currentComponentList);
             }
