@@ -122,6 +122,10 @@ namespace SoulcraftArena.ContentDownloader
         else
           DownloadFailed("Message: " + e.Message + " Status: " + e.Status);
       }
+      catch (Exception e)
+      {
+        DownloadFailed("Message: " + e.Message);
+      }
     }
     
     /// <summary>
