@@ -53,8 +53,8 @@ namespace SoulcraftArena.Effects
 		//Width of the effect
 		private float width;
 		/// <summary>
-		/// Computed once in LoadResources from the center offset at that moment; Activate(Point)
-		/// stores a new offset but does not move this area.
+		/// Computed in LoadResources from the center offset at that moment; Activate(Point)
+		/// moves this area to the new offset.
 		/// </summary>
 		private Rectangle drawArea;
 
@@ -86,6 +86,8 @@ namespace SoulcraftArena.Effects
 			isPlaying = true;
 			currentTime = 0;
 			this.centerOffset = centerOffset;
+			Size size = new Size(drawArea.Width, drawArea.Height);
+			drawArea = new Rectangle(Screen.Area.Center - (Point)(size/2) + centerOffset, size);
 			// Reset to frame 0 and restarted, so a second activation replays from the start
 			// instead of resuming.
 			effectMaterial.SetAnimationFrame(0);
