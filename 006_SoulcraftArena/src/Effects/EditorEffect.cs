@@ -84,8 +84,8 @@ namespace SoulcraftArena.Effects
 				XmlContent xmlContent = new XmlContent(effectName);
 				Load(xmlContent.XmlData, effectName);
 			}
-			// Only the first successful load is kept as the template for clones.
-			if (!LoadedEffects.ContainsKey(effectName) && LoadSuccessful)
+			// Only the first successful plain (non-line) load is kept as the template for clones.
+			if (!isLineEffect && !LoadedEffects.ContainsKey(effectName) && LoadSuccessful)
 				LoadedEffects.Add(effectName, this);
 		}
 
@@ -255,9 +255,9 @@ namespace SoulcraftArena.Effects
 			}
 			EditorEffect eff = null;
 
-			if (!useCache)
+			if (!useCache || isLineEffect)
 			{
-				eff = CreateEffectInstance(effectName);
+				eff = isLineEffect ? new EditorEffect(effectName, true) : CreateEffectInstance(effectName);
 			}
 			else
 			{
@@ -341,8 +341,7 @@ namespace SoulcraftArena.Effects
 		{
 			EditorEffect effect;
 			effect = EditorEffect.Activate(effectName, startPosition, true, true);
-			// With a cached instance of this name, CreateEffectInstance may return a plain
-			// ParticleEffect, leaving lineEffect null.
+			// Line effects are always created fresh, so Effect is an EmitterLineEffect.
 			EmitterLineEffect lineEffect = effect.Effect as EmitterLineEffect;
 			lineEffect.StartPosition = startPosition;
 			lineEffect.EndPosition = endPosition;
