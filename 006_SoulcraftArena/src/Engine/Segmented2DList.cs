@@ -183,7 +183,9 @@ namespace SoulcraftArena.Engine {
 					if (updateItemSegment) {
 						for (int i = 0; i < removeList.Count; i++) {
 							T item = removeList[i];
-							currentSegment.Remove(item);
+							if (currentSegment.Remove(item)) {
+								Count--;
+							}
 						}
 						removeList.Clear();
 					}
@@ -229,7 +231,9 @@ namespace SoulcraftArena.Engine {
 					if (updateItemSegment) {
 						for (int i = 0; i < removeList2.Count; i++) {
 							T item = removeList2[i];
-							currentSegment.Remove(item);
+							if (currentSegment.Remove(item)) {
+								Count--;
+							}
 						}
 						removeList2.Clear();
 					}
@@ -257,6 +261,7 @@ namespace SoulcraftArena.Engine {
 		public T FindNearest(Vector position, float maxDistance) {
 			float shortestDistanceSquared = -1;
 			float distanceSquared;
+			float maxDistanceSquared = maxDistance * maxDistance;
 			T nearestItem = null;
 			int segmentX = GetSegmentX(position.X);
 			int segmentY = GetSegmentY(position.Y);
@@ -264,7 +269,7 @@ namespace SoulcraftArena.Engine {
 			foreach (T item in currentSegment) {
 				distanceSquared = Vector.DistanceSquared(position, item.Position);
 				if ((shortestDistanceSquared < 0 || distanceSquared < shortestDistanceSquared) &&
-				    distanceSquared <= maxDistance) {
+				    distanceSquared <= maxDistanceSquared) {
 					nearestItem = item;
 					shortestDistanceSquared = Vector.DistanceSquared(position, item.Position);
 					if (item.Position == position) {
@@ -283,7 +288,7 @@ namespace SoulcraftArena.Engine {
 						foreach (T item in segments[x + y * width]) {
 							distanceSquared = Vector.DistanceSquared(position, item.Position);
 							if ((shortestDistanceSquared < 0 || distanceSquared < shortestDistanceSquared) &&
-							    distanceSquared <= maxDistance) {
+							    distanceSquared <= maxDistanceSquared) {
 								nearestItem = item;
 								shortestDistanceSquared = Vector.DistanceSquared(position, item.Position);
 							}
@@ -300,7 +305,7 @@ namespace SoulcraftArena.Engine {
 				foreach (T item in segments[i]) {
 					distanceSquared = Vector.DistanceSquared(position, item.Position);
 					if ((shortestDistanceSquared < 0 || distanceSquared < shortestDistanceSquared) &&
-					    distanceSquared <= maxDistance) {
+					    distanceSquared <= maxDistanceSquared) {
 						nearestItem = item;
 						shortestDistanceSquared = Vector.DistanceSquared(position, item.Position);
 					}
