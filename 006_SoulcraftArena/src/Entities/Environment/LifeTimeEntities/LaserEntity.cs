@@ -180,7 +180,10 @@ namespace SoulcraftArena.Entities.Environment.LifeTimeEntities
       }
 
       // start default rotation
-      this.defaultRotation = this.Orientation.Z;
+      if (!this.firing)
+      {
+        this.defaultRotation = this.Orientation.Z;
+      }
 
       // set oriented rotation
       this.Orientation = new Vector(0f, 0f, zRotation);
