@@ -160,9 +160,10 @@ namespace SoulcraftArena.Entities
 
             if (ParentLevel != null)
             {
-                // The physics object owns movement: the entity position is pulled from it every
-                // tick, so it must exist by the first tick after ParentLevel is set.
-                base.Position = physicObject.Position;
+                // The physics object owns movement: when it exists, the entity position is pulled
+                // from it every tick.
+                if (physicObject != null)
+                    base.Position = physicObject.Position;
 
                 // The ground ray is cast only after movement, so an entity at rest costs no ray
                 // cast.
