@@ -279,7 +279,7 @@ namespace SoulcraftArena.Entities.Projectiles
                             // Probe points are checked from the oldest (farthest back) to the
                             // current one, so the point that was reached first in the tick gets
                             // the hit.
-                            for (int index = hitRoute.Count - 1; index >= 0; index--)
+                            for (int index = hitRoute.Count - 1; index >= 0 && !wasHit; index--)
                             {
                                 // Points reached earlier in the tick get a longer
                                 // render-deactivate delay. Example: with 4 points, index 3 gives
@@ -310,8 +310,7 @@ namespace SoulcraftArena.Entities.Projectiles
                                             wasHit = OnHit(filterList[0], renderDeactivate);
                                             // Returning false stops the entity scan once OnHit
                                             // reports a hit. The outer loop over probe points
-                                            // keeps running, though, and can call OnHit again for
-                                            // another point.
+                                            // then stops as well.
                                             return !wasHit;
                                         }
                                     }
@@ -322,9 +321,9 @@ namespace SoulcraftArena.Entities.Projectiles
                         }
                     }
 
-                    // Timeout checks run even after a hit in this same tick. They can call OnHit a
-                    // second time and replace hitUnit with null, so the hit turns into a timeout.
-                    if (!infiniteDuration)
+                    // Timeout checks are skipped after a hit in this same tick, so the hit is not
+                    // turned into a timeout.
+                    if (!infiniteDuration && !wasHit)
                     {
                         remainingDuration -= Time.TickDelta;
 
@@ -334,7 +333,7 @@ namespace SoulcraftArena.Entities.Projectiles
                         }
                     }
 
-                    if (!infiniteDistance)
+                    if (!infiniteDistance && !wasHit)
                     {
                         if (remainingDistance <= 0)
                         {
