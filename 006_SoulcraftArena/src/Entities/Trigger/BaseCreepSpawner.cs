@@ -60,6 +60,11 @@ namespace SoulcraftArena.Entities.Trigger
         /// The first wave delay.
         /// </summary>
         private const string FirstWaveDelayProperty = "FirstWaveDelay";
+
+        /// <summary>
+        /// The number of waves to increase the level.
+        /// </summary>
+        private const string IncreaseLevelAfterWaveProperty = "IncreaseLevelAfterWave";
         #endregion
 
         #region Properties
@@ -308,7 +313,11 @@ namespace SoulcraftArena.Entities.Trigger
 
             if (info.CheckVersion(158))
             {
-                this.FirstWaveDelay = float.Parse(node.GetAttribute(FirstWaveDelayProperty, false), CultureInfo.InvariantCulture.NumberFormat);
+                int increaseLevelAfterWave;
+                if (int.TryParse(node.GetAttribute(IncreaseLevelAfterWaveProperty, false), NumberStyles.Integer, CultureInfo.InvariantCulture, out increaseLevelAfterWave))
+                {
+                    this.IncreaseLevelAfterWave = increaseLevelAfterWave;
+                }
             }
         }
 
@@ -327,6 +336,7 @@ namespace SoulcraftArena.Entities.Trigger
             }
 
             node.AddAttribute(FirstWaveDelayProperty, this.FirstWaveDelay.ToString(CultureInfo.InvariantCulture.NumberFormat));
+            node.AddAttribute(IncreaseLevelAfterWaveProperty, this.IncreaseLevelAfterWave.ToString(CultureInfo.InvariantCulture));
 
             return node;
         }
