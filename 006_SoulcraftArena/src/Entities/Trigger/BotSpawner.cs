@@ -220,7 +220,7 @@ namespace SoulcraftArena.Entities.Trigger
                 }
                 else
                 {
-                    spawnPointCount = this.SpawnPointList.Count + this.SecondarySpawnPoints.Count - 1;
+                    spawnPointCount = this.SpawnPointList.Count + this.SecondarySpawnPoints.Count;
                 }
 
                 if (creep == null || spawnPointCount <= 0)
