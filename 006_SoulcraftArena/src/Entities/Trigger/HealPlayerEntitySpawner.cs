@@ -135,7 +135,7 @@ namespace SoulcraftArena.Entities.Trigger
                 
                 // If HealEntityToSpawn is null and nothing was spawned before,
                 // spawnedHealPlayerEntity is null here.
-                if (!spawnedHealPlayerEntity.IsPickedUp)
+                if (spawnedHealPlayerEntity != null && !spawnedHealPlayerEntity.IsPickedUp)
                 {
                     isSpawning = false;
                 }
