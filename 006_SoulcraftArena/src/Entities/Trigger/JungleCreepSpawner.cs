@@ -238,14 +238,16 @@ namespace SoulcraftArena.Entities.Trigger
                 this.timeSinceLastWave = 0;
 
                 this.isSpawning = true;
+                if (this.firstWave)
+                    CurrentCreepLevel = (int)this.ParentLevel.GameMode.GameModeSettings.GetStat(GameModeScaleProperties.JungleCreepStartLevel);
                 this.firstWave = false;
 
                 this.currentWave += 1;
             }
             else
             {
-                // Applied while the first wave spawns; firstWave is already cleared when
-                // isSpawning is set, so this only holds if firstWave is set again while spawning.
+                // The start level is set when the first wave starts; this covers firstWave being
+                // set again while spawning.
                 if (this.firstWave)
                     CurrentCreepLevel = (int)this.ParentLevel.GameMode.GameModeSettings.GetStat(GameModeScaleProperties.JungleCreepStartLevel);
 
