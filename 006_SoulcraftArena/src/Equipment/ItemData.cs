@@ -96,6 +96,7 @@ namespace SoulcraftArena.Equipment
         #endregion Properties
 
         private const string DescriptionProperty = "Description";
+        private string descriptionKey;
         private const string MaterialNameProperty = "MaterialName";
         private const string ItemIdentifierProperty = "ItemIdentifier";
         private const string TierProperty = "Tier";
@@ -173,7 +174,7 @@ namespace SoulcraftArena.Equipment
             if (info.Mode == LoadSaveMode.Save)
             {
                 NumberFormatInfo format = CultureInfo.InvariantCulture.NumberFormat;
-                node.AddAttribute(DescriptionProperty, Description);
+                node.AddAttribute(DescriptionProperty, descriptionKey != null && Delta.UserInterface.I18n.Localization.Get(descriptionKey) == Description ? descriptionKey : Description);
                 node.AddAttribute(MaterialNameProperty, MaterialName);
                 node.AddAttribute(SoulPriceProperty, InGameSoulPrice.ToString(format));
                 node.AddAttribute(ItemIdentifierProperty, ItemFileName);
@@ -191,7 +192,8 @@ namespace SoulcraftArena.Equipment
             NumberFormatInfo format = CultureInfo.InvariantCulture.NumberFormat;
             // The description in the file is a localization key; the stored text is the translated
             // string.
-            Description = Delta.UserInterface.I18n.Localization.Get(node.GetAttribute(DescriptionProperty, false));
+            descriptionKey = node.GetAttribute(DescriptionProperty, false);
+            Description = Delta.UserInterface.I18n.Localization.Get(descriptionKey);
             MaterialName = node.GetAttribute(MaterialNameProperty, false);
             // SoulPrice must be present and numeric or int.Parse throws.
             InGameSoulPrice = int.Parse(node.GetAttribute(SoulPriceProperty, false), format);
