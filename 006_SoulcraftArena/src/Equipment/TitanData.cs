@@ -153,6 +153,7 @@ namespace SoulcraftArena.Equipment
                 node.AddAttribute(TitanUIMeshNameProperty, UIMeshName);
                 node.AddAttribute(TitanCategoryProperty, Category);
                 node.AddAttribute(TitanTileMaterialNameProperty, TileMaterialName);
+                node.AddAttribute(TitanWideTileMaretialNameProperty, WideTileMaterialName);
                 node.AddAttribute(TitanInactiveMaterialNameProperty, InactiveMaterialName);
                 node.AddAttribute(TitanMenuEffectNameProperty, MenuEffectName);
                 node.AddAttribute(TitanActivationSkillNameNameProperty, ActivationSkill);
