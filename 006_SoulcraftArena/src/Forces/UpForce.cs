@@ -95,10 +95,12 @@ namespace SoulcraftArena.Forces
                 if (keepScale <= ForceReductionMultiplier)
                 {
                     keepUpTime -= Time.TickDelta;
+                    activeTime -= Time.TickDelta;
 
                     if (keepUpTime < 0.0f)
                     {
                         isFlyDown = true;
+                        activeTime += Time.TickDelta;
                     }
                 }
                 else
