@@ -85,8 +85,11 @@ namespace SoulcraftArena.GameTracking
             else if (playerToCheck == killEvent.Casualty)
             {
                 // Self kills land here as deaths, because the first branch excludes Killer equal
-                // to Casualty.
-                this.Deads++;
+                // to Casualty. Deaths of the alternative player are not counted.
+                if (playerToCheck == this.player)
+                {
+                    this.Deads++;
+                }
             }
             else if (casualtyMemory != null)
             {
