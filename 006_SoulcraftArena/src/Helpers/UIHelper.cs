@@ -21,7 +21,7 @@ namespace SoulcraftArena.Helpers
             // throwing. An empty bar gives -1 here, so the loop ends at once and -1 is returned.
             int initIndex = Math.Min(startIndex, buttonBar.Count - 1);
             var callRecursevly = false;
-            while (initIndex < buttonBar.Count)
+            while (buttonBar.Count > 0 && initIndex < buttonBar.Count)
             {
                 var button = buttonBar[initIndex];
                 if (IsButtonAvailable(buttonBar[initIndex]))
