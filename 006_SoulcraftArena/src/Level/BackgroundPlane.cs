@@ -785,6 +785,7 @@ namespace SoulcraftArena.Level
 				this.tessellationIterations = 0;
 				this.WaveHeight = 0;
 				this.unLit = true;
+				this.material = null;
 			}
 			this.ReInitialize();
 		}
