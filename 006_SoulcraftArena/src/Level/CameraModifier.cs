@@ -227,6 +227,7 @@ namespace SoulcraftArena.Level
         {
             // Removes the accumulated shake offset. Any zoom offset is not reversed here.
             this.TranslateCamera(new Vector(-this.lastShakeDistance, 0, 0));
+            this.lastShakeDistance = 0f;
 
             if (this.ZoomDistance != 0)
             {
