@@ -57,7 +57,7 @@ namespace SoulcraftArena.Level.GameModes
                 SettingValue =
                     (GameModeTypeListProperties)Enum.Parse(typeof(GameModeTypeListProperties), node.GetAttribute(StatTypeProperty, false));
 
-                info.ListFromXml<TypeWrapper>(node, ValueProperty);
+                Value = (List<TypeWrapper>)info.ListFromXml<TypeWrapper>(node, ValueProperty);
             }
         }
 
