@@ -38,8 +38,10 @@ namespace SoulcraftArena.Level
 
     public void Dispose()
     {
-      SceneRT.DisposeTexture();
-      VisibilityRT.DisposeTexture();
+      if (SceneRT != null)
+        SceneRT.DisposeTexture();
+      if (VisibilityRT != null)
+        VisibilityRT.DisposeTexture();
     }
   }
 }
