@@ -28,7 +28,7 @@ namespace SoulcraftArena.Multiplayer.Interpolation
 				return currentValue;
 			}
 
-			float change = changePerSec;
+			float change = MathHelper.Abs(changePerSec);
 
 			float oldAngle = AngleHelper.AngleFromDirection(currentValue);
 			float targetAngle = AngleHelper.AngleFromDirection(targetValue);
@@ -39,8 +39,8 @@ namespace SoulcraftArena.Multiplayer.Interpolation
 			// of overshooting.
 			if (MathHelper.Abs(delta) >= change * Time.TickDelta)
 			{
-				// changePerSec may be signed, so Sign(delta) alone need not pick the turn
-				// direction.
+				// changePerSec may be signed, so only its magnitude is used and Sign(delta)
+				// picks the turn direction.
 				targetAngle = oldAngle + MathHelper.Sign(delta) * change * Time.TickDelta;
 			}
 			else
