@@ -216,17 +216,24 @@ namespace SoulcraftArena.Multiplayer.Messages
 				{
 					//read all stored updates on the server
 					//or when no client buffering
-					foreach (var updateBytes in storedUpdateList)
+					try
 					{
-						ProcessDataBytes(updateBytes);
+						foreach (var updateBytes in storedUpdateList)
+						{
+							ProcessDataBytes(updateBytes);
+						}
 					}
-					storedUpdateList.Clear();
+					finally
+					{
+						storedUpdateList.Clear();
+					}
 				}
 				else
 				{
 					//only read one update per game thread cycle if client
-					ProcessDataBytes(storedUpdateList[0]);
+					byte[] updateBytes = storedUpdateList[0];
 					storedUpdateList.RemoveAt(0);
+					ProcessDataBytes(updateBytes);
 				}
 			}
 
