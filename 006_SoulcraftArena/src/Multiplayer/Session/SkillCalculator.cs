@@ -116,9 +116,13 @@ namespace SoulcraftArena.Multiplayer.Session
 						return;
 					}
 					
-					// Can be zero or negative, which then flips or blows up the player scores
-					// divided by it below.
+					// A zero or negative value makes the game invalid, since the player scores
+					// are divided by it below.
 					teamWeightedScore[team] = (teamKills[team] * WeightKills - teamDeaths[team] * WeightDeaths + teamAssists[team] * WeightAssists + teamMinions[team] * WeightMinions) / WeightSum;
+					if (teamWeightedScore[team] <= 0f)
+					{
+						tooLowActivity = true;
+					}
 				});
 
 			if (tooLowActivity)
