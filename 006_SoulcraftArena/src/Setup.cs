@@ -126,7 +126,11 @@ namespace SoulcraftArena
 
                 return smallDevice;
             }
-            set { smallDevice = value; }
+            set
+            {
+                smallDevice = value;
+                smallDeviceLoaded = true;
+            }
         }
 
         public static bool PreloadAllAtStart
@@ -143,7 +147,11 @@ namespace SoulcraftArena
 
                 return preloadAllAtStart;
             }
-            set { preloadAllAtStart = value; }
+            set
+            {
+                preloadAllAtStart = value;
+                preloadAllAtStartLoaded = true;
+            }
         }
 
         public static bool RenderDebug
