@@ -804,7 +804,7 @@ namespace SoulcraftArena.Skills
             this.UpdateAnimationDuration(byServer);
 
             // Check if the cooldown on local clients is set back on their local skill by the server within the given setback time.
-            if (this.Caster.IsOwnMultiplayerCharacterOrTitan && this.MainSkillActionContainer.RemainingState != null && this.MainSkillActionContainer.RemainingStateServer != null)
+            if (caster != null && caster.IsOwnMultiplayerCharacterOrTitan && this.MainSkillActionContainer.RemainingState != null && this.MainSkillActionContainer.RemainingStateServer != null)
             {
                 // A difference of more than one second between the local and server cooldown is
                 // tolerated for the setback window. The local value is overwritten with the server
