@@ -227,9 +227,8 @@ namespace SoulcraftArena.Skills
 			remToUse.RemainingAnimationDuration = GetValue(SkillValueType.AnimationDuration);
 			remToUse.RemainingComboLifeTime = GetValue(SkillValueType.ComboLifetime);
 
-			// This compares the caster with OwnCharacter only, unlike the other branches, which
-			// also accept the own titan.
-			if (MultiplayerSystem.Instance.OwnCharacter == Caster && byServer)
+			// Like the other branches, this accepts both the own character and the own titan.
+			if (this.Caster.IsOwnMultiplayerCharacterOrTitan && byServer)
 			{
 				this.IsActiveServer = true;
 
