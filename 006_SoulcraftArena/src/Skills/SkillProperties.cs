@@ -83,7 +83,7 @@ namespace SoulcraftArena.Skills
                                 // Titan example: the stat is 1.0 and TitanCooldownUpgraded is 8,
                                 // so 1 - 0.0125 * 8 = 0.9, and a base cooldown of 10 becomes 9. At
                                 // 80 upgrades the factor reaches 0.
-                                case CooldownType.Titan: return this.Values[(int)skillValueType] * (caster != null ? caster.StatProperties.GetStat(Entities.Units.StatType.TitanCooldownReduction) * (caster is Entities.Units.Player.BasePlayer ? 1.0f - 0.0125f * (caster as Entities.Units.Player.BasePlayer).CharacterData.TitanCooldownUpgraded : 1.0f) : 1.0f);
+                                case CooldownType.Titan: return this.Values[(int)skillValueType] * (caster != null ? caster.StatProperties.GetStat(Entities.Units.StatType.TitanCooldownReduction) * (caster is Entities.Units.Player.BasePlayer && (caster as Entities.Units.Player.BasePlayer).CharacterData != null ? 1.0f - 0.0125f * (caster as Entities.Units.Player.BasePlayer).CharacterData.TitanCooldownUpgraded : 1.0f) : 1.0f);
                                 case CooldownType.ActiveItem: return this.Values[(int)skillValueType] * (caster != null ? caster.StatProperties.GetStat(Entities.Units.StatType.ActiveItemCooldownReduction) : 1.0f);
                             }
                         }
