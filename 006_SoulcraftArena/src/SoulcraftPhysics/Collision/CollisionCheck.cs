@@ -216,9 +216,9 @@ namespace SoulcraftPhysics.Collision
             Vector tri2 = triangle.LastPosition + triangle.Edge1;
 
             bool foundCollision = false;
-            // Starting above 1 lets GetLowestRoot accept any edge root below 2; later edges then
+            // Starting at 1 lets GetLowestRoot accept only edge roots below 1; later edges then
             // must beat the earlier best.
-            t0 = 2;
+            t0 = 1;
             Vector edge = triangle.Edge0;
             Vector toOrigin = Vector.Zero;
             float a, b, c;
@@ -317,7 +317,7 @@ namespace SoulcraftPhysics.Collision
             {
                 float t;
                 Triangle triangle = octree.GetTriangle(intersectedIndices[i]);
-                if (Intersect(ray, triangle, out t) && (t < bestFrac))
+                if (Intersect(ray, triangle, out t) && t >= 0 && (t < bestFrac))
                 {
                     collidedTrianglesCount++;
                     bestFrac = t;
@@ -326,8 +326,8 @@ namespace SoulcraftPhysics.Collision
                 }
             }
 
-            // Returns true whenever bestFrac is finite, even if no triangle in this mesh beat it.
-            if (bestFrac < float.MaxValue)
+            // Returns true only when a triangle in this mesh beat the passed bestFrac.
+            if (collidedTrianglesCount > 0)
             {
                 return true;
             }
@@ -350,7 +350,7 @@ namespace SoulcraftPhysics.Collision
             {
                 float t;
                 Triangle triangle = octree.GetTriangle(intersectedIndices[i]);
-                if (Intersect(ray, triangle, out t) && (t < t2))
+                if (Intersect(ray, triangle, out t) && t >= 0 && (t < t2))
                 {
                     t2 = t;
                     position = ray.Position + ray.Direction * t2;
@@ -475,8 +475,8 @@ namespace SoulcraftPhysics.Collision
 
             float a = direction.LengthSquared;
             float t = float.MaxValue;
-            // This compares the squared length of Direction with the squared radius.
-            if (a < rSquare)
+            // This compares the squared distance from the ray origin to the centre with the squared radius.
+            if (diff.LengthSquared < rSquare)
             {
                 t = 0f;
                 return false; // ray is inside the sphere
