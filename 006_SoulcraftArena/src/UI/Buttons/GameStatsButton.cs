@@ -238,13 +238,15 @@ namespace SoulcraftArena.UI.Buttons
                 this.farmLabel.Text = this.caster.ParentLevel.PlayerStatProcessors[this.caster].Farm.ToString();
 			}
 
-			// The direct cast throws if the override scene is some other kind of scene; only null
-			// is handled.
-			GameScene gameScene = (GameScene)Program.OverrideScene;
+			// Any override scene that is not a game scene yields null and the time display is skipped.
+			GameScene gameScene = Program.OverrideScene as GameScene;
 			if (gameScene != null)
 			{
-				this.timeLabel.Text = gameScene.GameTimeProcessor.GetTimeString((int)Program.RootScene.Level.GameMode.MaximumGameTime, (int)Program.RootScene.Level.GameMode.AttackStateNexusTurretTime);
-				this.timeLabel.FontColor = gameScene.GameTimeProcessor.GetTimeColor((int)Program.RootScene.Level.GameMode.MaximumGameTime, (int)Program.RootScene.Level.GameMode.AttackStateNexusTurretTime);
+				if (Program.RootScene.Level != null)
+				{
+					this.timeLabel.Text = gameScene.GameTimeProcessor.GetTimeString((int)Program.RootScene.Level.GameMode.MaximumGameTime, (int)Program.RootScene.Level.GameMode.AttackStateNexusTurretTime);
+					this.timeLabel.FontColor = gameScene.GameTimeProcessor.GetTimeColor((int)Program.RootScene.Level.GameMode.MaximumGameTime, (int)Program.RootScene.Level.GameMode.AttackStateNexusTurretTime);
+				}
 
                 // With the point system on, the team points are shown every tick. Otherwise, once
                 // per second, the labels show how many players are on each team.
