@@ -125,6 +125,16 @@ namespace SoulcraftArena.UI.Buttons
         private Label goldPriceLabel;
 
         /// <summary>
+        /// A value indicating whether the skill button's active material margin was enlarged.
+        /// </summary>
+        private bool activeMarginEnlarged;
+
+        /// <summary>
+        /// A value indicating whether the extra active material margin was added on resizing.
+        /// </summary>
+        private bool activeMaterialsEnlarged;
+
+        /// <summary>
         /// Gets the pressed.
         /// </summary>
         /// <value>The pressed.</value>
@@ -403,13 +413,16 @@ namespace SoulcraftArena.UI.Buttons
 
             this.cooldownPanel.DefaultMaterial.Name = CooldownMaterialName;
 
-            // This grows the active material margin by 12.3 percent on each call, so repeated
-            // Apply calls compound it: twice gives about 1.261.
-            this.button.ActiveMaterial.Margin = new Margin(
-                this.button.ActiveMaterial.Margin.Left * 1.123f,
-                this.button.ActiveMaterial.Margin.Top * 1.123f,
-                this.button.ActiveMaterial.Margin.Right * 1.123f,
-                this.button.ActiveMaterial.Margin.Bottom * 1.123f);
+            // This grows the active material margin by 12.3 percent once, on the first call.
+            if (!this.activeMarginEnlarged)
+            {
+                this.activeMarginEnlarged = true;
+                this.button.ActiveMaterial.Margin = new Margin(
+                    this.button.ActiveMaterial.Margin.Left * 1.123f,
+                    this.button.ActiveMaterial.Margin.Top * 1.123f,
+                    this.button.ActiveMaterial.Margin.Right * 1.123f,
+                    this.button.ActiveMaterial.Margin.Bottom * 1.123f);
+            }
         }
 
         /// <summary>
@@ -654,6 +667,8 @@ namespace SoulcraftArena.UI.Buttons
                     this.ResizeElement(child, widthFactor, heightFactor);
                     return true;
                 }, true);
+
+                this.activeMaterialsEnlarged |= widthFactor > 0f && heightFactor > 0f;
             }
 
             base.HandleDirtyFlag();
@@ -683,8 +698,9 @@ namespace SoulcraftArena.UI.Buttons
 
                 if (element.ActiveMaterial != null)
                 {
-                    // Active materials get an extra 20 percent margin on top of the scaling.
-                    element.ActiveMaterial.Margin = new Margin(element.ActiveMaterial.Margin.Left * widthFactor * 1.2f, element.ActiveMaterial.Margin.Top * heightFactor * 1.2f, element.ActiveMaterial.Margin.Right * widthFactor * 1.2f, element.ActiveMaterial.Margin.Bottom * heightFactor * 1.2f);
+                    // Active materials get an extra 20 percent margin on top of the scaling on the first pass.
+                    float extra = this.activeMaterialsEnlarged ? 1f : 1.2f;
+                    element.ActiveMaterial.Margin = new Margin(element.ActiveMaterial.Margin.Left * widthFactor * extra, element.ActiveMaterial.Margin.Top * heightFactor * extra, element.ActiveMaterial.Margin.Right * widthFactor * extra, element.ActiveMaterial.Margin.Bottom * heightFactor * extra);
                 }
 
                 if (element.GetType() == typeof(Label))
