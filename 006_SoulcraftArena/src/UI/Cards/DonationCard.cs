@@ -123,6 +123,7 @@ namespace SoulcraftArena.UI.Cards
                     this.Load();
 
                     this.AssignReferences();
+                    this.State = this.state;
 
                     this.Visible = true;
                 }
