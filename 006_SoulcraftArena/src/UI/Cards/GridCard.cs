@@ -306,7 +306,7 @@ namespace SoulcraftArena.UI.Cards
 				int lastIndex;
 				int elementIndex = GetSelectedIndex(out firstIndex, out lastIndex);
 
-				if ((elementIndex - firstIndex) < grid.RowCount)
+				if ((elementIndex - firstIndex) < grid.ColumnCount)
 				{
 					return true;
 				}
@@ -348,7 +348,7 @@ namespace SoulcraftArena.UI.Cards
 				int firstIndex;
 				int elementIndex = GetSelectedIndex(out firstIndex, out lastIndex);
 
-				if ((lastIndex - elementIndex) < grid.RowCount)
+				if ((lastIndex - elementIndex) < grid.ColumnCount)
 				{
 					return true;
 				}
@@ -372,7 +372,7 @@ namespace SoulcraftArena.UI.Cards
 				int newIndex = elementIndex;
 
 				// Stick input under DirectionThreshold on an axis is ignored. Horizontal moves one
-				// tile and vertical moves one RowCount, with positive Y going up.
+				// tile and vertical moves one row of ColumnCount tiles, with positive Y going up.
 				if (direction.X > DirectionThreshold)
 				{
 					newIndex += 1;
@@ -384,11 +384,11 @@ namespace SoulcraftArena.UI.Cards
 
 				if (direction.Y > DirectionThreshold)
 				{
-					newIndex -= grid.RowCount;
+					newIndex -= grid.ColumnCount;
 				}
 				else if (direction.Y < -DirectionThreshold)
 				{
-					newIndex += grid.RowCount;
+					newIndex += grid.ColumnCount;
 				}
 
 				// Clamping against the whole list lets a move cross a page boundary. It stops at
