@@ -94,6 +94,7 @@ namespace SoulcraftArena.UI.Cards
 			// preview method sets a model again.
 			previewModel = null;
 			previewEffect = null;
+			imagePanel.Size = originalIconScale;
 			// Notification and locked cards both show the locked chest art, even when the reward
 			// is already claimed.
 			if (IsNotification || IsLocked)
@@ -172,11 +173,15 @@ namespace SoulcraftArena.UI.Cards
 			}
 			levelLabel.Text = reward.RewardLevel.ToString();
 			// Item chests show a fixed text and no level, replacing the unlock text set in
-			// AssignReferences. The text stays replaced even if a later reward is of another type.
+			// AssignReferences. Other reward types get the unlock text back.
 			if (reward.RewardType == RewardTypes.ItemReward)
 			{ 
 				unlockLabel.Text = "5 Random Items";
 				levelLabel.Text = "";
+			}
+			else
+			{
+				unlockLabel.Text = Localization.Get("unlock_at_level");
 			}
 		}
 
