@@ -168,9 +168,11 @@ namespace SoulcraftArena.UI.Controls
 		public override void LoadFromXml(Delta.Utilities.Xml.XmlNode node, Delta.Utilities.Xml.XmlInfo info) {
 			base.LoadFromXml(node, info);
 
-			// Read in every mode, although the save writes these attributes only in XmlFile mode.
-			EmptyIconSize = Size.FromString(node.GetAttribute(EmptyIconSizeProperty, false));
-			FullIconSize = Size.FromString(node.GetAttribute(FullIconSizeProperty, false));
+			// Read only in XmlFile mode, matching the save, which writes these attributes only then.
+			if (info.Mode == LoadSaveMode.XmlFile) {
+				EmptyIconSize = Size.FromString(node.GetAttribute(EmptyIconSizeProperty, false));
+				FullIconSize = Size.FromString(node.GetAttribute(FullIconSizeProperty, false));
+			}
 			var emptyIcon = info.ListFromXml<Material>(node, EmptyIconProperty);
 			// An empty list keeps the icon set by the constructor instead of setting it to null.
 			if (emptyIcon.Count > 0) {
