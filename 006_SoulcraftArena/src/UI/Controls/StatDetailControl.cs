@@ -45,19 +45,21 @@ namespace SoulcraftArena.UI.Controls
 		        // Shows at most two decimals: 12.345 gives "12.35" and 12 gives "12".
 		        this.statValueLabel.Text = stat.Value.ToString("0.##");
 
-		        // A zero scale hides the label. A nonzero scale never sets Visible back to true,
-		        // so reusing a row after a zero scale leaves it hidden. The bonus uses default
+		        // A zero scale hides the label and a nonzero scale shows it again. The bonus uses default
 		        // formatting: Value 10 with scale 0.15 gives "+1.5".
+		        this.statSkillALabel.Visible = scaleA != 0f;
 		        if (scaleA != 0f)
 		            this.statSkillALabel.Text = "+" + (stat.Value * scaleA).ToString();
 		        else
 		            this.statSkillALabel.Visible = false;
 
+                this.statSkillBLabel.Visible = scaleB != 0f;
                 if (scaleB != 0f)
                     this.statSkillBLabel.Text = "+" + (stat.Value * scaleB).ToString();
                 else
                     this.statSkillBLabel.Visible = false;
 
+                this.statSkillCLabel.Visible = scaleC != 0f;
                 if (scaleC != 0f)
                     this.statSkillCLabel.Text = "+" + (stat.Value * scaleC).ToString();
                 else
