@@ -464,24 +464,27 @@ namespace SoulcraftArena.UI.InGame
                 winRewardNumberLabel.Text = (lastContibutionData.MatchGold * 2).ToString();
                 vaultRewardNumberLabel.Text = lastContibutionData.WinStreak + "/3";
 
-                star3Panel.DefaultMaterial.Name = winStar;
-                star3Panel.ActiveMaterial.Name = winStar;
-                currentFadingInPanel = star3Panel;
-                currentFadeValue = 0;
+                if (lastContibutionData.WinStreak >= 3)
+                {
+                    star3Panel.DefaultMaterial.Name = winStar;
+                    star3Panel.ActiveMaterial.Name = winStar;
+                    currentFadingInPanel = star3Panel;
+                    currentFadeValue = 0;
 
-                vaultRewardNumberLabel.Visible=false;
-                vaultRewardGoldIcon.Visible = false;
+                    vaultRewardNumberLabel.Visible=false;
+                    vaultRewardGoldIcon.Visible = false;
 
-                vaultRewardTopLabel.Visible = true;
+                    vaultRewardTopLabel.Visible = true;
 
-                vaultRewardTopLabel.Text = Localization.Get("menu_ingame_winstreak_congrats");
-                vaultRewardLabel.Text = Localization.Get("menu_ingame_winstreak_unlocked");
+                    vaultRewardTopLabel.Text = Localization.Get("menu_ingame_winstreak_congrats");
+                    vaultRewardLabel.Text = Localization.Get("menu_ingame_winstreak_unlocked");
 
-                vaultRewardNumberLabel.FontColor=new Color(1,1,0);
-                vaultRewardTopLabel.FontColor=new Color(1,1,0);
-                vaultRewardLabel.FontColor=new Color(1,1,0);
-                winRewardNumberLabel.FontColor=new Color(1,1,0);
-                winRewardLabel.FontColor=new Color(1,1,0);
+                    vaultRewardNumberLabel.FontColor=new Color(1,1,0);
+                    vaultRewardTopLabel.FontColor=new Color(1,1,0);
+                    vaultRewardLabel.FontColor=new Color(1,1,0);
+                    winRewardNumberLabel.FontColor=new Color(1,1,0);
+                    winRewardLabel.FontColor=new Color(1,1,0);
+                }
 
                 SoulcraftLevel level = player.ParentLevel;
                 // After a defeat, the star fade is skipped by starting fully opaque.
@@ -608,7 +611,7 @@ namespace SoulcraftArena.UI.InGame
 
 			// Reaching the next level's threshold increments the level and zeroes every shown
 			// counter. Any pending tmp amounts then keep counting into the new level.
-			int finalPlayerXp = currentPlayerXp + currentBaseXp + currentBonusXp + currentXpBooster;
+			int finalPlayerXp = currentPlayerXp + currentBaseXp + currentBonusXp + currentCommunityBoostXp + currentXpBooster;
 			if (finalPlayerXp >= xpToNextLevel)
 			{
 				accountLevel++;
