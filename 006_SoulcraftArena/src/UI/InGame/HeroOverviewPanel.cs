@@ -33,10 +33,11 @@ namespace SoulcraftArena.UI.InGame
     }
 
     /// <summary>
-    /// This constructor does not chain to the base constructor taking constructFromContent, so that
-    /// flag is not passed on.
+    /// This constructor chains to the base constructor taking constructFromContent, so that
+    /// flag is passed on.
     /// </summary>
     public HeroOverviewPanel(bool constructFromContent, Hud setHud)
+      : base(constructFromContent)
     {
       this.contentName = "HeroOverviewPanel";
       this.closeOnGamepadB = false;
