@@ -211,11 +211,13 @@ namespace SoulcraftArena.UI.InGame
             {
                 if (InputHelper.Check(GameInputAction.MenuPadUp))
                 {
+                    this.exitButton.Active = false;
                     this.selectedGamePadIndex--;
                 }
 
                 if (InputHelper.Check(GameInputAction.MenuPadDown))
                 {
+                    this.exitButton.Active = false;
                     this.selectedGamePadIndex++;
                 }
 
