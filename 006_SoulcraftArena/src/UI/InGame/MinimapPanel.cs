@@ -311,7 +311,7 @@ namespace SoulcraftArena.UI.InGame
 
                 // Subtracts half the frame size so it is centred on the camera target.
                 var drawPoint = DrawArea.TopLeft + new Point(DrawArea.Width - x * DrawArea.Width - minimapCameraBorderPanel.Size.WidthHalf * ScaleOrientationFactor,
-                    DrawArea.Height - y * DrawArea.Width - minimapCameraBorderPanel.Size.HeightHalf * ScaleOrientationFactor);
+                    DrawArea.Height - y * DrawArea.Height - minimapCameraBorderPanel.Size.HeightHalf * ScaleOrientationFactor);
 
                 minimapCameraBorderPanel.Margin = new Margin(drawPoint.X, drawPoint.Y, 0, 0);
             }
