@@ -105,7 +105,7 @@ namespace SoulcraftArena.UI.InGame
 
 
             // The hold time adds up from the first frame of the press, and lastMillisecsCheck is
-            // set only at press start.
+            // updated on every frame of the press.
             if(InputHelper.Check(GameInputAction.Move))
             {
                 if(!moveIsPressed)
@@ -115,6 +115,7 @@ namespace SoulcraftArena.UI.InGame
                     moveIsPressed = true;
                 }
                 millisecsPressed += Time.Milliseconds - lastMillisecsCheck;
+                lastMillisecsCheck = Time.Milliseconds;
                 ReleaseCursor = false;
                 return CalculateDirectionFromCursor();
             }
