@@ -132,7 +132,11 @@ namespace SoulcraftArena.UI.InGame
                 assistLabel.Text = "-";
                 creepKillLabel.Text = "-";
 
-                playerIconPanel.Visible = false;
+                if (playerIconPanel != null)
+                {
+                    playerIconPanel.Visible = false;
+                }
+
                 titanIconPanel.Visible = false;
 
                 return;
