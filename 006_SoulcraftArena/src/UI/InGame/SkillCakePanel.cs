@@ -271,12 +271,11 @@ namespace SoulcraftArena.UI.InGame
 
                 Size actionIconSize = new Size(0.075f, 0.075f);
 
-                // Loops over the four pies. The null check uses the pie number, but all the
-                // drawing below uses the mapped skill index, so the two can refer to different
-                // slots.
+                // Loops over the four pies. The null check and all the drawing below use the
+                // mapped skill index.
                 for (int i = 0; i < 4; i++)
                 {
-                    if (ownCharacter.SkillSystem.Skills[i] != null)
+                    if (ownCharacter.SkillSystem.Skills[this.GetSkillIndexForCakePie(i)] != null)
                     {
                         // Pie i covers the 90 degrees starting at i*90. The cos/sin offsets
                         // subtract 90 so that angle 0 points straight up from the center.
@@ -439,9 +438,9 @@ namespace SoulcraftArena.UI.InGame
                     if (movePosition.X == 0 && movePosition.Y == 0)
                         break;
 
-                    // The stick angle uses negated axes plus 180, whereas the pointer paths below
-                    // use a +45 offset, so each device has its own mapping from direction to pie.
-                    this.cakeAngle = MathHelper.Atan(-movePosition.X, -movePosition.Y) + 180;
+                    // The stick angle uses negated axes plus 180, plus the same +45 offset as the
+                    // pointer paths below, so the selected pie matches the drawn pie directions.
+                    this.cakeAngle = MathHelper.Atan(-movePosition.X, -movePosition.Y) + 180 + 45;
                     break;
                 case DeviceType.Mouse:
                 // Use the mouse position
@@ -498,9 +497,8 @@ namespace SoulcraftArena.UI.InGame
                 }
             }
 
-            // The buy is triggered while A is held down, not on a single press, so it fires on
-            // every update for as long as the button stays down.
-            if (Input.GamePad.GetState(GamePadButton.A) == InputState.Down)
+            // The buy is triggered once, on the frame A goes down, not again while it stays held.
+            if (Input.GamePad.GetState(GamePadButton.A) == InputState.Pressed)
             {
                 this.BuySelectedSkill();
             }
