@@ -123,7 +123,7 @@ namespace SoulcraftArena.UI.InGame.UILayout
             this.player = player;
             if (player != null)
             {
-                this.playerPicturePanel.DefaultMaterial.Name = player.CharacterData.HeroData.TileMaterialName;
+                this.playerPicturePanel.DefaultMaterial.Name = player.CharacterData == null ? "IngameblockCharfaceTargas" : player.CharacterData.HeroData.TileMaterialName;
                 this.currentHeroId = player.CharacterData == null ? -1 : player.CharacterData.HeroEquipmentId;
             }
             else
@@ -218,8 +218,11 @@ namespace SoulcraftArena.UI.InGame.UILayout
 
             if (gameScene != null && rootScene != null)
             {
-                this.timeLabel.Text = gameScene.GameTimeProcessor.GetTimeString((int)rootScene.Level.GameMode.MaximumGameTime, (int)rootScene.Level.GameMode.AttackStateNexusTurretTime);
-                this.timeLabel.FontColor = gameScene.GameTimeProcessor.GetTimeColor((int)rootScene.Level.GameMode.MaximumGameTime, (int)rootScene.Level.GameMode.AttackStateNexusTurretTime);
+                if (rootScene.Level != null)
+                {
+                    this.timeLabel.Text = gameScene.GameTimeProcessor.GetTimeString((int)rootScene.Level.GameMode.MaximumGameTime, (int)rootScene.Level.GameMode.AttackStateNexusTurretTime);
+                    this.timeLabel.FontColor = gameScene.GameTimeProcessor.GetTimeColor((int)rootScene.Level.GameMode.MaximumGameTime, (int)rootScene.Level.GameMode.AttackStateNexusTurretTime);
+                }
                 
                 if (rootScene.Level != null && rootScene.Level.GameMode.GameModeSettings.GetStat(GameModeFlagProperties.EnablePointSystem))
                 {
@@ -317,7 +320,7 @@ namespace SoulcraftArena.UI.InGame.UILayout
                 {
                     // During overtime the revive hint is hidden, even while the respawn countdown
                     // in the hero panel is still visible.
-                    if (!gameScene.GameTimeProcessor.IsOvertime((int)this.player.ParentLevel.GameMode.MaximumGameTime))
+                    if (gameScene == null || this.player.ParentLevel == null || !gameScene.GameTimeProcessor.IsOvertime((int)this.player.ParentLevel.GameMode.MaximumGameTime))
                     {
                         this.deathLabelExplicit.Visible = this.playerDeathLabel.Visible;
                         this.deathLabelExplicit.Text = Localization.Get("msg_game_revive", ((int)MathHelper.Max(0, this.player.RemainingRespawnTime + 1)).ToString());
