@@ -1354,16 +1354,15 @@ namespace SoulcraftArena.UI.Scenes
             }
 
             currentGameStateType = nextGameState;
-            // The pending value is cleared here, so the Creator check below always sees
-            // Undefinied, not the state just entered.
+            // The pending value is cleared here, so the Creator check below reads the state just
+            // entered from currentGameStateType.
             nextGameState = GameStateType.Undefinied;
 
             // Creator mode (the observer camera) is meant to jump past hero choice. The condition
-            // reads nextGameState after it has been cleared, so it holds whenever Undefinied sorts
-            // before Result in the enum.
-            if (nextGameState < GameStateType.Result && MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.Creator)
+            // reads the state just entered and leaves Run alone, so the observer watches the match.
+            if (currentGameStateType < GameStateType.Result && currentGameStateType != GameStateType.Run && MultiplayerSystem.Instance.GameMode == MatchmakingGameMode.Creator)
             {
-                ChangeGameState((nextGameState == GameStateType.HeroSelection ? GameStateType.Run : GameStateType.Result));
+                ChangeGameState((currentGameStateType == GameStateType.HeroSelection ? GameStateType.Run : GameStateType.Result));
 
                 // close hero choice panel
                 HeroChoiceMenu.Visible = false;
