@@ -764,12 +764,12 @@ namespace SoulcraftArena.UI.Scenes.Pages
                     // seconds.
                     double seconds = new TimeSpan(1, 0, 0, 0).TotalSeconds - DateTime.UtcNow.TimeOfDay.TotalSeconds;
 
-                    // The divisions are floating point, and ToString("00") rounds rather than
-                    // truncates. For example, 5385 s gives 5385/60 % 60 = 29.75, which is shown as
-                    // "30".
-                    saleNumberLabel.Text = (seconds / 3600).ToString("00") + ":" +
-                    ((seconds / 60) % 60).ToString("00") + ":" +
-                    (seconds % 60).ToString("00");
+                    // The divisions are floating point, so each part is floored before
+                    // ToString("00"). For example, 5385 s gives 5385/60 % 60 = 29.75, which is shown as
+                    // "29".
+                    saleNumberLabel.Text = Math.Floor(seconds / 3600).ToString("00") + ":" +
+                    Math.Floor((seconds / 60) % 60).ToString("00") + ":" +
+                    Math.Floor(seconds % 60).ToString("00");
                }
           }
 
