@@ -130,6 +130,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 termsState = TermsState.None;
                 termsFilled = false;
+                termLines = null;
             }
 
             if (ParentPage != null && ParentPage.ButtonBar != null)
@@ -565,7 +566,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
         private void RequestPasswordReset()
         {
-            Program.OpenWebsite("http://www.account-portal.example/game/mbresetpassword.aspx");
+            Program.OpenWebsite("https://www.account-portal.example/game/mbresetpassword.aspx");
         }
     }
 }
