@@ -32,6 +32,7 @@ using Android.Net.Wifi.P2p;
 using Android.Nfc;
 using Android.OS;
 using System;
+using System.Linq;
 using SoulcraftArena.Network;
 using SoulcraftArenaServerDatatypes;
 using SoulcraftArena.Authentication;
@@ -92,7 +93,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         private bool gameJoinFailed;
         private int lastSecondShown;
         /// <summary>
-        /// Seconds spent searching, compared against 64 in Tick. A "soon" status adds 64 to it.
+        /// Seconds spent searching, compared against 64 in Tick. A "soon" status subtracts 64 from it.
         /// </summary>
         private float gameSearchTimeout;
         private FriendCard friendCard;
@@ -1504,13 +1505,12 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                 // Check whether game mode will be available soon -> increase timeout until it actually starts
                 if (client.ErrorData.StatusCode == (int)MatchmakingStatusCode.GAMEMODE_WILL_BE_AVAILABLE_SOON)
                 {
-                    // Each GAMEMODE_WILL_BE_AVAILABLE_SOON reply adds 64 seconds to the search
-                    // timer. The timeout check below fires at 64 or more, so this pushes the limit
-                    // back by one full window. For example, a timer at 30 becomes 94 after the
-                    // reply. The limit stays at 64, so the timer is already past it. This branch
-                    // only runs while JoinGameDataAvailable is set and no start countdown is
-                    // ticking.
-                    gameSearchTimeout += 64.0f;
+                    // Each GAMEMODE_WILL_BE_AVAILABLE_SOON reply subtracts 64 seconds from the
+                    // search timer. The timeout check below fires at 64 or more, so this pushes
+                    // the limit back by one full window. For example, a timer at 30 becomes -34
+                    // after the reply. This branch only runs while JoinGameDataAvailable is set
+                    // and no start countdown is ticking.
+                    gameSearchTimeout -= 64.0f;
                 }
 
                 // Check whether server found game which is about to be started
@@ -1663,7 +1663,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                     long memberID = currentGroup.Players[0];
 
                     // Take ownership of a friend tile
-                    foreach (FriendTile friendTile in friendTiles)
+                    foreach (FriendTile friendTile in friendTiles.OfType<FriendTile>())
                     {
                         if (friendTile.UserId == memberID)
                         {
@@ -1698,7 +1698,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                     long memberID = currentGroup.Players[0];
 
                     // Take ownership of a friend tile
-                    foreach (FriendTile friendTile in friendTiles)
+                    foreach (FriendTile friendTile in friendTiles.OfType<FriendTile>())
                     {
                         if (friendTile.UserId == memberID)
                         {
@@ -1754,12 +1754,12 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             }
 
             // While the refresh tile is selected, its label is rebuilt once a second so the
-            // remaining wait time counts down. This writes to ButtonBar[0], while
-            // OnSelectedTileChanged sets up ButtonBar[2] for the same tile.
+            // remaining wait time counts down. This writes to ButtonBar[2], the same button
+            // OnSelectedTileChanged sets up for this tile.
             if (Time.CheckEvery(1.0f) && gridCard.SelectedElement is RefreshTile)
             {
                 SetupButton(
-                    this.ParentPage.ButtonBar[0],
+                    this.ParentPage.ButtonBar[2],
                     Program.RootScene.FriendManager.ShouldUpdateFriendOnlineStatus ? Localization.Get("button_refresh") :
                         Localization.Get("button_wait", MathHelper.Ceiling(Program.RootScene.FriendManager.RemainingMillisecondsToUpdate / 1000f).ToString()),
                     true,
