@@ -153,9 +153,9 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
 			if (ParentPage.ButtonBar != null)
 			{
-				// Button 0 gets the standard layout back, because the button bar is shared with
+				// Button 1 gets the standard layout back, because the button bar is shared with
 				// other pages.
-				ParentPage.ButtonBar[0].SetLayout(ActionButtonLayoutType.Standard);
+				ParentPage.ButtonBar[1].SetLayout(ActionButtonLayoutType.Standard);
 			}
 
 			if (Program.RootScene.UserInfo != null)
