@@ -206,9 +206,10 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             newTile.ShowLevelLabel = false;
             tileList.Add(newTile);
 
-            // With a reward id requested, every unclaimed reward takes the selection in turn, so
-            // the last one ends up selected; otherwise the first one does.
-            if (SelectedRewardId != -1 || tileToSelect == null)
+            // With a reward id requested, the matching unclaimed reward takes the selection;
+            // otherwise the first one does.
+            if ((SelectedRewardId != -1 && reward.RewardId == SelectedRewardId) ||
+              (SelectedRewardId == -1 && tileToSelect == null))
             {
               tileToSelect = newTile;
               selectedTile = tileToSelect;
