@@ -162,7 +162,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                     {
                         // The equipped titan is already the first tile, so it is skipped here to
                         // avoid listing it twice.
-                        if (characterEquipmentData.EquipmentId == Program.RootScene.CharacterData.TitanUserEquipmentData.EquipmentId)
+                        if (Program.RootScene.CharacterData.TitanUserEquipmentData != null && characterEquipmentData.EquipmentId == Program.RootScene.CharacterData.TitanUserEquipmentData.EquipmentId)
                         {
                             continue;
                         }
@@ -223,7 +223,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
                         // With no owned titan selected, the default falls on the first shop titan
                         // of the same type as the equipped one.
-                        if (titanData.TitanType != Program.RootScene.CharacterData.TitanData.TitanType)
+                        if (Program.RootScene.CharacterData.TitanData == null || titanData.TitanType != Program.RootScene.CharacterData.TitanData.TitanType)
                         {
                             continue;
                         }
@@ -306,6 +306,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 shopDetailCard.Visible = true;
                 ShowTitanModel = false;
+                ex = settingTile;
 
                 ISettingDetails settingDetails = ParentPage.GetPage(settingTile.SettingPageType) as ISettingDetails;
                 if (settingDetails != null)
