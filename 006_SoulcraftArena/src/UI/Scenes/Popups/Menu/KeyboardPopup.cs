@@ -131,6 +131,7 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
             // => Initialize
             shiftButton.State = 1;
             shiftButton.Active = false;
+            shiftButton.Enable = true;
             specialButton.State = 1;
             specialButton.Active = false;
             currentState = 1;
@@ -408,6 +409,14 @@ namespace SoulcraftArena.UI.Scenes.Popups.Menu
 
             if(b == null)
             {
+                return;
+            }
+
+            // Space and delete act on Down while held; a press that raised no Down (a pad's A or X)
+            // acts below. On release after a Down only the repeat timer is reset.
+            if ((b == spaceButton || b == deleteButton) && !isFirstTrigger)
+            {
+                KeyBoardButtonReleased(b);
                 return;
             }
 
