@@ -491,6 +491,7 @@ namespace SoulcraftArena.UI.Scenes
                             }
 
                             UserInfo.TriggerUserInfoChanged();
+                            LoginState = LoginStateTypes.Ready;
                         }
                         else
                         {
