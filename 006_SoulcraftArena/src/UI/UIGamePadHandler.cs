@@ -105,7 +105,9 @@ namespace SoulcraftArena.UI
                 }
                 else
                 {
-                    Program.RootScene.GetActivePage().OnGamepadInput(childControl, command);
+                    BaseMainPage activePage = Program.RootScene.GetActivePage();
+                    if (activePage != null)
+                        activePage.OnGamepadInput(childControl, command);
                 }
 
                 // The mappings are rebuilt after every accepted command, because the command may
