@@ -432,9 +432,8 @@ namespace SoulcraftPhysics.Geometry
 			}
 			BoundingBox childBox = new BoundingBox();
 			childBox.Min = parentBox.Min + new Vector( offset.X * childBoxSize.X, offset.Y * childBoxSize.Y, offset.Z * childBoxSize.Z );
-			// childBoxSize.Z is half the parent's height, so the child box covers only the lower
-			// half of the parent in Z.
-			childBox.Max = childBox.Min + childBoxSize;
+			// The child box keeps the parent's full height in Z.
+			childBox.Max = childBox.Min + new Vector( childBoxSize.X, childBoxSize.Y, parentSize.Z );
 
 			// Little wobble so that not boxes of a level share their outer boundaries.
 			const float gap = 0.00001f;
