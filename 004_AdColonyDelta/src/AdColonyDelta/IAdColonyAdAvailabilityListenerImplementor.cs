@@ -16,6 +16,12 @@ namespace AdColonyDelta
 
 		bool p0;
 		string p1;
+		public bool P0 {
+			get { return p0; }
+		}
+		public string P1 {
+			get { return p1; }
+		}
 	}
 
 	/// <summary>
