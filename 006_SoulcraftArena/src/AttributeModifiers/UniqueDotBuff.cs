@@ -245,8 +245,8 @@ namespace SoulcraftArena.AttributeModifiers
             if (Target == null) return;
             this.currentIntervalTime += Time.TickDelta;
             // Example: Interval 1 and an accumulated 2.3 give two hits, leaving 0.3. An Interval
-            // of 0 or below never stops this loop.
-            while (this.currentIntervalTime > this.Interval.Value)
+            // of 0 or below deals no interval damage.
+            while (this.Interval.Value > 0 && this.currentIntervalTime > this.Interval.Value)
             {
                 // Reads the caster's current damage on every hit, so later stat changes affect
                 // ticks still to come.
