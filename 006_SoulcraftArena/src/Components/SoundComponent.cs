@@ -78,9 +78,9 @@ namespace SoulcraftArena.Components
             if (!MultiplayerSystem.IsServer)
             {
                 // RandomInt(1, 101) yields 1..100, so a RandomChance of 0.25 plays the sound when
-                // the roll is 1..24, about a quarter of the time; 1 always plays it and 0 never
+                // the roll is 1..25, a quarter of the time; 1 always plays it and 0 never
                 // does.
-                if (RandomHelper.RandomInt(1, 101) < RandomChance * 100)
+                if (RandomHelper.RandomInt(1, 101) <= RandomChance * 100)
                 {
                     // An empty name list would make the indexing below fail, so at least one sound
                     // name is expected.
