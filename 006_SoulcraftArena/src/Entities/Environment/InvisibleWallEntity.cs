@@ -228,7 +228,7 @@ namespace SoulcraftArena.Entities.Environment
             base.Render();
             
             // Draw the physics debug geometry
-            if (IsVisible == true)
+            if (IsVisible == true && physicObject != null)
             {
                 // Blue means the wall blocks units and light grey means it is disabled.
                 physicObject.DrawDebug(IsActive == true ? Color.Blue : Color.LightGrey);                
