@@ -938,7 +938,7 @@ namespace SoulcraftPhysics
 
             /// <summary>
             /// Returns quadrant childID. The offset only moves along X and Y, so every child sits
-            /// at the parent's lower Z, though its Z extent is still halved.
+            /// at the parent's lower Z and keeps the parent's full Z extent.
             /// </summary>
             private Delta.Utilities.Datatypes.Collisions.BoundingBox CreateAABoxHorizontal(Delta.Utilities.Datatypes.Collisions.BoundingBox parentBox, int childID)
             {
@@ -968,7 +968,7 @@ namespace SoulcraftPhysics
 
                 Delta.Utilities.Datatypes.Collisions.BoundingBox box = new Delta.Utilities.Datatypes.Collisions.BoundingBox();
                 box.Min = parentBox.Min + new Vector(offset.X * newSize.X, offset.Y * newSize.Y, offset.Z * newSize.Z);
-                box.Max = box.Min + newSize;
+                box.Max = box.Min + new Vector(newSize.X, newSize.Y, parentBox.Max.Z - parentBox.Min.Z);
 
                 const float epsilon = 0.00001f;
                 box.Min -= epsilon * newSize;
