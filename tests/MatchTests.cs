@@ -66,6 +66,26 @@ public class MatchTests
 		});
 	}
 
+	[Fact]
+	public void AfterScrollingPastTheMenusLastOptionAOnAnOptionChangesItNotSurrender()
+	{
+		RunMatch(game =>
+		{
+			bool autoSkill = Setup.AutoUpgradeSkills;
+			PressPad(GamePadButton.Start);
+			Assert.True(WaitFor(() => ((BaseElement)Field(game.PlayerHud, "menuPanel")).Visible, 5));
+			// Down three times passes the last option to the surrender; one more Down and an Up come back to the first option.
+			foreach (GamePadButton button in new[] { GamePadButton.DPadDown, GamePadButton.DPadDown, GamePadButton.DPadDown, GamePadButton.DPadDown, GamePadButton.DPadUp, GamePadButton.A })
+			{
+				PressPad(button);
+			}
+			// An A on the surrender would end the match: its confirm panel takes the same press as a yes.
+			Assert.Equal(GameStateType.Run, game.CurrentGameStateType);
+			Assert.NotEqual(autoSkill, Setup.AutoUpgradeSkills);
+			Setup.AutoUpgradeSkills = autoSkill;
+		});
+	}
+
 	private static void RunMatch(Action<GameScene> check)
 	{
 		string previous = Environment.GetEnvironmentVariable(DirectoryHelper.DataDirectoryVariable);
@@ -115,6 +135,15 @@ public class MatchTests
 		Input.Keyboard.SetButton(KeyboardButton.Enter, true);
 		Thread.Sleep(150);
 		Input.Keyboard.SetButton(KeyboardButton.Enter, false);
+		Thread.Sleep(150);
+	}
+
+	/// <summary>Presses and releases a pad button, as a gamepad user does.</summary>
+	private static void PressPad(GamePadButton button)
+	{
+		Input.GamePad.SetButton(button, true);
+		Thread.Sleep(150);
+		Input.GamePad.SetButton(button, false);
 		Thread.Sleep(150);
 	}
 
