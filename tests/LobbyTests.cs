@@ -17,6 +17,7 @@ using SoulcraftArena.Equipment;
 using SoulcraftArena.Network;
 using SoulcraftArena.Player;
 using SoulcraftArena.Rewards;
+using SoulcraftArena.Social;
 using SoulcraftArena.UI.Scenes.Pages;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
 using Xunit;
@@ -360,5 +361,45 @@ public class LobbyTests : IClassFixture<RunningGame>, IDisposable
 			friend.Send((byte)Messages.ClientJoinFriendGroup, join);
 			WaitUntil(() => Program.RootScene.CurrentGroup.Disbanded);
 		}
+	}
+
+	/// <summary>The friend page lists the players met in games after the friends; a group with someone who is not a
+	/// friend is taken up and ended by the page all the same.</summary>
+	[Fact]
+	public void FriendPageListingAStrangerTakesUpAndEndsAGroupWithANonFriend()
+	{
+		string email = Guid.NewGuid().ToString("N") + "@example.com";
+		game.Get(() => Authenticator.Instance.Register(email, "secret", AuthenticationMode.UsernamePassword));
+		game.Get(() => Authenticator.Instance.SignIn(email, "secret", AuthenticationMode.UsernamePassword));
+		EncryptedUserIdTokenData friendToken = Authenticator.Instance.AuthenticationData;
+		long own = SignIn();
+		game.Run(() =>
+		{
+			Program.RootScene.Strangers.StrangersMap[998] = new Inconnu(998, "stranger", -1);
+			Program.RootScene.OpenPage(typeof(FriendPage));
+		});
+		game.WaitForPage<FriendPage>();
+		using (var friend = new Friend(new EncryptedUserIdTokenData(friendToken.UserId, friendToken.Token)))
+		{
+			Assert.True(friend.WaitFor(Messages.ServerAuthenticationStatus).ReadBoolean());
+			game.Run(() => Program.RootScene.NetworkClient.SendInviteFriendToGroup(friendToken.UserId));
+			Assert.Equal(own, friend.WaitFor(Messages.ServerFriendInvitationToGroup).ReadInt64());
+			var join = new MemoryStream();
+			var writer = new BinaryWriter(join);
+			writer.Write(own);
+			writer.Write(true);
+			friend.Send((byte)Messages.ClientJoinFriendGroup, join);
+			BinaryReader group = friend.WaitFor(Messages.ServerFriendGroupCreated);
+			Assert.Equal((false, own), (group.ReadBoolean(), group.ReadInt64()));
+			int groupId = group.ReadInt32();
+			WaitUntil(() => Program.RootScene.CurrentGroup != null && Program.RootScene.CurrentGroup.Id == groupId);
+
+			// Left again: the page ends the group (it drops it from the root scene).
+			writer.Seek(8, SeekOrigin.Begin);
+			writer.Write(false);
+			friend.Send((byte)Messages.ClientJoinFriendGroup, join);
+			WaitUntil(() => Program.RootScene.CurrentGroup == null);
+		}
+		game.Run(() => Program.RootScene.Strangers.StrangersMap.Remove(998));
 	}
 }
