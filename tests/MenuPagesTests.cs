@@ -15,6 +15,7 @@ using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Network;
 using SoulcraftArena.Player;
 using SoulcraftArena.Rewards;
+using SoulcraftArena.UI.Cards;
 using SoulcraftArena.UI.Scenes.Pages;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
 using SoulcraftArena.UI.Tiles;
@@ -282,6 +283,68 @@ public class MenuPagesTests : IClassFixture<RunningGame>
 		}
 		finally
 		{
+			SignOut();
+		}
+	}
+
+	[Fact]
+	public void ProgressPageOpenedForAPickedRewardClaimsOnlyThatReward()
+	{
+		Servers.Account account = SignedIn(0, true);
+		var other = new BaseReward { RewardId = ++account.LastOwnedId, RewardType = RewardTypes.ItemReward, RewardLevel = 1, RewardValue = 3 };
+		var picked = new BaseReward { RewardId = ++account.LastOwnedId, RewardType = RewardTypes.ItemReward, RewardLevel = 1, RewardValue = 3 };
+		account.UserInfo.UnclaimedRewards.Add(other);
+		account.UserInfo.UnclaimedRewards.Add(picked);
+		BasePage menu = game.Get(() => Program.RootScene.GetActivePage().ParentPage);
+		try
+		{
+			game.Run(() => Program.RootScene.NetworkClient.SendUserInfoQuery(Program.RootScene.TrackingInfo));
+			// The new account's level reward and the two.
+			WaitUntil(() => Program.RootScene.UserInfo.UnclaimedRewards.Count == 3);
+			// As the notifications page does when the user picks the reward.
+			game.Run(() =>
+			{
+				menu.GetPage<ProgressPage>().SelectedRewardId = picked.RewardId;
+				Program.RootScene.OpenPage(typeof(ProgressPage));
+			});
+			game.WaitForPage<ProgressPage>();
+			WaitUntil(() => !account.UserInfo.UnclaimedRewards.Contains(picked) && !Program.RootScene.IsWaitLockActive);
+			Assert.Contains(other, account.UserInfo.UnclaimedRewards);
+		}
+		finally
+		{
+			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			game.WaitForPage<MainHomePage>();
+			SignOut();
+		}
+	}
+
+	[Fact]
+	public void TitansPageContinueOnTheBundleShopTileOpensBundleShopPage()
+	{
+		SignedIn(0, true);
+		BasePage menu = game.Get(() => Program.RootScene.GetActivePage().ParentPage);
+		try
+		{
+			game.Run(() => Program.RootScene.OpenPage(typeof(TitansPage)));
+			TitansPage titans = game.WaitForPage<TitansPage>();
+			game.Run(() =>
+			{
+				GridCard grid = null;
+				titans.ForEachElement(element => (grid = element as GridCard) == null, true);
+				// The bundle shop tile is the last one, on the last page of the grid.
+				grid.SetGridPage(grid.PageCount);
+				SettingTile tile = null;
+				titans.ForEachElement(element => (tile = element as SettingTile) == null || tile.SettingPageType != typeof(BundleShopPage), true);
+				grid.SelectElement(tile);
+				titans.Button3Clicked(menu.ButtonBar[2]);
+			});
+			game.WaitForPage<BundleShopPage>();
+		}
+		finally
+		{
+			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			game.WaitForPage<MainHomePage>();
 			SignOut();
 		}
 	}
