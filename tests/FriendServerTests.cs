@@ -160,6 +160,12 @@ public class FriendServerTests : IClassFixture<RunningGame>
 			game.Run(() => Program.RootScene.TryGetFriendsInfo());
 			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
 			Assert.IsType<VideoPage>(game.Get(() => Program.RootScene.GetActivePage()));
+
+			// The page is asked for once a run: a later account without a nickname still gets to the end of the chain.
+			SignOut(lobby);
+			NewAccount(null);
+			lobby = FriendSteps();
+			WaitUntil(() => Program.RootScene.LoginState == LoginStateTypes.Ready);
 		}
 		finally
 		{
