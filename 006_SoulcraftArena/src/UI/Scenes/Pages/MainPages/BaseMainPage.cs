@@ -77,9 +77,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
       /// Last selectable tile picked in the grid; cleared on every Open so a stale tile from a
       /// previous visit is not reused.
       /// </summary>
-      protected BaseTile ex;
-      /// <summary>The same field under the name most pages read it by.</summary>
-      protected BaseTile selectedTile { get { return ex; } set { ex = value; } }
+      protected BaseTile selectedTile;
       private bool ShowBetaButton;
 
       protected bool gamePadLeftStickControlsGridCard;
@@ -112,7 +110,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         ShowTabControl = false;
         isSwiping = false;
         swipeStart = Point.Zero;
-        ex = null;
+        selectedTile = null;
         ShowBetaButton = false;
         gamePadLeftStickControlsGridCard = true;
         ShowMenuButton = true;
@@ -171,7 +169,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
       public virtual void Open()
       {
           Visible = true;
-          ex = null;
+          selectedTile = null;
           
           // Filter and tab panels are shown from the flags each time the page opens, so a subclass
           // can change the flags between visits.
@@ -257,8 +255,8 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         var bt = sender as BaseTile;
         if (bt != null && bt.Selectable)
         {
-          // Tiles that cannot be selected leave the previous selection in ex.
-          ex = bt;
+          // Tiles that cannot be selected leave the previous selection in selectedTile.
+          selectedTile = bt;
         }
 
         // Selecting the beta tile shows the beta card and turns on the support and forum buttons;

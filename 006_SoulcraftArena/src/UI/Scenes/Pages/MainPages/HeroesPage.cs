@@ -116,7 +116,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 ParentPage.ButtonBar[0].SetLayout(ActionButtonLayoutType.Standard);
             }
-			ex = null;
+			selectedTile = null;
             SoulcraftArenaSettings.Instance.Save();
 
             if (Program.RootScene.UserInfo != null)
@@ -490,7 +490,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             HeroTile heroTile = gridCard.SelectedElement as HeroTile;
             // Setting tiles are found through pPanel, while hero tiles are read from the grid's
             // selected element.
-            SettingTile settingTile = ex as SettingTile;
+            SettingTile settingTile = selectedTile as SettingTile;
 
             if (settingTile != null)
             {

@@ -28,10 +28,10 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
 
         private TitanTile selectedTitanTile
         {
-            // The tile selection is held in the base page's "ex" field; a cast that fails yields
+            // The tile selection is held in the base page's "selectedTile" field; a cast that fails yields
             // null, so this is null whenever a non-titan tile such as the bundle tile is selected.
-            get { return ex as TitanTile; }
-            set { ex = value; }
+            get { return selectedTile as TitanTile; }
+            set { selectedTile = value; }
         }
 
 
@@ -306,7 +306,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             {
                 shopDetailCard.Visible = true;
                 ShowTitanModel = false;
-                ex = settingTile;
+                selectedTile = settingTile;
 
                 ISettingDetails settingDetails = ParentPage.GetPage(settingTile.SettingPageType) as ISettingDetails;
                 if (settingDetails != null)
@@ -376,7 +376,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             base.Button3Clicked(sender);
 
             // Checked before the titan tile, since the bundle tile leaves selectedTitanTile null.
-            SettingTile settingTile = ex as SettingTile;
+            SettingTile settingTile = selectedTile as SettingTile;
 
             if (settingTile != null)
             {

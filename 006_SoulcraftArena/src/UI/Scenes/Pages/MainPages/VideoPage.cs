@@ -205,15 +205,15 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
         {
             base.Button3Clicked(sender);
 
-            // The selected tile comes from the base page's "ex" field, not from sender.
-            VideoTile tile = ex as VideoTile;
+            // The selected tile comes from the base page's "selectedTile" field, not from sender.
+            VideoTile tile = selectedTile as VideoTile;
             if (tile != null)
             {
                 tile.ShowVideo();
             }
             else
             {
-                WebLinkTile linkTile = ex as WebLinkTile;
+                WebLinkTile linkTile = selectedTile as WebLinkTile;
                 if (linkTile != null)
                 {
                    linkTile.OpenLink();
