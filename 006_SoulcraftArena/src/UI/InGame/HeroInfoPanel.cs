@@ -102,39 +102,39 @@ namespace SoulcraftArena.UI.InGame
       // Stats are recomputed every frame, so this is skipped while hidden.
       if (!this.Visible)
         return;
-      float statUnformatted1 = this.player.StatProperties.GetStatUnformatted(StatType.Health);
+      float health = this.player.StatProperties.GetStatUnformatted(StatType.Health);
       // Each health upgrade adds 1 %: 500 health with 10 upgrades shows 550.
       if (this.player.CharacterData != null && this.player.CharacterData.HealthUpgraded > 0)
-        statUnformatted1 *= 1f + (float) this.player.CharacterData.HealthUpgraded * 0.01f;
-      this.healthLabel.Text = statUnformatted1.ToString();
+        health *= 1f + this.player.CharacterData.HealthUpgraded * 0.01f;
+      this.healthLabel.Text = health.ToString();
       // Shows the armor value and the share of damage it prevents, as 1 minus the
       // diminishing-returns factor with 100 as the scaling constant, truncated to a whole percent.
       this.armorLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.DamageResistance).ToString() + " (" + ((int) ((1f - ValueClassHelper.DiminishingReturns(this.player.StatProperties.GetStatUnformatted(StatType.DamageResistance), 100f)) * 100f)).ToString() + " %)";
       this.blockLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.DamageBlock).ToString();
-      float statUnformatted2 = this.player.StatProperties.GetStatUnformatted(StatType.Damage);
+      float damage = this.player.StatProperties.GetStatUnformatted(StatType.Damage);
       // Each damage upgrade adds 0.5 %: 80 damage with 10 upgrades shows 84.
       if (this.player.CharacterData != null && this.player.CharacterData.DamageUpgraded > 0)
-        statUnformatted2 *= 1f + (float) this.player.CharacterData.DamageUpgraded * 0.005f;
-      this.damageLabel.Text = statUnformatted2.ToString();
+        damage *= 1f + this.player.CharacterData.DamageUpgraded * 0.005f;
+      this.damageLabel.Text = damage.ToString();
       this.flatPenLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.DamagePenetration).ToString();
       this.percentualPenLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.DamagePenetrationPercentual).ToString() + " %";
       this.lifestealLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.DamageLifeSteal).ToString() + " %";
       this.healthRegenLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.HealthRegen).ToString() + " / s";
-      float statUnformatted3 = this.player.StatProperties.GetStatUnformatted(StatType.MovementSpeed);
+      float movementSpeed = this.player.StatProperties.GetStatUnformatted(StatType.MovementSpeed);
       // Each movement speed upgrade adds 1 %: 300 with 5 upgrades shows 315.
       if (this.player.CharacterData != null && this.player.CharacterData.SpeedUpgraded > 0)
-        statUnformatted3 *= 1f + (float) this.player.CharacterData.SpeedUpgraded * 0.01f;
-      this.movementSpeedLabel.Text = statUnformatted3.ToString();
+        movementSpeed *= 1f + this.player.CharacterData.SpeedUpgraded * 0.01f;
+      this.movementSpeedLabel.Text = movementSpeed.ToString();
       // The stat holds only the bonus, so 100 is added to show the total; a bonus of 20 shows "120
       // %".
       this.projectileSpeedLabel.Text = (100f + this.player.StatProperties.GetStatUnformatted(StatType.ProjectileSpeedIncrease)).ToString() + " %";
       this.viewRadiusLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.ViewRadius).ToString();
       this.cooldownLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.CooldownReduction).ToString() + " %";
-      float num = this.player.StatProperties.GetStatUnformatted(StatType.TitanCooldownReduction);
+      float titanCooldownReduction = this.player.StatProperties.GetStatUnformatted(StatType.TitanCooldownReduction);
       // Titan cooldown upgrades are added, not multiplied: 8 upgrades add 0.1 to the shown value.
       if (this.player.CharacterData != null && this.player.CharacterData.TitanCooldownUpgraded > 0)
-        num += (float) this.player.CharacterData.TitanCooldownUpgraded * 0.0125f;
-      this.titanCooldownLabel.Text = num.ToString() + " %";
+        titanCooldownReduction += this.player.CharacterData.TitanCooldownUpgraded * 0.0125f;
+      this.titanCooldownLabel.Text = titanCooldownReduction.ToString() + " %";
       this.activeItemCooldownLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.ActiveItemCooldownReduction).ToString() + " %";
       this.tenacityLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.Tenacity).ToString() + " %";
       this.intimidationLabel.Text = this.player.StatProperties.GetStatUnformatted(StatType.Intimidation).ToString() + " %";
