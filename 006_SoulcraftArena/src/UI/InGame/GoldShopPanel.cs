@@ -81,7 +81,7 @@ namespace SoulcraftArena.UI.InGame
       {
         this.consumableCard.Load();
         this.consumableCard.InitializeCustomElements();
-        this.GetChild<Panel>("LeftPanel").Add((BaseElement) this.consumableCard);
+        this.GetChild<Panel>("LeftPanel").Add(this.consumableCard);
       }
       if (this.gridCard == null)
         return;
@@ -90,7 +90,7 @@ namespace SoulcraftArena.UI.InGame
       Program.RootScene.GetActivePage().ParentPage.activeButtonSelection = null;
       this.gridCard.Load();
       this.gridCard.InitializeCustomElements();
-      this.GetChild<Panel>("RightPanel").Add((BaseElement) this.gridCard);
+      this.GetChild<Panel>("RightPanel").Add(this.gridCard);
     }
 
     public override void AssignReferences()
@@ -164,7 +164,7 @@ namespace SoulcraftArena.UI.InGame
       // Non-selectable tiles and other controls leave the previous selection in place.
       if (consumableTile == null || !consumableTile.Selectable || this.gridCard == null)
         return;
-      this.selectedTile = (BaseTile) consumableTile;
+      this.selectedTile = consumableTile;
     }
 
     public virtual void OnBuyConsumable(BaseControl sender)
@@ -238,7 +238,7 @@ namespace SoulcraftArena.UI.InGame
       ConsumableTile infoTile = Program.RootScene.GetClonedUIInstance<ConsumableTile>();
       infoTile.IsInfo = true;
       infoTile.UpdateConsumable();
-      this.reviveTile = (ConsumableTile) null;
+      this.reviveTile = null;
       // A revive tile is offered only while the character is dead and the match is not yet in
       // sudden death.
       if (!overrideScene.GameTimeProcessor.IsSuddenDeath((int) MultiplayerSystem.Instance.OwnCharacter.ParentLevel.GameMode.MaximumGameTime) && MultiplayerSystem.Instance.OwnCharacter.IsDead)
@@ -249,13 +249,13 @@ namespace SoulcraftArena.UI.InGame
         this.reviveTile.UpdateConsumable();
       }
       // The revive tile, when present, starts selected; otherwise the info tile does.
-      this.gridCard.Fill(false, (BaseElement) (this.reviveTile != null ? (BaseElement) this.reviveTile : (BaseElement) infoTile), (FillDelegate) (tileList =>
+      this.gridCard.Fill(false, this.reviveTile != null ? this.reviveTile : infoTile, tileList =>
       {
-        tileList.Add((BaseElement) infoTile);
+        tileList.Add(infoTile);
         if (this.reviveTile != null)
-          tileList.Add((BaseElement) this.reviveTile);
+          tileList.Add(this.reviveTile);
         List<ConsumableTile> skillTileList = new List<ConsumableTile>();
-        MultiplayerSystem.Instance.OwnCharacter.SkillSystem.ForEachSkill((Skills.SkillDelegate) (skill =>
+        MultiplayerSystem.Instance.OwnCharacter.SkillSystem.ForEachSkill(skill =>
         {
           // Returning true continues the iteration; non-common skills and the recall skill are not
           // sold.
@@ -267,12 +267,12 @@ namespace SoulcraftArena.UI.InGame
           inst.UpdateConsumable();
           skillTileList.Add(inst);
           return true;
-        }));
+        });
         // Consumables are listed from cheapest to most expensive, after the info and revive tiles.
-        skillTileList.Sort((Comparison<ConsumableTile>) ((a, b) => a.Skill.MainSkillActionContainer.GetValue(SkillValueType.ConsumableGoldCost).CompareTo(b.Skill.MainSkillActionContainer.GetValue(SkillValueType.ConsumableGoldCost))));
+        skillTileList.Sort((a, b) => a.Skill.MainSkillActionContainer.GetValue(SkillValueType.ConsumableGoldCost).CompareTo(b.Skill.MainSkillActionContainer.GetValue(SkillValueType.ConsumableGoldCost)));
         foreach (BaseElement element in skillTileList)
           tileList.Add(element);
-      }));
+      });
     }
 
     public void HandleGamePadInput(InputCommand command)
