@@ -34,7 +34,7 @@ namespace SoulcraftArena.Multiplayer {
         }
 
         protected override ClientData CreateClientData(Socket clientSocket) {
-            return new MPLoginClientData(clientSocket, null, (Byte) this.numOfMessageTypes);
+            return new MPLoginClientData(clientSocket, null, this.numOfMessageTypes);
         }
 
         protected override void OnCheckAuthenticationData(ClientData client, Byte authenticationMode) {

@@ -7,8 +7,8 @@ namespace Delta.Utilities.Helpers.Networking
 		/// <summary>Status codes the UI reacts to.</summary>
 		public enum NetworkError : byte
 		{
-			INVALID_CREDENTIALS = (byte)Authentication.StatusCode.UsernamePasswordWrong,
-			ALREADY_IN_USE = (byte)Authentication.StatusCode.UsernameAlreadyExists
+			INVALID_CREDENTIALS = Authentication.StatusCode.UsernamePasswordWrong,
+			ALREADY_IN_USE = Authentication.StatusCode.UsernameAlreadyExists
 		}
 		#endregion
 
