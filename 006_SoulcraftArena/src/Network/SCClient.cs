@@ -66,7 +66,7 @@ namespace SoulcraftArena.Network
         static int lastSendPurchaseProductId = 0;
 
         public SCClient(string setServerAddress, int setServerPort, Delta.Utilities.Authentication.Authentication.EncryptedUserIdTokenData authenticationData) : 
-                base(setServerAddress, setServerPort, SoulcraftVersionInfo.SoulcraftVersion.ProtocolVersion, (byte)3, authenticationData, (byte)EnumHelper.GetCount<Messages>(), 16000)
+                base(setServerAddress, setServerPort, SoulcraftVersionInfo.SoulcraftVersion.ProtocolVersion, (byte)Delta.Utilities.Authentication.Authentication.AuthenticationMode.WelvofenToken, authenticationData, (byte)EnumHelper.GetCount<Messages>(), 16000)
         {
              Connect(); //Connect for client started async connect proceedure
         }
@@ -105,7 +105,7 @@ namespace SoulcraftArena.Network
                 ErrorData.IsError = true;
                 // A timeout is reported as status 1 so the caller can tell it apart from a
                 // server-side failure.
-                ErrorData.StatusCode = 1; //timeout!
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return PurchaseResponseAvailable;
@@ -155,7 +155,7 @@ namespace SoulcraftArena.Network
 
                         // The account is loaded only when the status is 0 and the user is
                         // registered. Any other combination is treated as a sync failure.
-                        if (statusCode == 0 && isRegistered)
+                        if (statusCode == (byte)StatusCode.Ok && isRegistered)
                         {
                             Program.RootScene.UserInfo.ReadFromStream(readStream);
                             Program.RootScene.UserInfo.DisplayName = Program.RootScene.DisplayName;
@@ -186,7 +186,7 @@ namespace SoulcraftArena.Network
                             // Status codes 23 and 24 send the user back to authentication
                             // selection. Every other failure only shows a message and stays on the
                             // current page.
-                            if (statusCode == 23 || statusCode == 24)
+                            if (statusCode == (byte)StatusCode.CreateHoSAccountFailed || statusCode == (byte)StatusCode.UpdateHoSAccountFailed)
                             {
                                 Program.RootScene.ShowMessageBox(Localization.Get("messageheader_info"), Localization.Get("messagetext_accountcreationfailed") + "(" + (StatusCode)statusCode + ")", MessageBoxPopup.MessageButton.OK);
                                 Program.RootScene.OpenPage(typeof(AuthenticationSelectionPage));
@@ -248,7 +248,7 @@ namespace SoulcraftArena.Network
                         {
                             // Status 8 means no server is available. In TV mode the text says to
                             // start TV Mode first.
-                            if(statusCode == 8) 
+                            if(statusCode == (byte)StatusCode.ServerFull) 
                             {
                                 if(Program.RootScene.IsAnyPopupOpen()) 
                                 {
@@ -912,8 +912,7 @@ namespace SoulcraftArena.Network
                     writer.Write(itemId);
                 }
 
-                // Message type 36 is given as a raw number instead of a Messages member.
-                SendBytes((byte)36, memoryStream.ToArray());
+                SendBytes((byte)Messages.ClientReorderEquipment, memoryStream.ToArray());
             }
         }
 

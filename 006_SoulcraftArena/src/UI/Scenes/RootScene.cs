@@ -441,7 +441,7 @@ namespace SoulcraftArena.UI.Scenes
                     // A status code of 0 means no error yet, so the branch keeps waiting. While
                     // AuthenticationPage is active, that page reports the error itself instead of
                     // this fallback.
-                    if (Authenticator.Instance.ErrorData.StatusCode != 0 && !(GetActivePage() is AuthenticationPage))
+                    if (Authenticator.Instance.ErrorData.StatusCode != (byte)StatusCode.Ok && !(GetActivePage() is AuthenticationPage))
                     {
                         LoginState = LoginStateTypes.AuthenticationFailed;
                         DeactivateWaitLock();
@@ -466,12 +466,12 @@ namespace SoulcraftArena.UI.Scenes
                 if (FriendClient.AuthenticationResultAvailable)
                 {
                     
-                    if (FriendClient.ErrorData.StatusCode == 0)
+                    if (FriendClient.ErrorData.StatusCode == (byte)StatusCode.Ok)
                     {
                         FriendClient.SendGetFriends();
                         LoginState = LoginStateTypes.GetFriends;
                     }
-                    else if (FriendClient.ErrorData.StatusCode == 27)
+                    else if (FriendClient.ErrorData.StatusCode == (byte)StatusCode.UserInfoRequired)
                     {
                         if (alreadyShownNicknamePage)
                         {
@@ -509,7 +509,7 @@ namespace SoulcraftArena.UI.Scenes
             {
                 if(FriendClient.GetFriendsResultAvailable)
                 {
-                    if (FriendClient.ErrorData.StatusCode == 0)
+                    if (FriendClient.ErrorData.StatusCode == (byte)StatusCode.Ok)
                     {
                         FriendManager.Friends = FriendClient.GetFriendsResult();
                         // The result is read before the client is released, because Dispose would
@@ -585,7 +585,7 @@ namespace SoulcraftArena.UI.Scenes
             {
                 if (NetworkClient != null && NetworkClient.ItemInfoAvailable)
                 {
-                    if (NetworkClient.ErrorData.StatusCode == 0)
+                    if (NetworkClient.ErrorData.StatusCode == (byte)StatusCode.Ok)
                     {
                         LoginState = LoginStateTypes.GetProductInfo;
                         NetworkClient.SendProductInfoQuery(TrackingInfo);
@@ -602,7 +602,7 @@ namespace SoulcraftArena.UI.Scenes
             {
                 if (NetworkClient != null && NetworkClient.ProductInformationAvailable)
                 {
-                    if (NetworkClient.ErrorData.StatusCode == 0)
+                    if (NetworkClient.ErrorData.StatusCode == (byte)StatusCode.Ok)
                     {
                         LoginState = LoginStateTypes.GetUserInfo;
                         NetworkClient.SendUserInfoQuery(TrackingInfo);
@@ -626,7 +626,7 @@ namespace SoulcraftArena.UI.Scenes
                 // relies on the client still existing in this state.
                 if (NetworkClient.UserInfoAvailable)
                 {
-                    if (NetworkClient.ErrorData.StatusCode == 0)
+                    if (NetworkClient.ErrorData.StatusCode == (byte)StatusCode.Ok)
                     {
                         // The played character, else the first owned one, as HeroesPage.OnBack restores it.
                         CharacterData = UserInfo.GetCharacterData(SoulcraftArenaSettings.Instance.LastPlayedCharacterId);

@@ -214,7 +214,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                     {
                         // Status code 4 sends the player to the registration form with the same
                         // authentication mode.
-                        if (error.StatusCode == 4)
+                        if (error.StatusCode == (byte)StatusCode.UsernamePasswordWrong)
                         {
                             rootScene.DeactivateWaitLock();
                             var authPage = rootScene.GetUIInstance<AuthenticationPage>();
@@ -230,7 +230,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                             // code is shown as its number, e.g. "7".
                             if (string.IsNullOrEmpty(error.StatusText))
                             {
-                                error.StatusText = error.StatusCode == 1 ?
+                                error.StatusText = error.StatusCode == (byte)StatusCode.OperationTimeout ?
                                     "messagetext_operation_timeout" : 
                                     error.StatusCode.ToString();
                             }
