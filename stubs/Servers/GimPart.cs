@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Net;
+using Delta.Utilities.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using SoulcraftArena.Multiplayer.GameServer;
@@ -28,7 +29,7 @@ namespace Servers
 			{
 				var writer = new BinaryWriter(stream);
 				writer.Write(client.IsAuthenticated);
-				writer.Write((byte)0);
+				writer.Write((byte)StatusCode.Ok);
 				writer.Flush();
 				Send(client, (byte)GIMMessages.ServerAuthenticationStatus, stream);
 			}

@@ -13,6 +13,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using CharacterStore;
+using Delta.Utilities.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using SoulcraftArena;
@@ -35,7 +36,7 @@ namespace Servers
 		public static readonly TimeSpan StartTimeout = TimeSpan.FromSeconds(60);
 
 		/// <summary>Status of the answer when no game server can be had ("server full" on the client).</summary>
-		private const byte NoServerStatus = 8;
+		private const byte NoServerStatus = (byte)StatusCode.ServerFull;
 
 		private class GameInstance
 		{
@@ -70,7 +71,7 @@ namespace Servers
 			using (var stream = new MemoryStream())
 			{
 				var writer = new BinaryWriter(stream);
-				writer.Write(port > 0 ? (byte)0 : NoServerStatus);
+				writer.Write(port > 0 ? (byte)StatusCode.Ok : NoServerStatus);
 				writer.Write(port > 0);
 				if (port > 0)
 				{
