@@ -136,10 +136,10 @@ namespace SoulcraftArena.Entities.Environment {
                         // once on entry.
                         componentListToApply = ComponentList[unit];
                         
-                        foreach (var _current_component in componentListToApply)
+                        foreach (var component in componentListToApply)
                         {
                             //Trigger every Tick...
-                            _current_component.Tick();
+                            component.Tick();
                         }
                     }
                     else

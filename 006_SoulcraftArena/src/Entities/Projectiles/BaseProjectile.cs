@@ -120,14 +120,14 @@ namespace SoulcraftArena.Entities.Projectiles
             // Speed is resolved here with its multiplier applied, but the fill-in below stores the
             // raw distance / duration ratio, and Tick applies the Speed multiplier again when it
             // moves.
-            float set_velocity = ProjectileProperties.GetValue(ProjectileValueType.Speed, ComponentProperties) * ComponentProperties.GetMultiplier(ComponentMultiplierType.Speed);
+            float velocity = ProjectileProperties.GetValue(ProjectileValueType.Speed, ComponentProperties) * ComponentProperties.GetMultiplier(ComponentMultiplierType.Speed);
 
             // With both a distance and a duration set and no speed, speed is derived so the
             // projectile spends its whole duration covering the distance. Example: distance 10 and
             // duration 2 store speed 5.
             if (!infiniteDistance && !infiniteDuration)
             {
-                if (set_velocity == 0)
+                if (velocity == 0)
                 {
 
                     ProjectileProperties.SetValue(ProjectileValueType.Speed, remainingDistance / remainingDuration);
@@ -140,10 +140,10 @@ namespace SoulcraftArena.Entities.Projectiles
             // projectile keeps no duration limit.
             if (!infiniteDistance && infiniteDuration)
             {
-                if (set_velocity != 0)
+                if (velocity != 0)
                 {
                     infiniteDuration = false;
-                    remainingDuration = remainingDistance / set_velocity;
+                    remainingDuration = remainingDistance / velocity;
                 }
             }
 
@@ -151,10 +151,10 @@ namespace SoulcraftArena.Entities.Projectiles
             // that time. Example: duration 2 at speed 6 gives a distance of 12.
             if (infiniteDistance && !infiniteDuration)
             {
-                if (set_velocity != 0)
+                if (velocity != 0)
                 {
                     infiniteDistance = false;
-                    remainingDistance = remainingDuration * set_velocity;
+                    remainingDistance = remainingDuration * velocity;
                 }
             }
 
@@ -232,24 +232,24 @@ namespace SoulcraftArena.Entities.Projectiles
 
                 Position = Position + Direction * move;
                 hitRoute.Add(Position);
-                float set_hit_radius = ProjectileProperties.GetValue(ProjectileValueType.HitRadius, ComponentProperties) * ComponentProperties.GetMultiplier(ComponentMultiplierType.ProjectileHitRadius);
+                float hitRadius = ProjectileProperties.GetValue(ProjectileValueType.HitRadius, ComponentProperties) * ComponentProperties.GetMultiplier(ComponentMultiplierType.ProjectileHitRadius);
 
-                ActiveSkill set_current_skill = ComponentProperties.GetSkill(ComponentSkillType.CurrentSkill);
+                ActiveSkill currentSkill = ComponentProperties.GetSkill(ComponentSkillType.CurrentSkill);
 
                 // Hits are only checked on the server, in single player, or when there is no
                 // current skill. Clients replay server-spawned projectiles and wait for the
                 // server's hit event.
-                if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server || MultiplayerMode.Single == MultiplayerSystem.Instance.Mode || set_current_skill == null)
+                if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server || MultiplayerMode.Single == MultiplayerSystem.Instance.Mode || currentSkill == null)
                 {
                     // NOTE: Check projectile hit only on server-side or client-side if no multiplayer (in case of using client projectile that was spawned by server as a purely visual effect) or is not spawned!
 
-                    if (set_hit_radius > 0 && move > set_hit_radius + set_hit_radius)
+                    if (hitRadius > 0 && move > hitRadius + hitRadius)
                     {
-                        int set_total_tick_count = (int)(move / (set_hit_radius + set_hit_radius));
+                        int totalTickCount = (int)(move / (hitRadius + hitRadius));
 
-                        for (int index = 1; index < set_total_tick_count + 1; index++)
+                        for (int index = 1; index < totalTickCount + 1; index++)
                         {
-                            hitRoute.Add(Position - (Direction * ((set_hit_radius + set_hit_radius) * index)));
+                            hitRoute.Add(Position - (Direction * ((hitRadius + hitRadius) * index)));
                         }
                     }
 
@@ -274,7 +274,7 @@ namespace SoulcraftArena.Entities.Projectiles
                             wasHit = OnHit(null, Time.TickDelta * 2);
                         }
 
-                        if (set_hit_radius > 0)
+                        if (hitRadius > 0)
                         {
                             // Probe points are checked from the oldest (farthest back) to the
                             // current one, so the point that was reached first in the tick gets
@@ -316,7 +316,7 @@ namespace SoulcraftArena.Entities.Projectiles
                                     }
                                     return true;
 
-                                }, hitRoute[index], set_hit_radius);
+                                }, hitRoute[index], hitRadius);
                             }
                         }
                     }
@@ -347,11 +347,11 @@ namespace SoulcraftArena.Entities.Projectiles
                     remainingClientRemoveDuration -= Time.TickDelta;
                     if(remainingClientRemoveDuration <= 0)
                     {
-                        // On this client branch, set_current_skill is never null, because a null
+                        // On this client branch, currentSkill is never null, because a null
                         // skill takes the server/hit branch above.
-                        if (set_current_skill.SpawnedProjectiles.ContainsKey(ProjectileId))
+                        if (currentSkill.SpawnedProjectiles.ContainsKey(ProjectileId))
                         {
-                            set_current_skill.SpawnedProjectiles.Remove(ProjectileId);
+                            currentSkill.SpawnedProjectiles.Remove(ProjectileId);
                         }
 
                         DeactivateRender();
@@ -536,14 +536,14 @@ namespace SoulcraftArena.Entities.Projectiles
         /// <param name="unit">Hit unit, otherwise null</param>
         public virtual Boolean OnHit(BaseUnit unit, float renderDeactivateDelay)
         {
-            ActiveSkill set_current_skill = ComponentProperties.GetSkill(ComponentSkillType.CurrentSkill);
-            if (set_current_skill != null)
+            ActiveSkill currentSkill = ComponentProperties.GetSkill(ComponentSkillType.CurrentSkill);
+            if (currentSkill != null)
             {
                 // The projectile is removed from the skill's spawned set, so it will not be looked
                 // up again by its id.
-                if (set_current_skill.SpawnedProjectiles.ContainsKey(ProjectileId))
+                if (currentSkill.SpawnedProjectiles.ContainsKey(ProjectileId))
                 {
-                    set_current_skill.SpawnedProjectiles.Remove(ProjectileId);
+                    currentSkill.SpawnedProjectiles.Remove(ProjectileId);
                 }
 
                 // sendHit ensures the server sends at most one hit event per projectile, even
@@ -551,7 +551,7 @@ namespace SoulcraftArena.Entities.Projectiles
                 if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Server && !sendHit)
                 {
                     sendHit = true;
-                    MultiplayerSystem.Instance.EventManager.AddSendEvent(new ProjectileHitEvent(ProjectileId, set_current_skill, unit, renderDeactivateDelay, Position));
+                    MultiplayerSystem.Instance.EventManager.AddSendEvent(new ProjectileHitEvent(ProjectileId, currentSkill, unit, renderDeactivateDelay, Position));
                 }
             }
 
