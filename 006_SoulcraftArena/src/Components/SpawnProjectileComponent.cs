@@ -144,7 +144,7 @@ namespace SoulcraftArena.Components
 
                 if (!projectileTypeString.Equals(""))
                 {
-                    this.Projectile = (BaseProjectile)ObjectHelper.CreateInstance<BaseProjectile>(projectileTypeString);
+                    this.Projectile = ObjectHelper.CreateInstance<BaseProjectile>(projectileTypeString);
 
                     this.Projectile.ReadComponentParamsFromStream(reader, mode);
                 }

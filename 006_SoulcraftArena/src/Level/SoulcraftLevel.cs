@@ -531,7 +531,7 @@ namespace SoulcraftArena.Level
                 Physics.IsPaused = true;
                 Physics.Gravity = Physics.DefaultGravity;
                 Physics.Multithreading = false;
-                ForceField windForceField = (ForceField)Physics.CreateWindForceField(new Vector(0.5f, 0.5f, 9.5f), 0.3f, 0);
+                ForceField windForceField = Physics.CreateWindForceField(new Vector(0.5f, 0.5f, 9.5f), 0.3f, 0);
 
                 windForceField.Enabled = true;
             }
@@ -1941,7 +1941,7 @@ namespace SoulcraftArena.Level
 
                     Physics.RemoveAllForceFields();
 
-                    ForceField windForceField = (ForceField)Physics.CreateWindForceField(new Vector(0.5f, 0.5f, 9.5f), 0.3f, 1.05f);
+                    ForceField windForceField = Physics.CreateWindForceField(new Vector(0.5f, 0.5f, 9.5f), 0.3f, 1.05f);
 
                     windForceField.Enabled = true;
 

@@ -719,7 +719,7 @@ namespace SoulcraftArena.Multiplayer
 
                 foreach (var networkObject in objectList)
                 {
-                    INetworkObject iNetworkObj = (INetworkObject)networkObject;
+                    INetworkObject iNetworkObj = networkObject;
 
                     using (var objectStream = new MemoryStream())
                     {
@@ -773,7 +773,7 @@ namespace SoulcraftArena.Multiplayer
 
                 foreach (var networkObject in objectList)
                 {
-                    INetworkObject iNetworkObj = (INetworkObject)networkObject;
+                    INetworkObject iNetworkObj = networkObject;
 
                     using (var objectStream = new MemoryStream())
                     {

@@ -286,7 +286,7 @@ namespace SoulcraftArena.Entities.Environment
                 this.Position = new Vector(this.Position.X, this.Position.Y, zPosition);
 
                 // Read data - EffectName
-                effectName = (System.String)reader.ReadString();
+                effectName = reader.ReadString();
             }
         }
         #endregion

@@ -57,7 +57,7 @@ namespace SoulcraftArena.Multiplayer.Messages
 		{
 			get
 			{
-				return (int)storedUpdateList.Count;
+				return storedUpdateList.Count;
 			}
 		}
 		/// <summary>

@@ -592,7 +592,7 @@ namespace SoulcraftArena.UI.Scenes.Pages
           /// </summary>
           private void AddPage<T>() where T : BaseMainPage, new()
           {
-               BaseMainPage page = (BaseMainPage)Program.RootScene.GetUIInstance<T>();
+               BaseMainPage page = Program.RootScene.GetUIInstance<T>();
 
                page.Visible = false;
                menuPages.Add(page);

@@ -399,7 +399,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
                         // Add stranger tiles
                         else if (control is UserTile)
                         {
-                            tileList.Add((BaseElement)control);
+                            tileList.Add(control);
                         }
                     }
                 }

@@ -236,7 +236,7 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             HeroTile fallbackSelection = null;
             // The cast assumes ApplyFilter returns a list type; an enumerable that is not an IList
             // would throw here.
-            IList<HeroTile> list = (IList<HeroTile>)PageFilter.ApplyFilter<HeroTile>(heroTiles);
+            IList<HeroTile> list = PageFilter.ApplyFilter<HeroTile>(heroTiles);
             // Seeded with now, so before a candidate is found nothing has been compared yet; the
             // first unlocked, unowned tile replaces this seed.
             DateTime currentShortestTime = DateTime.UtcNow;
