@@ -47,7 +47,7 @@ namespace Servers
 		private int lastGroupId;
 		private readonly Random random = new Random();
 
-		/// <summary>The game's equipment file, a copy of 006_SoulcraftArena/Content beside this program.</summary>
+		/// <summary>The game's equipment file, a copy of SoulcraftArena/Content beside this program.</summary>
 		public static string GameEquipmentFile
 		{
 			get

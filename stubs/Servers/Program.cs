@@ -13,13 +13,13 @@ namespace Servers
 {
 	public static class Program
 	{
-		/// <summary>The game's program folder: its build output beside this one (006_SoulcraftArena/bin/configuration/framework).</summary>
+		/// <summary>The game's program folder: its build output beside this one (SoulcraftArena/bin/configuration/framework).</summary>
 		public static string GameDirectory
 		{
 			get
 			{
 				var own = new DirectoryInfo(DirectoryHelper.GetBaseDirectory());
-				return Path.Combine(own.Parent.Parent.Parent.Parent.Parent.FullName, "006_SoulcraftArena", "bin", own.Parent.Name, own.Name);
+				return Path.Combine(own.Parent.Parent.Parent.Parent.Parent.FullName, "SoulcraftArena", "bin", own.Parent.Name, own.Name);
 			}
 		}
 
