@@ -234,8 +234,6 @@ namespace SoulcraftArena.UI.Scenes.Pages.MainPages
             // Lock selection
 
             HeroTile fallbackSelection = null;
-            // The cast assumes ApplyFilter returns a list type; an enumerable that is not an IList
-            // would throw here.
             IList<HeroTile> list = PageFilter.ApplyFilter<HeroTile>(heroTiles);
             // Seeded with now, so before a candidate is found nothing has been compared yet; the
             // first unlocked, unowned tile replaces this seed.
