@@ -9,6 +9,7 @@ using SoulcraftArena.Engine;
 using SoulcraftArena.Engine.FSM;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Enemies.LaneCreeps;
+using SoulcraftArena.Level.Distribution;
 using SoulcraftArena.Skills;
 using SoulcraftArena.Skills.ActiveSkills.EnemySkills;
 using SoulcraftArenaServerDatatypes;
@@ -36,6 +37,20 @@ public class GameRulesTests
 		Assert.Equal(DamageType.Magical, damage.DamageType);
 		Assert.True(damage.IsReflected);
 		Assert.Equal(0.25f, damage.ArmorModifiers.GetModifier(UnitArmor.Fortified));
+	}
+
+	[Fact]
+	public void DistributionCrossesTheNetworkWithTeamTotalsOfALongMatch()
+	{
+		var stream = new MemoryStream();
+		var sent = new InfinityDistributor();
+		sent.DistributionState.TeamGold[(int)UnitTeam.Team1] = 40000;
+		sent.WriteToStream(new BinaryWriter(stream), ReadWriteMode.Full);
+		stream.Position = 0;
+		var received = new InfinityDistributor();
+		received.ReadFromStream(new BinaryReader(stream), ReadWriteMode.Full);
+
+		Assert.Equal(40000, received.DistributionState.TeamGold[(int)UnitTeam.Team1]);
 	}
 
 	// Every operation must hold; a value of another type than the condition's never does.

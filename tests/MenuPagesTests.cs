@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Delta.Engine;
 using Delta.UserInterface.Base;
@@ -310,10 +311,33 @@ public class MenuPagesTests : IClassFixture<RunningGame>
 			game.WaitForPage<ProgressPage>();
 			WaitUntil(() => !account.UserInfo.UnclaimedRewards.Contains(picked) && !Program.RootScene.IsWaitLockActive);
 			Assert.Contains(other, account.UserInfo.UnclaimedRewards);
+
+			// With the lobby's connection gone, the user picks the other reward and presses claim: it is not claimed, and
+			// the game says it is offline.
+			ProgressPage progress = menu.GetPage<ProgressPage>();
+			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			game.WaitForPage<MainHomePage>();
+			game.Run(() =>
+			{
+				Program.RootScene.NetworkClient.Dispose();
+				progress.SelectedRewardId = other.RewardId;
+				Program.RootScene.OpenPage(typeof(ProgressPage));
+			});
+			game.WaitForPage<ProgressPage>();
+			game.Run(() => progress.Button3Clicked(menu.ButtonBar[2]));
+			WaitUntil(() => Program.RootScene.IsAnyMessageBoxOpen());
+			Assert.False(game.Get(() => Program.RootScene.UserInfo.UnclaimedRewards.First(reward => reward.RewardId == other.RewardId).IsClaimed));
 		}
 		finally
 		{
-			game.Run(() => Program.RootScene.OpenPage(typeof(MainHomePage)));
+			game.Run(() =>
+			{
+				if (Program.RootScene.IsAnyMessageBoxOpen())
+				{
+					Program.RootScene.ClosePopupScene(true);
+				}
+				Program.RootScene.OpenPage(typeof(MainHomePage));
+			});
 			game.WaitForPage<MainHomePage>();
 			SignOut();
 		}

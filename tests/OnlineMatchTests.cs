@@ -22,8 +22,11 @@ using SoulcraftArena.Entities;
 using SoulcraftArena.Entities.Units;
 using SoulcraftArena.Entities.Units.Player;
 using SoulcraftArena.Equipment;
+using SoulcraftArena.Helpers;
+using SoulcraftArena.Level.Distribution;
 using SoulcraftArena.Multiplayer;
 using SoulcraftArena.Multiplayer.Messages;
+using SoulcraftArena.Skills;
 using SoulcraftArena.UI.Scenes;
 using SoulcraftArena.UI.Scenes.Pages.MainPages;
 using SoulcraftArenaServerDatatypes;
@@ -154,6 +157,54 @@ public class OnlineMatchTests
 			finally
 			{
 				clients.ForEach(client => client.Dispose());
+			}
+		});
+	}
+
+	[Fact]
+	public void ServerBuysOnlyForTheSendersOwnPlayerAndTakesNoDistributionFromAClient()
+	{
+		RunServer(port =>
+		{
+			Client buyer = Join(port), other = Join(port);
+			try
+			{
+				Until(() => GetPlayer(buyer) != null && GetPlayer(other) != null);
+				BasePlayer buyerPlayer = GetPlayer(buyer), otherPlayer = GetPlayer(other);
+				int buyerPoints = buyerPlayer.SkillPoints, otherPoints = otherPlayer.SkillPoints;
+				var sent = new InfinityDistributor();
+				sent.DistributionState.TeamGold[(int)UnitTeam.Team0] = 12345;
+				// One message of three events, as the game sends its events: a skill bought for the other player, a
+				// distribution, then a skill bought for the buyer's own player.
+				using (var stream = new MemoryStream())
+				{
+					var writer = new BinaryWriter(stream);
+					writer.Write(3);
+					foreach (BasePlayer player in new[] { otherPlayer, null, buyerPlayer })
+					{
+						if (player == null)
+						{
+							writer.Write((byte)EventRegistry.GetId(new DistributionUpdateEvent()));
+							ObjectHelper.WriteToStream(writer, ReadWriteMode.Default, sent);
+							continue;
+						}
+						var buy = new TryBuySkillEvent { Index = (int)SkillSlotType.First };
+						buy.NetworkIdList.Add(player.NetworkId);
+						writer.Write((byte)EventRegistry.GetId(buy));
+						buy.WriteToStream(writer, ReadWriteMode.Default);
+					}
+					writer.Flush();
+					buyer.Send((byte)MultiplayerMessage.Event, stream);
+				}
+				Until(() => buyerPlayer.SkillPoints == buyerPoints - 1);
+				Assert.Equal(buyerPoints - 1, buyerPlayer.SkillPoints);
+				Assert.Equal(otherPoints, otherPlayer.SkillPoints);
+				Assert.NotEqual(12345, Program.RootScene.Level.GameMode.Distributor.DistributionState.TeamGold[(int)UnitTeam.Team0]);
+			}
+			finally
+			{
+				buyer.Dispose();
+				other.Dispose();
 			}
 		});
 	}

@@ -170,7 +170,7 @@ namespace SoulcraftArena.Components
 				}
 				// Returning true keeps the search going, so every unit in range is checked.
 				return true;
-			}, rectanglePosition + direction * (radius / 2), MathHelper.Max(width / 2, radius / 2));
+			}, rectanglePosition + direction * (radius / 2), MathHelper.Sqrt(width * width + radius * radius) / 2);
 
 			if (unitsInRectangle.Count > 0)
 			{

@@ -159,13 +159,12 @@ namespace SoulcraftArena.Equipment
                 node.AddAttribute(TitanActivationSkillNameNameProperty, ActivationSkill);
                 string animationString = StringHelper.CombineStringListToString(AnimationNames);
                 node.AddAttribute(TitanAnimationtNameProperty, animationString);
-                // In Save mode this reads the SkillList child node and appends its skills to
-                // SkillList instead of writing SkillList out.
-                XmlNode list = node.GetChild(SkillListProperty);
-                foreach (XmlNode skill in list.GetAllChildren("Skill"))
+                // The skills go into a SkillList child node, one Skill node each, as LoadFromXml
+                // reads them.
+                XmlNode list = node.AddChild(SkillListProperty);
+                foreach (string castSkill in SkillList)
                 {
-                    string castSkill = skill.GetAttribute(TitanSkillNameProperty);
-                    SkillList.Add(castSkill);
+                    list.AddChild("Skill").AddAttribute(TitanSkillNameProperty, castSkill);
                 }
             }
             return node;

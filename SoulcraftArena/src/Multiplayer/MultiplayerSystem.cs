@@ -563,7 +563,6 @@ namespace SoulcraftArena.Multiplayer
                     foreach (var client in removeList)
                     {
                         Log.Info("Removing a dead client " + client.RemoteAuthenticationData);
-                        gimClient.SendPlayerDisconnected(((EncryptedUserIdTokenData)client.RemoteAuthenticationData).UserId);
 
                         BasePlayer disconnectedPlayer = null;
                         foreach (var p in Program.RootScene.Players)
@@ -575,13 +574,14 @@ namespace SoulcraftArena.Multiplayer
                             }
                         }
 
-                        // A dead client with no matching character is dropped from the list
-                        // directly. When a character exists, PlayerDisconnected removes the client
-                        // instead. That call re-enters the lock on the same thread, which C# lock
-                        // allows.
+                        // A dead client with no matching character is dropped from the list and
+                        // reported directly. When a character exists, PlayerDisconnected removes and
+                        // reports the client instead. That call re-enters the lock on the same
+                        // thread, which C# lock allows.
                         if (disconnectedPlayer == null)
                         {
                             server.ClientList.Remove(client);
+                            gimClient.SendPlayerDisconnected(((EncryptedUserIdTokenData)client.RemoteAuthenticationData).UserId);
                         }
 
                         // When no character was found, this receives null and does nothing.

@@ -224,9 +224,13 @@ namespace SoulcraftArena.Entities.Trigger
             {
                 writer.Write(SpawnDelay);
 
-                // In World mode HealEntityToSpawn must be set, and ReadFromStream always reads an
-                // entity after SpawnDelay, so both sides keep the same field order.
-                HealEntityToSpawn.WriteToStream(writer, mode);
+                // A flag after SpawnDelay tells ReadFromStream whether an entity follows, as a
+                // spawner loaded without a heal entity child has none.
+                writer.Write(HealEntityToSpawn != null);
+                if (HealEntityToSpawn != null)
+                {
+                    HealEntityToSpawn.WriteToStream(writer, mode);
+                }
             }
         }
 
@@ -237,10 +241,13 @@ namespace SoulcraftArena.Entities.Trigger
             {
                 SpawnDelay = reader.ReadSingle();
 
-                // Reading always builds a new template placed on the spawner's current position.
-                HealEntityToSpawn = new HealPlayerEntity();
-                HealEntityToSpawn.ReadFromStream(reader, mode);
-                HealEntityToSpawn.Position = Position;
+                // A sent entity becomes a new template placed on the spawner's current position.
+                if (reader.ReadBoolean())
+                {
+                    HealEntityToSpawn = new HealPlayerEntity();
+                    HealEntityToSpawn.ReadFromStream(reader, mode);
+                    HealEntityToSpawn.Position = Position;
+                }
             }
         }
         #endregion

@@ -307,13 +307,13 @@ namespace SoulcraftArena.Level.Distribution
                 StreamHelper.WriteNumberMostlySmallerThan16Bit(writer, unit.NetworkId);
             }
 
-            // Totals are sent as Int16; values above 32767 wrap when cast.
-            writer.Write((Int16)DistributionState.TeamExp[(int)UnitTeam.Team0]);
-            writer.Write((Int16)DistributionState.TeamExp[(int)UnitTeam.Team1]);
-            writer.Write((Int16)DistributionState.TeamSoul[(int)UnitTeam.Team0]);
-            writer.Write((Int16)DistributionState.TeamSoul[(int)UnitTeam.Team1]);
-            writer.Write((Int16)DistributionState.TeamGold[(int)UnitTeam.Team0]);
-            writer.Write((Int16)DistributionState.TeamGold[(int)UnitTeam.Team1]);
+            // Totals are sent as Int32, so long matches keep their full totals.
+            writer.Write(DistributionState.TeamExp[(int)UnitTeam.Team0]);
+            writer.Write(DistributionState.TeamExp[(int)UnitTeam.Team1]);
+            writer.Write(DistributionState.TeamSoul[(int)UnitTeam.Team0]);
+            writer.Write(DistributionState.TeamSoul[(int)UnitTeam.Team1]);
+            writer.Write(DistributionState.TeamGold[(int)UnitTeam.Team0]);
+            writer.Write(DistributionState.TeamGold[(int)UnitTeam.Team1]);
         }
 
         /// <summary>
@@ -341,12 +341,12 @@ namespace SoulcraftArena.Level.Distribution
                 }
             }
 
-            DistributionState.TeamExp[(int)UnitTeam.Team0] = reader.ReadInt16();
-            DistributionState.TeamExp[(int)UnitTeam.Team1] = reader.ReadInt16();
-            DistributionState.TeamSoul[(int)UnitTeam.Team0] = reader.ReadInt16();
-            DistributionState.TeamSoul[(int)UnitTeam.Team1] = reader.ReadInt16();
-            DistributionState.TeamGold[(int)UnitTeam.Team0] = reader.ReadInt16();
-            DistributionState.TeamGold[(int)UnitTeam.Team1] = reader.ReadInt16();
+            DistributionState.TeamExp[(int)UnitTeam.Team0] = reader.ReadInt32();
+            DistributionState.TeamExp[(int)UnitTeam.Team1] = reader.ReadInt32();
+            DistributionState.TeamSoul[(int)UnitTeam.Team0] = reader.ReadInt32();
+            DistributionState.TeamSoul[(int)UnitTeam.Team1] = reader.ReadInt32();
+            DistributionState.TeamGold[(int)UnitTeam.Team0] = reader.ReadInt32();
+            DistributionState.TeamGold[(int)UnitTeam.Team1] = reader.ReadInt32();
 
             var units = new System.Collections.Generic.List<BaseUnit>();
             foreach (var unit in DistributionState.UnitExpList.Keys)

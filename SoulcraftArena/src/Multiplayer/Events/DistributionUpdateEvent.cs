@@ -38,7 +38,7 @@ namespace SoulcraftArena.Multiplayer.Events
         public override void Execute()
         {
             SoulcraftLevel currentLevel = Program.RootScene.Level;
-            if (currentLevel != null && distributor != null)
+            if (MultiplayerSystem.IsClient && currentLevel != null && distributor != null)
             {
                 MemoryStream mstream = new MemoryStream();
 

@@ -28,7 +28,7 @@ namespace SoulcraftArena.Multiplayer.Events
 
         public override void Execute()
         {
-            if (Program.RootScene.Level == null || Program.RootScene.Level.GameMode == null)
+            if (!MultiplayerSystem.IsClient || Program.RootScene.Level == null || Program.RootScene.Level.GameMode == null)
             {
                 return;
             }

@@ -1,3 +1,4 @@
+using System.IO;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Networking;
 using SoulcraftArena.Entities.Environment;
@@ -62,6 +63,20 @@ namespace SoulcraftArena.Multiplayer.Events
                     healPlayerEntitySpawner.Spawn(healEntity, true);
                 }
             }
+        }
+
+        public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+        {
+            base.WriteToStream(writer, mode);
+            position.Save(writer);
+            direction.Save(writer);
+        }
+
+        public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+        {
+            base.ReadFromStream(reader, mode);
+            position = Vector.LoadProperty(reader);
+            direction = Vector.LoadProperty(reader);
         }
     }
 }

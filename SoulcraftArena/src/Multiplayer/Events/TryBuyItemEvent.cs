@@ -33,7 +33,8 @@ namespace SoulcraftArena.Multiplayer.Events
             if (MultiplayerSystem.Instance.Mode != MultiplayerMode.Client)
             {
                 BasePlayer basePlayer = MultiplayerSystem.Instance.ObjectManager.Get<BasePlayer>(NetworkIdList[0]);
-                if (basePlayer != null)
+                // Only the sender's own character buys.
+                if (basePlayer != null && (!MultiplayerSystem.IsServer || MultiplayerSystem.Instance.GetPlayer(Client) == basePlayer))
                 {
                     if (forGold)
                         return;

@@ -26,7 +26,8 @@ namespace SoulcraftArena.Multiplayer.Events
         public override void Execute()
         {
             BasePlayer basePlayer = MultiplayerSystem.Instance.ObjectManager.Get<BasePlayer>(NetworkIdList[0]);
-            if (basePlayer != null)
+            // Only the sender's own character buys.
+            if (basePlayer != null && (!MultiplayerSystem.IsServer || MultiplayerSystem.Instance.GetPlayer(Client) == basePlayer))
                 basePlayer.TryBuySkill(Index);
         }
 

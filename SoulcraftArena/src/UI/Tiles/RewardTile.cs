@@ -130,10 +130,10 @@ namespace SoulcraftArena.UI.Tiles
             {
                 Program.RootScene.ActivateWaitLock();
                 Program.RootScene.NetworkClient.SendClaimReward(Reward, Program.RootScene.TrackingInfo);
-            }
 
-            // The tile picture is not refreshed here; call UpdateReward to show the open chest.
-            Reward.IsClaimed = true;
+                // The tile picture is not refreshed here; call UpdateReward to show the open chest.
+                Reward.IsClaimed = true;
+            }
         }
     }
 }

@@ -140,8 +140,8 @@ namespace SoulcraftArena.Entities.Environment.LifeTimeEntities
 				// each hit deals the full Strength.
 				Damage dmg = new Damage(DamageInterval <= 0 ? Damage.Strength : (Damage.Strength * DamageInterval), Damage.ArmorModifiers, Damage.DamageType);
 				// The search circle is centred HeightHalf from Position along Direction, and its
-				// radius is the larger half side. Only entities returned by this query are tested
-				// against the exact rectangle below.
+				// radius is half the diagonal, so it holds the corners. Only entities returned by
+				// this query are tested against the exact rectangle below.
 				ParentLevel.ForEachEntity2D(
 					delegate(BaseEntity entity)
 					{
@@ -166,7 +166,7 @@ namespace SoulcraftArena.Entities.Environment.LifeTimeEntities
 
 						// Returning true for every entity lets the scan visit all of them.
 						return true;
-					}, Position + (Direction * Size.HeightHalf), MathHelper.Max(Size.WidthHalf, Size.HeightHalf));
+					}, Position + (Direction * Size.HeightHalf), MathHelper.Sqrt(Size.WidthHalf * Size.WidthHalf + Size.HeightHalf * Size.HeightHalf));
 
 				// The hit sound plays at most once per damage interval, no matter how many units
 				// were hit.
