@@ -79,10 +79,28 @@ public class MatchTests
 			{
 				PressPad(button);
 			}
-			// An A on the surrender would end the match: its confirm panel takes the same press as a yes.
 			Assert.Equal(GameStateType.Run, game.CurrentGameStateType);
 			Assert.NotEqual(autoSkill, Setup.AutoUpgradeSkills);
 			Setup.AutoUpgradeSkills = autoSkill;
+		});
+	}
+
+	[Fact]
+	public void SurrenderFromTheMenuAsksFirstAndTheNextAConfirmsIt()
+	{
+		RunMatch(game =>
+		{
+			PressPad(GamePadButton.Start);
+			Assert.True(WaitFor(() => ((BaseElement)Field(game.PlayerHud, "menuPanel")).Visible, 5));
+			foreach (GamePadButton button in new[] { GamePadButton.DPadDown, GamePadButton.DPadDown, GamePadButton.DPadDown, GamePadButton.A })
+			{
+				PressPad(button);
+			}
+			// The A on the surrender opens its confirm panel; it is no answer to it.
+			Assert.True(((BaseElement)Field(game.PlayerHud, "surrenderConfirmPanel")).Visible);
+			Assert.False(game.IsSurrenderConfirmed);
+			PressPad(GamePadButton.A);
+			Assert.True(game.IsSurrenderConfirmed);
 		});
 	}
 

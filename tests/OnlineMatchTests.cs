@@ -162,7 +162,7 @@ public class OnlineMatchTests
 	}
 
 	[Fact]
-	public void ServerBuysOnlyForTheSendersOwnPlayerAndTakesNoDistributionFromAClient()
+	public void ServerBuysAndChangesHeroesOnlyForTheSendersOwnPlayerAndTakesNoDistributionFromAClient()
 	{
 		RunServer(port =>
 		{
@@ -174,24 +174,26 @@ public class OnlineMatchTests
 				int buyerPoints = buyerPlayer.SkillPoints, otherPoints = otherPlayer.SkillPoints;
 				var sent = new InfinityDistributor();
 				sent.DistributionState.TeamGold[(int)UnitTeam.Team0] = 12345;
-				// One message of three events, as the game sends its events: a skill bought for the other player, a
-				// distribution, then a skill bought for the buyer's own player.
+				// One message of events, as the game sends its events: a skill bought and a hero change for the other player,
+				// a distribution, then a skill bought for the buyer's own player.
+				var buyForOther = new TryBuySkillEvent { Index = (int)SkillSlotType.First };
+				buyForOther.NetworkIdList.Add(otherPlayer.NetworkId);
+				var buyForSelf = new TryBuySkillEvent { Index = (int)SkillSlotType.First };
+				buyForSelf.NetworkIdList.Add(buyerPlayer.NetworkId);
 				using (var stream = new MemoryStream())
 				{
 					var writer = new BinaryWriter(stream);
-					writer.Write(3);
-					foreach (BasePlayer player in new[] { otherPlayer, null, buyerPlayer })
+					writer.Write(4);
+					foreach (BaseNetworkEvent evt in new BaseNetworkEvent[] { buyForOther, new UpdatePlayerCharacterDataEvent(otherPlayer, 1), null, buyForSelf })
 					{
-						if (player == null)
+						if (evt == null)
 						{
 							writer.Write((byte)EventRegistry.GetId(new DistributionUpdateEvent()));
 							ObjectHelper.WriteToStream(writer, ReadWriteMode.Default, sent);
 							continue;
 						}
-						var buy = new TryBuySkillEvent { Index = (int)SkillSlotType.First };
-						buy.NetworkIdList.Add(player.NetworkId);
-						writer.Write((byte)EventRegistry.GetId(buy));
-						buy.WriteToStream(writer, ReadWriteMode.Default);
+						writer.Write((byte)EventRegistry.GetId(evt));
+						evt.WriteToStream(writer, ReadWriteMode.Default);
 					}
 					writer.Flush();
 					buyer.Send((byte)MultiplayerMessage.Event, stream);
@@ -199,12 +201,45 @@ public class OnlineMatchTests
 				Until(() => buyerPlayer.SkillPoints == buyerPoints - 1);
 				Assert.Equal(buyerPoints - 1, buyerPlayer.SkillPoints);
 				Assert.Equal(otherPoints, otherPlayer.SkillPoints);
+				Assert.False(otherPlayer.SendOutUpdatePlayerEventThisMatch);
 				Assert.NotEqual(12345, Program.RootScene.Level.GameMode.Distributor.DistributionState.TeamGold[(int)UnitTeam.Team0]);
 			}
 			finally
 			{
 				buyer.Dispose();
 				other.Dispose();
+			}
+		});
+	}
+
+	[Fact]
+	public void PlayerWhoGivesUpLeavesTheGameWithItsTitan()
+	{
+		RunServer(port =>
+		{
+			Client client = Join(port);
+			try
+			{
+				Until(() => GetPlayer(client) != null);
+				BasePlayer player = GetPlayer(client);
+				BasePlayer titan = player.AlternativePlayer;
+				Assert.NotNull(titan.ParentLevel);
+				using (var stream = new MemoryStream())
+				{
+					var writer = new BinaryWriter(stream);
+					writer.Write(1);
+					writer.Write((byte)EventRegistry.GetId(new ClientGiveUpEvent()));
+					writer.Flush();
+					client.Send((byte)MultiplayerMessage.Event, stream);
+				}
+				// The give-up counts down three seconds, then the player leaves.
+				Until(() => !Program.RootScene.Players.Contains(player) && titan.ParentLevel == null);
+				Assert.DoesNotContain(player, Program.RootScene.Players);
+				Assert.Null(titan.ParentLevel);
+			}
+			finally
+			{
+				client.Dispose();
 			}
 		});
 	}

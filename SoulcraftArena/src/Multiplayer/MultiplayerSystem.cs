@@ -459,6 +459,7 @@ namespace SoulcraftArena.Multiplayer
                 MultiplayerSystem.Instance.ObjectManager.RemoveObject(player.NetworkId);
                 if (player.AlternativePlayer != null)
                 {
+                    Program.RootScene.Level.Remove(player.AlternativePlayer);
                     MultiplayerSystem.Instance.ObjectManager.RemoveObject(player.AlternativePlayer.NetworkId);
                 }
             }

@@ -59,10 +59,10 @@ namespace SoulcraftArena.Multiplayer.Events
             // Always free the network id
             MultiplayerSystem.Instance.ObjectManager.RemoveObject(serverPlayer.NetworkId);
 
-            // The alternative player's id is released too, but it is not removed from the level
-            // here.
+            // The alternative player leaves the level too, and its id is released.
             if (serverPlayer.AlternativePlayer != null)
             {
+                Program.RootScene.Level.Remove(serverPlayer.AlternativePlayer);
                 // Always free the network id
                 MultiplayerSystem.Instance.ObjectManager.RemoveObject(serverPlayer.AlternativePlayer.NetworkId);
             }

@@ -46,7 +46,8 @@ namespace SoulcraftArena.Multiplayer.Events
             }
 
             BasePlayer player = MultiplayerSystem.Instance.ObjectManager.Get<BasePlayer>(NetworkIdList[0]);
-            if (player == null)
+            // Only the sender's own character changes.
+            if (player == null || MultiplayerSystem.Instance.GetPlayer(Client) != player)
             {
                 return;
             }

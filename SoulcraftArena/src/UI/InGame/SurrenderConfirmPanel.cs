@@ -66,8 +66,9 @@ namespace SoulcraftArena.UI.InGame
 
 
                 // A acts on whichever button is currently selected: surrender if confirm is
-                // active, otherwise close the prompt.
-                if (Input.GamePad.GetState(GamePadButton.A) == InputState.Pressed)
+                // active, otherwise close the prompt. Like B, it is not taken in the tick the
+                // prompt opened, so the press that opened it is no answer.
+                if (Input.GamePad.GetState(GamePadButton.A) == InputState.Pressed && !IgnoreInput)
                 {
                     if (this.confirmExitButton.Active)
                     {
